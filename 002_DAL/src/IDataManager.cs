@@ -1,0 +1,23 @@
+using SQLite;
+using System;
+
+namespace DAL
+{
+    /// <summary>
+    /// Base class for the database managers; it holds the open connection. Subclasses set DataBase.
+    /// </summary>
+    public class IDataManager
+    {
+        /// <summary>
+        /// 数据库句柄
+        /// </summary>
+        public SQLiteConnection DataBase { get; protected set; }
+
+        protected static string _path;
+
+        /// <summary>
+        /// All database files live in one folder under the roaming application data folder.
+        /// </summary>
+        protected static string _basePath = System.Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\DralaTorAPP\DralaTor\1.0.0.0\";
+    }
+}

@@ -1,0 +1,62 @@
+using System;
+using System.Configuration;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Windows.Forms;
+using Util = GraphicsLayoutHelper.Util;
+namespace GraphicsLayoutHelper
+{
+    public class DralaTorModelSelectBack : PictureBox
+    {
+        private GraphicsPath _backPath;
+        private readonly Color defLineColor = Color.FromArgb(114, 178, 255);
+        
+        private readonly Color _lineColor;
+        private readonly int _lineWidth;
+        public int DefLineWidth = 2;
+        public DralaTorModelSelectBack()
+        {
+            _lineColor = defLineColor;
+            // The stroke width is copied before the setting is read, so it stays 2 while only the
+            // inset follows the configured value.
+            _lineWidth = DefLineWidth;
+            // A missing key yields null, which Convert.ToInt32 turns into 0, giving no inset.
+            DefLineWidth=Convert.ToInt32(ConfigurationManager.AppSettings["DefLineWidth"]);
+
+        }
+
+        protected override void OnPaint(PaintEventArgs pe)
+        {
+            base.OnPaint(pe);
+            var g = pe.Graphics;
+            g.SmoothingMode = SmoothingMode.AntiAlias;
+            var pen = new Pen(_lineColor, _lineWidth);
+            g.DrawPath(pen, _backPath);
+        }
+
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            base.OnSizeChanged(e);
+            // The path is rebuilt here so the border keeps tracking the client size after every
+            // resize.
+            initBackPath();
+        }
+
+        private void initBackPath()
+        {
+            var x = DefLineWidth;
+            var y =DefLineWidth;
+            // The border is inset on both sides, so a 100-pixel client width with an inset of 2
+            // gives a 96-pixel path.
+            var width = ClientRectangle.Width - DefLineWidth * 2;
+            var height = ClientRectangle.Height - DefLineWidth * 2;
+            _backPath = Util.GetRoundRectanglePath(new System.Drawing.Rectangle(x, y, width, height), 8);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            base.Dispose(disposing);
+            GC.Collect();
+        }
+    }
+}
