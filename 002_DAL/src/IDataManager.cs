@@ -19,5 +19,11 @@ namespace DAL
         /// All database files live in one folder under the roaming application data folder.
         /// </summary>
         protected static string _basePath = System.Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\DralaTorAPP\DralaTor\1.0.0.0\";
+
+        static IDataManager()
+        {
+            // The database files are created on first open, but their folder must exist first.
+            System.IO.Directory.CreateDirectory(_basePath);
+        }
     }
 }

@@ -11,7 +11,6 @@ using DAL;
 using Infrastucture;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Infrastucture.Extension;
 using Infrastucture.EventNames;
 using System.Configuration;
 
@@ -1293,7 +1292,7 @@ namespace Business.ICloud
         /// </summary>
         /// <param name="channel"></param>
         /// <returns></returns>
-        public UpdateInformation GetUpdateInformation(DownloadChannel channel)
+        public UpdateContent GetUpdateInformation(DownloadChannel channel)
         {
             try
             {
@@ -1303,7 +1302,7 @@ namespace Business.ICloud
                 updatedic.Add("platform", "windows");
                 updatedic.Add("channel", channel.ToString());
                 // A null response deserializes to null and is returned as is.
-                return JsonConvert.DeserializeObject<UpdateInformation>(wc.Post(Url, updatedic));
+                return JsonConvert.DeserializeObject<UpdateContent>(wc.Post(Url, updatedic));
             }
             catch (Exception e)
             {

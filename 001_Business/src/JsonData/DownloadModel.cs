@@ -55,10 +55,10 @@ namespace Business.JsonData
                 }
                 // Cloud clients write to the cloud database; every other client type writes
                 // locally.
-                var _databaseType = DatabaseType.Local;
+                var _databaseType = DatabaseType.Normal;
                 if (clientType == ClientType.Cloud)
                 {
-                    _databaseType = DatabaseType.Cloud;
+                    _databaseType = DatabaseType.Temp;
                 }
                 WorkSpaceRepository workSpaceRepository = new WorkSpaceRepository(_databaseType);
                 MapRepository mapRepository = new MapRepository(_databaseType);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Business.BusinessModel.Model;
-using Business.Extension;
 using Entity;
 using Business.Enum;
 using System.Text.RegularExpressions;

@@ -515,9 +515,7 @@ namespace Business.BusinessModel.Repository
                         }
                         return model;
                     });
-                // The task is not awaited, so an exception inside it is never seen by this catch
-                // block.
-                return null;
+                return task.Result;
             }
             catch (Exception ex)
             {
@@ -532,7 +530,7 @@ namespace Business.BusinessModel.Repository
         {
             MapModel root = new MapModel();
             root.identifier = Guid.NewGuid().ToString();
-            root.type = (int)MMMapType.Folder;
+            root.type = (int)MMMapType.Group;
             root.name = "新建文件夹";
             root.expanded = true;
             root.backColor = "#FFFFFF";
@@ -757,7 +755,7 @@ namespace Business.BusinessModel.Repository
             try
             {
                 // Folders have no node content to search; every map below is still searched.
-                if (source.RootNodeModel != null && source.fileType != MMMapType.Folder)
+                if (source.RootNodeModel != null && source.fileType != MMMapType.Group)
                 {
                     NodeRepository nr = new NodeRepository(this._databaseType);
                     List<NodeModel> nodeModels = nr.SearchResultForNodeWithKey(key, source.RootNodeModel);

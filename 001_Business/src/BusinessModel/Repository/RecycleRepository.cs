@@ -8,7 +8,7 @@ using System.Linq;
 namespace Business.BusinessModel.Repository
 {
     /// <summary>
-    /// Recycle records always live in SQLite: the constructor forces _databaseType to SQLite
+    /// Recycle records always live in the recycle database: the constructor forces _databaseType to Recycle
     /// whatever argument is passed.
     /// </summary>
     public class RecycleRepository : BaseRepository<RecycleRecord>, IDisposable
@@ -96,12 +96,12 @@ namespace Business.BusinessModel.Repository
         /// </summary>
         public void RecycleData(MapModel mapModel)
         {
-            MapRepository mapRepository = new MapRepository(DatabaseType.SQLite);
+            MapRepository mapRepository = new MapRepository(DatabaseType.Recycle);
             MapModel recycleMapModel = mapRepository.CopyMapModel(mapModel, false);
             recycleMapModel.parentIdentifier = mapModel.parentIdentifier;
             recycleMapModel.workSpaceIdentifier = mapModel.workSpaceIdentifier;
             RecycleRecord recycleRecord = new RecycleRecord(recycleMapModel);
-            // The recycle record is written before the map data. Both writes go to SQLite.
+            // The recycle record is written before the map data. Both writes go to the recycle database.
             SaveToDatabase(recycleRecord);
             mapRepository.SaveData(recycleMapModel);
         }
@@ -112,7 +112,7 @@ namespace Business.BusinessModel.Repository
         /// </summary>
         public void RecycleData(WorkSpaceModel workSpaceModel)
         {
-            WorkSpaceRepository workSpaceRepository = new WorkSpaceRepository(DatabaseType.SQLite);
+            WorkSpaceRepository workSpaceRepository = new WorkSpaceRepository(DatabaseType.Recycle);
             WorkSpaceModel recycle = workSpaceRepository.CopyWorkSpaceModel(workSpaceModel,false);
             RecycleRecord recycleRecord = new RecycleRecord(recycle);
             SaveToDatabase(recycleRecord);
@@ -128,7 +128,7 @@ namespace Business.BusinessModel.Repository
         /// </summary>
         public RecycleRepository(DatabaseType database = default(DatabaseType)) : base(database)
         {
-            this._databaseType = DatabaseType.SQLite;
+            this._databaseType = DatabaseType.Recycle;
         }
     }
 }
