@@ -10,7 +10,9 @@ namespace DAL
     {
         Normal,     // 用户数据库
         Temp,       // 缓存数据库
-        Recycle     // 回收站数据库
+        Recycle,    // 回收站数据库
+        WeChat,     // 微信客户端的数据库，本程序不用
+        MySQL       // 网页客户端的数据库，本程序不用
     }
     public class TransactionManager
     {

@@ -1,6 +1,5 @@
 using Business.BusinessModel.Model;
 using Business.Enum;
-using Model.DTO;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;

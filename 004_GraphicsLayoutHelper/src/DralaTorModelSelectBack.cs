@@ -3,7 +3,6 @@ using System.Configuration;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using Util = GraphicsLayoutHelper.Util;
 namespace GraphicsLayoutHelper
 {
     public class DralaTorModelSelectBack : PictureBox
@@ -50,7 +49,7 @@ namespace GraphicsLayoutHelper
             // gives a 96-pixel path.
             var width = ClientRectangle.Width - DefLineWidth * 2;
             var height = ClientRectangle.Height - DefLineWidth * 2;
-            _backPath = Util.GetRoundRectanglePath(new System.Drawing.Rectangle(x, y, width, height), 8);
+            _backPath = GraphicsHelp.GetRoundRectanglePath(new System.Drawing.Rectangle(x, y, width, height), 8);
         }
 
         protected override void Dispose(bool disposing)

@@ -1,5 +1,5 @@
 using DAL;
-using GraphicsLayoutHelper.Notify;
+using static GraphicsLayoutHelper.Notify;
 using GuiLabs.Undo;
 using Business;
 using Business.BusinessModel;
@@ -119,7 +119,7 @@ namespace GraphicsLayoutHelper
 
         public string Id => MapModel != null ? MapModel.identifier : "";
 
-        public MMMapType MapType => MapModel != null ? MapModel.fileType : MMMapType.MMMap;
+        public MMMapType MapType => MapModel != null ? MapModel.fileType : MMMapType.Item;
 
         /// <summary>
         /// The setter requires MapModel to be set. It rebuilds the layout helper only on a real
@@ -127,7 +127,7 @@ namespace GraphicsLayoutHelper
         /// </summary>
         public PageLayoutType LayoutType
         {
-            get => MapModel != null ? MapModel.layoutType : PageLayoutType.Vertical;
+            get => MapModel != null ? MapModel.layoutType : PageLayoutType.VertiLayout;
             set
             {
                 if (MapModel.layoutType != value)
@@ -147,7 +147,7 @@ namespace GraphicsLayoutHelper
             set
             {
                 _currNode = value;
-                if (_currNode is MMNormalNode && ClientType == ClientType.PC)
+                if (_currNode is MMNormalNode && ClientType == ClientType.Student)
                 {
                     EventAggregatorRepository.GetInstance().eventAggregator.
                     GetEvent<EnableFontTool>().Publish(SelectNode);
@@ -330,7 +330,7 @@ namespace GraphicsLayoutHelper
                 }
                 c.IsSelected = true;
             }
-            if (ClientType == ClientType.PC)
+            if (ClientType == ClientType.Student)
             {
                 EventAggregatorRepository.GetInstance().eventAggregator.
                 GetEvent<EnableFontTool>().Publish(SelectNode);
@@ -447,7 +447,7 @@ namespace GraphicsLayoutHelper
             {
                 _rectForm.Visible = false;
                 _rectForm.Hide();
-                if (ClientType == ClientType.PC)
+                if (ClientType == ClientType.Student)
                 {
                     EventAggregatorRepository.GetInstance().eventAggregator.
                    GetEvent<EnableFontTool>().Publish(SelectNode);
@@ -535,8 +535,8 @@ namespace GraphicsLayoutHelper
         {
             switch (ClientType)
             {
-                case ClientType.PC:
-                    DatabaseType = DatabaseType.Sqlite;
+                case ClientType.Student:
+                    DatabaseType = DatabaseType.Normal;
                     break;
 
                 case ClientType.Wechat:
@@ -661,11 +661,11 @@ namespace GraphicsLayoutHelper
         {
             switch (MapModel.layoutType)
             {
-                case PageLayoutType.Vertical:
+                case PageLayoutType.VertiLayout:
                     LayoutHelper = new VerticalLayoutHelper();
                     break;
 
-                case PageLayoutType.Horizontal:
+                case PageLayoutType.HoriLayout:
                     LayoutHelper = new HorizentalLayoutHelper();
                     break;
 
@@ -698,7 +698,7 @@ namespace GraphicsLayoutHelper
 
             var rootNodeModel = default(NodeModel);
 
-            if (ClientType == ClientType.PC)
+            if (ClientType == ClientType.Student)
             {
                 rootNodeModel = MapModel.RootNodeModel;
                 if (rootNodeModel == null)
@@ -742,7 +742,7 @@ namespace GraphicsLayoutHelper
             AddNodeControlToTree(newNode);
             Controls.Add(newNode);
 
-            if (ClientType == ClientType.PC)
+            if (ClientType == ClientType.Student)
             {
                 if (nodeModel.SubNodeModels.Count != 0)
                 {
@@ -771,13 +771,13 @@ namespace GraphicsLayoutHelper
             MMBaseNode newNode = null;
             try
             {
-                if (nodeModel.nodeType == MMNodeType.ImageNode)
+                if (nodeModel.nodeType == MMNodeType.Image)
                 {
-                    newNode = new MMImageNode(model: nodeModel, canvas: this, parentNode: parentNode);
+                    newNode = new MMImageNode(nodeModel: nodeModel, parentPage: this, parentNode: parentNode);
                 }
                 else
                 {
-                    newNode = new MMNormalNode(model: nodeModel, canvas: this, parentNode: parentNode);
+                    newNode = new MMNormalNode(nodeModel: nodeModel, parentPage: this, parentNode: parentNode);
                 }
             }
             catch (Exception e)
@@ -856,11 +856,11 @@ namespace GraphicsLayoutHelper
             {
                 styleName = "ClassicalLayout";
             }
-            else if (LayoutType == PageLayoutType.Horizontal)
+            else if (LayoutType == PageLayoutType.HoriLayout)
             {
                 styleName = "HoriLayout";
             }
-            else if (LayoutType == PageLayoutType.Vertical)
+            else if (LayoutType == PageLayoutType.VertiLayout)
             {
                 styleName = "VertiLayout";
             }
@@ -896,11 +896,11 @@ namespace GraphicsLayoutHelper
             nodeModel.MapModel = MapModel;
             nodeModel.mapIdentifier = MapModel.identifier;
             Util.SetNodeFontInfo(LayoutHelper, nodeModel);
-            if (type == MMNodeType.BraceNode)
+            if (type == MMNodeType.Label)
             {
-                nodeModel.alignment = MMTextAlignment.Alignment_Center;
+                nodeModel.alignment = MMTextAlignment.Center;
             }
-            var node = new MMNormalNode(model: nodeModel, canvas: this, parentNode: parentNode);
+            var node = new MMNormalNode(nodeModel: nodeModel, parentPage: this, parentNode: parentNode);
             EnbaleReflushLayout = true;
             // The node is created while the flag is off so that its constructor triggers no
             // layout. The actual add happens inside the undo action, so undo deletes it and redo
@@ -918,9 +918,9 @@ namespace GraphicsLayoutHelper
                     return;
                 }
                 var nodeModel = new NodeModel();
-                nodeModel.nodeType = MMNodeType.ImageNode;
+                nodeModel.nodeType = MMNodeType.Image;
 
-                var node = new MMImageNode(model: nodeModel, canvas: this, parentNode: parentNode);
+                var node = new MMImageNode(nodeModel: nodeModel, parentPage: this, parentNode: parentNode);
                 node.LoadImageFromPath(imageFilePath);
                 UndoMG.RunAndRegisterUndoAction(() => { AddNodeControl(node); }, () => { DeleteNode(node); });
             }
@@ -1256,7 +1256,7 @@ namespace GraphicsLayoutHelper
             {
                 name = name.Substring(0, 10);
             }
-            var repository = new MapRepository(DatabaseType.Sqlite);
+            var repository = new MapRepository(DatabaseType.Normal);
             if (CanUpdatePageName)
             {
                 MapModel.name = name;
@@ -1432,7 +1432,7 @@ namespace GraphicsLayoutHelper
             }
             var nodeRepository = new NodeRepository(DatabaseType);
             // The map is always saved to Sqlite, whatever the client type.
-            var mapRepository = new MapRepository(DatabaseType.Sqlite);
+            var mapRepository = new MapRepository(DatabaseType.Normal);
             if (RootNode != null)
             {
                 nodeRepository.SaveData(RootNode.NodeModel);
@@ -1456,13 +1456,13 @@ namespace GraphicsLayoutHelper
             switch (tabID)
             {
                 case 0:
-                    MapModel.lineType = MMLineType.LineCurve;
-                    LayoutType = PageLayoutType.Vertical;
+                    MapModel.lineType = MMLineType.Curve;
+                    LayoutType = PageLayoutType.VertiLayout;
                     break;
 
                 case 1:
-                    MapModel.lineType = MMLineType.LineRight;
-                    LayoutType = PageLayoutType.Vertical;
+                    MapModel.lineType = MMLineType.Poly;
+                    LayoutType = PageLayoutType.VertiLayout;
                     break;
 
                 case 2:
@@ -1470,7 +1470,7 @@ namespace GraphicsLayoutHelper
                     break;
 
                 case 3:
-                    LayoutType = PageLayoutType.Horizontal;
+                    LayoutType = PageLayoutType.HoriLayout;
                     break;
             }
             return bolayout != LayoutType;

@@ -1,6 +1,5 @@
 using Business.BusinessModel.Model;
 using Business.Enum;
-using Model.DTO;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

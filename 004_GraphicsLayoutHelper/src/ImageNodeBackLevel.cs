@@ -1,5 +1,4 @@
 using Business.BusinessModel;
-using Business.AbstractModel;
 using Business.Enum;
 using System;
 using System.Collections.Generic;
@@ -86,7 +85,7 @@ namespace GraphicsLayoutHelper
 
             if (TargetNode != null)
             {
-                if (TargetNode.ParentPage.ClientType == ClientType.Plan)
+                if (TargetNode.ParentPage.ClientType == ClientType.Student)
                 {
                     this.MouseMove += this.ImageNodeBackLevel_MouseMove;
                     this.MouseDown += this.ImageNodeBackLevel_MouseDown;
@@ -262,7 +261,7 @@ namespace GraphicsLayoutHelper
             var rect = new Rectangle(left, top, width, height);
             // The clip path matches the full control bounds, with a radius one larger than the
             // border's radius.
-            return Util.GetRoundRectanglePath(rect, GetRadius() + 1);
+            return GraphicsHelp.GetRoundRectanglePath(rect, GetRadius() + 1);
         }
 
         private GraphCanvas ParentPage { get; set; }
@@ -273,7 +272,7 @@ namespace GraphicsLayoutHelper
         /// <param name="value"></param>
         public override void ShowMouseHoverBorder(bool value)
         {
-            if (ParentPage.ClientType == ClientType.Plan)
+            if (ParentPage.ClientType == ClientType.Student)
             {
                 if (IsMouseHover != value)
                 {

@@ -172,7 +172,7 @@ namespace GraphicsLayoutHelper
         {
             get
             {
-                if (ParentPage.LayoutType == PageLayoutType.Logical)//逻辑结构起点
+                if (ParentPage.LayoutType == PageLayoutType.VertiLayout)//逻辑结构起点
                 {
                     // Parent is the WinForms container, not ParentNode. A node not yet placed on a
                     // control returns Point.Empty.
@@ -194,7 +194,7 @@ namespace GraphicsLayoutHelper
                     else
                         return Point.Empty;
                 }
-                else if (ParentPage.LayoutType == PageLayoutType.Right)//右拓扑结构起点
+                else if (ParentPage.LayoutType == PageLayoutType.HoriLayout)//右拓扑结构起点
                 {
                     int startPointX = this.Right;
                     // The right layout draws from the vertical center of the background control,
@@ -220,7 +220,7 @@ namespace GraphicsLayoutHelper
         {
             get
             {
-                if (ParentPage.LayoutType == PageLayoutType.Logical)
+                if (ParentPage.LayoutType == PageLayoutType.VertiLayout)
                 {
                     if (this.Parent != null)
                     {
@@ -230,7 +230,7 @@ namespace GraphicsLayoutHelper
                         return new Point(endPointX, endPointY);
                     }
                 }
-                else if (ParentPage.LayoutType == PageLayoutType.Right)
+                else if (ParentPage.LayoutType == PageLayoutType.HoriLayout)
                 {
                     // The line ends 2 px inside the left edge, at the background's vertical
                     // center, using the same Y formula as the start point.
@@ -372,7 +372,7 @@ namespace GraphicsLayoutHelper
             _pen = new Pen(color, DefConnectlineWidth);
             _pen.StartCap = LineCap.Round;
             _pen.EndCap = LineCap.Round;
-            if (this.Type == MMNodeType.LabelNode)
+            if (this.Type == MMNodeType.Label)
                 _pen.DashPattern = DefDashPattern;
             return _pen;
         }
@@ -526,12 +526,12 @@ namespace GraphicsLayoutHelper
             // The root gets MainNode children; every other type gets NormalNode.
             switch (Type)
             {
-                case MMNodeType.RootNode:
-                    return MMNodeType.MainNode;
-                case MMNodeType.MainNode:
-                    return MMNodeType.NormalNode;
+                case MMNodeType.Root:
+                    return MMNodeType.Main;
+                case MMNodeType.Main:
+                    return MMNodeType.Normal;
                 default:
-                    return MMNodeType.NormalNode;
+                    return MMNodeType.Normal;
             }
         }
 
@@ -556,8 +556,8 @@ namespace GraphicsLayoutHelper
         private void ShowAddButton()
         {
             //仅编辑客户端且非文本节点时显示添加按钮
-            if (ParentPage.ClientType == ClientType.Exe
-                && Type != MMNodeType.LabelNode)
+            if (ParentPage.ClientType == ClientType.Student
+                && Type != MMNodeType.Label)
             {
                 this.AddNormalNodeBtn.Show();
                 this.AddNoteNodeBtn.Show();
@@ -847,13 +847,13 @@ namespace GraphicsLayoutHelper
                 // border toggles and SelectNode stays unchanged.
                 if (ParentPage.SelectNode.Select(p => p.Id).Contains(this.Id))
                 {
-                    if (this.ParentPage.ClientType == ClientType.Exe)
+                    if (this.ParentPage.ClientType == ClientType.Student)
                         ParentPage.SelectNode.Remove(this);
                     BackCtrl.ShowMouseClickBorder(false);
                 }
                 else
                 {
-                    if (this.ParentPage.ClientType == ClientType.Exe)
+                    if (this.ParentPage.ClientType == ClientType.Student)
                         ParentPage.SelectNode.Add(this);
                     BackCtrl.ShowMouseClickBorder(true);
                 }
@@ -996,7 +996,7 @@ namespace GraphicsLayoutHelper
         protected ContextMenu CreateMenu()
         {
             // Outside the Exe client the menu offers only expand and collapse.
-            if (this.ParentPage.ClientType != ClientType.Exe)
+            if (this.ParentPage.ClientType != ClientType.Student)
             {
                 this.BaseNodeContextMenu = new ContextMenu();
 
@@ -1007,7 +1007,7 @@ namespace GraphicsLayoutHelper
                 this.BaseNodeContextMenu.MenuItems.Add(item_CollectAllNodes);
                 return this.BaseNodeContextMenu;
             }
-            else if (this.ParentPage.ClientType == ClientType.Exe)
+            else if (this.ParentPage.ClientType == ClientType.Student)
             {
                 this.BaseNodeContextMenu = new ContextMenu();
                 //- 子地图
@@ -1058,7 +1058,7 @@ namespace GraphicsLayoutHelper
                 }
 
                 //图片节点
-                if (this.Type == MMNodeType.ImageNode)
+                if (this.Type == MMNodeType.Image)
                 {
                     // Reselecting an image is enabled only for image nodes, which is what lets
                     // Item_ReSelectImage_Click cast to MMImageNode.
@@ -1068,13 +1068,13 @@ namespace GraphicsLayoutHelper
                 }
 
 
-                if (Type == MMNodeType.LabelNode)
+                if (Type == MMNodeType.Label)
                 {
                     item_CreateChildMap.Enabled = false;
                     item_MoveAllChildsToChildMap.Enabled = false;
                     item_AddContentMap.Enabled = false;
                     //禁止图片编辑
-                    if (this.Type == MMNodeType.LabelNode)
+                    if (this.Type == MMNodeType.Label)
                     {
                         item_Paste.Enabled = false;
                         item_AddImageNode.Enabled = false;
@@ -1298,7 +1298,7 @@ namespace GraphicsLayoutHelper
         /// <param name="e"></param>
         private void Item_CreateChildMap_Click(object sender, EventArgs e)
         {
-            if (Type == MMNodeType.ImageNode || Type == MMNodeType.LabelNode)
+            if (Type == MMNodeType.Image || Type == MMNodeType.Label)
                 return;
 
             MapModel childMapModel = new MapModel();
@@ -1313,7 +1313,7 @@ namespace GraphicsLayoutHelper
             // a few steps below.
             childMapModel.WorkSpaceModel = parentMapModel.WorkSpaceModel;
             childMapModel.workSpaceIdentifier = parentMapModel.workSpaceIdentifier;
-            childMapModel.fileType = MMMapType.ContentFile;
+            childMapModel.fileType = MMMapType.Item;
             childMapModel.name = this.NodeModel.nodeString;
             childMapModel.sourceNodeModel = NodeModel;
             //根节点名称赋值
@@ -1343,7 +1343,7 @@ namespace GraphicsLayoutHelper
         private void Item_MoveAllChildsToChildMap_Click(object sender, EventArgs e)
         {
             //- 标签 文件节点 不允许迁移子图
-            if (Type == MMNodeType.LabelNode || Type == MMNodeType.ImageNode)
+            if (Type == MMNodeType.Label || Type == MMNodeType.Image)
                 return;
 
             NodeRepository nodeRepository = new NodeRepository(ParentPage.DatabaseType);
@@ -1357,7 +1357,7 @@ namespace GraphicsLayoutHelper
             // A copy of this node becomes the root of the new child map, with its own content-map
             // links cleared.
             NodeModel childNodeModel = nodeRepository.CopySelf(this.NodeModel);
-            childNodeModel.nodeType = MMNodeType.RootNode;
+            childNodeModel.nodeType = MMNodeType.Root;
             childNodeModel.MapModel = childMapModel;
             childNodeModel.contentMapIdentifiers = null;
             childNodeModel.ContentMapModels = null;
@@ -1368,7 +1368,7 @@ namespace GraphicsLayoutHelper
 
             childMapModel.WorkSpaceModel = parentMapModel.WorkSpaceModel;
             childMapModel.workSpaceIdentifier = parentMapModel.workSpaceIdentifier;
-            childMapModel.fileType = MMMapType.ContentFile;
+            childMapModel.fileType = MMMapType.Item;
             childMapModel.sourceNodeModel = NodeModel;
             nodeRepository.AddContentMapModel(childMapModel, this.NodeModel);
 
@@ -1513,9 +1513,9 @@ namespace GraphicsLayoutHelper
                         // Only types ordered before LabelNode are retyped, to the type one step
                         // after this node's type and never past NormalNode. Label nodes and later
                         // types keep their own type.
-                        if (newModel.nodeType < MMNodeType.LabelNode)
+                        if (newModel.nodeType < MMNodeType.Label)
                         {
-                            newModel.nodeType = (MMNodeType)Math.Min((int)(this.NodeModel.nodeType + 1), (int)MMNodeType.NormalNode);
+                            newModel.nodeType = (MMNodeType)Math.Min((int)(this.NodeModel.nodeType + 1), (int)MMNodeType.Normal);
 
                         }
 
@@ -1717,7 +1717,7 @@ namespace GraphicsLayoutHelper
                     this.IsFold = false;
 
                 ParentPage.IsAddNewNode = true;
-                this.ParentPage.AddNewNodeControl(MMNodeType.LabelNode, this);
+                this.ParentPage.AddNewNodeControl(MMNodeType.Label, this);
 
                 this.CheckHasChilds();
 
@@ -1882,7 +1882,7 @@ namespace GraphicsLayoutHelper
             List<Color> list = new List<Color>();
             // Colors are returned in the order border, back, text. Label nodes ignore level, and
             // levels 2 and deeper share the normal colors.
-            if (Type == MMNodeType.LabelNode)
+            if (Type == MMNodeType.Label)
             {
                 list.Add(skinModel.labelNodeBorderColor);
                 list.Add(skinModel.labelNodeBackColor);
@@ -1934,7 +1934,7 @@ namespace GraphicsLayoutHelper
             }
             SetSkinFont();
             // Label nodes return here, so their children are not visited by this pass.
-            if (Type == MMNodeType.LabelNode)
+            if (Type == MMNodeType.Label)
             {
                 SetSkinAttribute(skinModel.labelNodeBorderColor, skinModel.labelNodeBackColor, skinModel.labelNodeTextColor);
                 return;
@@ -2015,7 +2015,7 @@ namespace GraphicsLayoutHelper
                     fontSize = ParentPage.LayoutHelper.NormalFontSize * ParentPage.RotateRatio;
                     break;
             }
-            if (Type == MMNodeType.LabelNode)
+            if (Type == MMNodeType.Label)
             {
                 // Label text is 2 points smaller than its level's size. Example: NormalFontSize 12
                 // and RotateRatio 1.5 give 18, or 16 for a label.

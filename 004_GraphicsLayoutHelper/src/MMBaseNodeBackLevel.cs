@@ -161,7 +161,7 @@ namespace GraphicsLayoutHelper
             // last pixel column and row.
             int width = this.Width - TopCtrlBorderWidth * 4 - 1;
             int height = this.Height - TopCtrlBorderWidth * 4 - 1;
-            return Util.GetRoundRectanglePath(new Rectangle(x, y, width, height), GetRadius());
+            return GraphicsHelp.GetRoundRectanglePath(new Rectangle(x, y, width, height), GetRadius());
         }
 
         public abstract GraphicsPath GetMovePictureClipPath();
@@ -176,7 +176,7 @@ namespace GraphicsLayoutHelper
             int y = MouseHoverBorderWidth / 2;
             int width = this.Width - MouseHoverBorderWidth - 1;
             int height = this.Height - MouseHoverBorderWidth - 1;
-            return Util.GetRoundRectanglePath(new Rectangle(x, y, width, height), GetRadius());
+            return GraphicsHelp.GetRoundRectanglePath(new Rectangle(x, y, width, height), GetRadius());
         }
 
         public abstract void ShowMouseHoverBorder(bool value);

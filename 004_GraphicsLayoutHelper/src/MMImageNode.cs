@@ -46,7 +46,7 @@ namespace GraphicsLayoutHelper
 
             // Context menus and rotate items exist only for the Windows client. ImageCtrl and
             // BackCtrl share one menu.
-            if (ParentPage.ClientType == Business.Enum.ClientType.Windows)
+            if (ParentPage.ClientType == Business.Enum.ClientType.Student)
             {
                 ImageCtrl.ContextMenu = CreateMenu();
                 BackCtrl.ContextMenu = ImageCtrl.ContextMenu;
@@ -370,7 +370,7 @@ namespace GraphicsLayoutHelper
                     _currMoveTargetNode = SelectMoveTargetNode(movingPoint); //获取移动的时候，当前所指向的节点，用于进行改变父子节点关系
                     if (_currMoveTargetNode != null)
                     {
-                        if (_currMoveTargetNode.Type != Business.Enum.MMNodeType.Note)//没有移动到节点标注上
+                        if (_currMoveTargetNode.Type != Business.Enum.MMNodeType.Label)//没有移动到节点标注上
                         {
                             ParentPage.ShowNodeMoveTipLable(_currMoveTargetNode);
                         }
@@ -429,7 +429,7 @@ namespace GraphicsLayoutHelper
                     // When a reparent is registered, the reorder entry below is skipped, so one
                     // drag yields at most one undo step.
                     bool isBlockMove = false; //节点拖动移动与撤销鼠标拖动移动冲突，以此来规避
-                    if (_currMoveTargetNode != null && _currMoveTargetNode.Type != Business.Enum.MMNodeType.Note)
+                    if (_currMoveTargetNode != null && _currMoveTargetNode.Type != Business.Enum.MMNodeType.Label)
                     {
                         // No reparent happens when IsPaternity reports a relation between the
                         // target and this node.
@@ -606,7 +606,7 @@ namespace GraphicsLayoutHelper
             _height = 0; //每次都重置宽高
 
             _width = BackCtrl.Width; //根据背景控件宽度更新节点宽度
-            if (ParentPage.ClientType == Business.Enum.ClientType.Windows)
+            if (ParentPage.ClientType == Business.Enum.ClientType.Student)
             {
                 // The add buttons sit at BackCtrl.Bottom - 2, so they overlap it by 2 px. The
                 // Android client hides them, so only the 2 px is taken off there.
@@ -619,12 +619,12 @@ namespace GraphicsLayoutHelper
 
             // In these layouts the width also reserves room for the expand button beside the back
             // control. The Venation root has none.
-            if (ParentPage.LayoutType == Business.Enum.PageLayoutType.BackTree_LeftAlign) //背对树
+            if (ParentPage.LayoutType == Business.Enum.PageLayoutType.HoriLayout) //背对树
             {
                 //将节点的宽高包含着折叠与展开按钮的宽高时候，节点的宽度
                 _width = BackCtrl.Width + ExpendButton.Width;
             }
-            else if (ParentPage.LayoutType == Business.Enum.PageLayoutType.Venation) //Venation
+            else if (ParentPage.LayoutType == Business.Enum.PageLayoutType.Classical) //Venation
             {
                 if (Level == 0)
                 {
@@ -648,7 +648,7 @@ namespace GraphicsLayoutHelper
             Point backCtrlLoacation = new Point(0, PaddingLeft);
             // A Venation node left of its parent shifts the back control right. The expand button
             // then fits at x = 0 on its left.
-            if (ParentPage.LayoutType == Business.Enum.PageLayoutType.Venation && Level != 0 && ParentNode.Left > this.Left)
+            if (ParentPage.LayoutType == Business.Enum.PageLayoutType.Classical && Level != 0 && ParentNode.Left > this.Left)
             {
                 backCtrlLoacation = new Point(ExpendButton.Width, PaddingLeft);
             }
@@ -672,7 +672,7 @@ namespace GraphicsLayoutHelper
             int subTreeCtrlLocation_X = 0;
             int subTreeCtrlLocation_Y = 0;
 
-            if (ParentPage.LayoutType == Business.Enum.PageLayoutType.Venation)
+            if (ParentPage.LayoutType == Business.Enum.PageLayoutType.Classical)
             {
                 if (Level == 0)
                 {
@@ -707,7 +707,7 @@ namespace GraphicsLayoutHelper
                     // trees put it to the right instead.
                     subTreeCtrlLocation_X = (BackCtrl.Width - ExpendButton.Width) / 2; ;
                     subTreeCtrlLocation_Y = BackCtrl.Bottom;
-                    if (ParentPage.LayoutType == Business.Enum.PageLayoutType.BackTree_LeftAlign) //背对树
+                    if (ParentPage.LayoutType == Business.Enum.PageLayoutType.HoriLayout) //背对树
                     {
                         subTreeCtrlLocation_X = BackCtrl.Right;
                         subTreeCtrlLocation_Y = BackCtrl.Top + (BackCtrl.Height - ExpendButton.Height) / 2;//水平居中

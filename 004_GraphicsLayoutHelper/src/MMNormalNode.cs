@@ -6,8 +6,7 @@ using Business.Model;
 using CCWin.SkinControl;
 using Infrastucture;
 using Infrastucture.EventNames;
-using DralaTorAPP.Inner;
-using Notify;
+using static GraphicsLayoutHelper.Notify;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -119,7 +118,7 @@ namespace GraphicsLayoutHelper
 
             // Editing and drag are wired only for the Client type. Other client types get display
             // and clicks only.
-            if (ParentPage.ClientType == ClientType.Client)
+            if (ParentPage.ClientType == ClientType.Student)
             {
                 //---TextBox事件---
                 TextBox.MouseDoubleClick += new MouseEventHandler(TextBox_MouseDoubleClick);
@@ -408,7 +407,7 @@ namespace GraphicsLayoutHelper
                     NodeIndex newNodeIndex = null;
                     bool parentChanged = false;
 
-                    if (_currMoveTargetNode != null && _currMoveTargetNode.Type != MMNodeType.InAddRight)
+                    if (_currMoveTargetNode != null && _currMoveTargetNode.Type != MMNodeType.Label)
                     {
                         EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<TrackMessageEvent>().Publish(LANVOTRA.Business.Enum.EventType.Event_DragNode_BeChild_Successed);
                         // A node cannot be dropped into its own subtree, which would make a cycle.
@@ -525,7 +524,7 @@ namespace GraphicsLayoutHelper
 
                     if (_currMoveTargetNode != null)
                     {
-                        if (_currMoveTargetNode.Type != MMNodeType.InAddRight)
+                        if (_currMoveTargetNode.Type != MMNodeType.Label)
                         {
                             ParentPage.ShowNodeMoveTipLable(_currMoveTargetNode);
                         }
@@ -850,7 +849,7 @@ namespace GraphicsLayoutHelper
             }
             if (!e.Control && e.KeyCode == Keys.Return)
             {
-                if (Type != MMNodeType.InAddRight)
+                if (Type != MMNodeType.Label)
                 {
                     e.Handled = true;
                     Editing = false;
@@ -1071,10 +1070,10 @@ namespace GraphicsLayoutHelper
                 {
                     switch (ParentPage.LayoutType)
                     {
-                        case Business.Enum.PageLayoutType.Right:
+                        case Business.Enum.PageLayoutType.VertiLayout:
                             _textBoxMaxWidth = 126;
                             break;
-                        case Business.Enum.PageLayoutType.Left:
+                        case Business.Enum.PageLayoutType.HoriLayout:
                             if (Level > 1)
                             {
                                 _textBoxMaxWidth = 200;
@@ -1084,7 +1083,7 @@ namespace GraphicsLayoutHelper
                                 _textBoxMaxWidth = 126;
                             }
                             break;
-                        case Business.Enum.PageLayoutType.BothSide:
+                        case Business.Enum.PageLayoutType.Classical:
                             if (Level > 1)
                             {
                                 _textBoxMaxWidth = 200;
@@ -1378,11 +1377,11 @@ namespace GraphicsLayoutHelper
             int maxW = 0;
             int maxH = 0;
             maxW = BackCtrl.Width;
-            if (ParentPage.LayoutType == Business.Enum.PageLayoutType.Left)
+            if (ParentPage.LayoutType == Business.Enum.PageLayoutType.HoriLayout)
             {
                 maxW = BackCtrl.Width + ExpendButton.Width;
             }
-            else if (ParentPage.LayoutType == Business.Enum.PageLayoutType.BothSide)
+            else if (ParentPage.LayoutType == Business.Enum.PageLayoutType.Classical)
             {
                 if (Level == 0)
                 {
@@ -1430,7 +1429,7 @@ namespace GraphicsLayoutHelper
 
             // The expand button for nodes on the left side sits before the box, so the box shifts
             // right to make room for it.
-            if (ParentPage.LayoutType == Business.Enum.PageLayoutType.BothSide && (Level != 0) && (ParentNode.Left > this.Left))
+            if (ParentPage.LayoutType == Business.Enum.PageLayoutType.Classical && (Level != 0) && (ParentNode.Left > this.Left))
             {
                 p1 = new Point(ExpendButton.Width, deltaH);
             }
@@ -1441,7 +1440,7 @@ namespace GraphicsLayoutHelper
 
             int textboxx = (BackCtrl.Width - TextBox.Width) / 2;
             int textboxy = BackCtrl.Top + BackCtrl.Padding.Top;
-            if (ParentPage.LayoutType == Business.Enum.PageLayoutType.BothSide)
+            if (ParentPage.LayoutType == Business.Enum.PageLayoutType.Classical)
             {
                 textboxx = BackCtrl.Location.X + (BackCtrl.Width - TextBox.Width) / 2;
             }
@@ -1473,7 +1472,7 @@ namespace GraphicsLayoutHelper
             //ExpendButton布局
             int expendX = 0;
             int expendY = 0;
-            if (ParentPage.LayoutType == Business.Enum.PageLayoutType.BothSide)
+            if (ParentPage.LayoutType == Business.Enum.PageLayoutType.Classical)
             {
                 // In the layouts handled here, the root hides the expand button. A node without
                 // children keeps its visibility but is placed at 0,0.
@@ -1499,7 +1498,7 @@ namespace GraphicsLayoutHelper
                     }
                 }
             }
-            else if (ParentPage.LayoutType == Business.Enum.PageLayoutType.Left)
+            else if (ParentPage.LayoutType == Business.Enum.PageLayoutType.HoriLayout)
             {
                 if (this.ParentNode == null)
                 {
@@ -1560,7 +1559,7 @@ namespace GraphicsLayoutHelper
             int w = x2 - x1 + 1;
             int h = y2 - y1 + 1;
 
-            if(this.PrintMgr.IsOnPrint && Childs.Count < 2)
+            if(PrintMgr.IsOnPrint && Childs.Count < 2)
             {
                 h += 20;
             }

@@ -5,7 +5,7 @@ using Infrastucture;
 using Business.BusinessModel;
 using Business.BusinessModel.Repository;
 using System.Windows.Forms;
-using Notify = Infrastucture.Notify;
+using Notify = GraphicsLayoutHelper.Notify;
 
 namespace GraphicsLayoutHelper
 {

@@ -1,4 +1,3 @@
-using DAL.Models;
 using Infrastucture;
 using System;
 using System.Collections.Generic;

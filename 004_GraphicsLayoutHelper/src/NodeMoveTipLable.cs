@@ -62,7 +62,7 @@ namespace GraphicsLayoutHelper
             int height = Height - DefPenWidth;
             Rectangle cltRect = new Rectangle(x, y, width, height);
             int radius = 6;
-            this.Region = new Region(Util.GetRoundRectanglePath(cltRect, radius));
+            this.Region = new Region(GraphicsHelp.GetRoundRectanglePath(cltRect, radius));
         }
 
         private System.Drawing.Drawing2D.GraphicsPath getBorderPath()
@@ -75,7 +75,7 @@ namespace GraphicsLayoutHelper
             int height = this.Height - 2 * DefPenWidth;
             Rectangle cltRect = new Rectangle(x, y, width, height);
             int radius = 6;
-            return Util.GetRoundRectanglePath(cltRect, radius);
+            return GraphicsHelp.GetRoundRectanglePath(cltRect, radius);
         }
 
         private System.Drawing.Drawing2D.GraphicsPath getFillPath()
@@ -88,7 +88,7 @@ namespace GraphicsLayoutHelper
             int height = this.Height - 4 * DefPenWidth;
             Rectangle cltRect = new Rectangle(x, y, width, height);
             int radius = 6;
-            return Util.GetRoundRectanglePath(cltRect, radius);
+            return GraphicsHelp.GetRoundRectanglePath(cltRect, radius);
         }
 
         private Pen getPen()

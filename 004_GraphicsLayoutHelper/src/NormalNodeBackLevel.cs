@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using Business.BusinessModel.Repository;
 using Infrastucture;
 using InfrastuctureForm;
-using Notify = Infrastucture.Notify;
+using Notify = GraphicsLayoutHelper.Notify;
 using Business.Enum;
 
 namespace GraphicsLayoutHelper
@@ -35,7 +35,7 @@ namespace GraphicsLayoutHelper
             TargetNode = targetNode;
             // Mouse handlers are attached only for editor clients. Elsewhere this control only
             // paints.
-            if (TargetNode != null && TargetNode.ParentPage.ClientType == ClientType.Editor)
+            if (TargetNode != null && TargetNode.ParentPage.ClientType == ClientType.Student)
             {
                 this.MouseDown += BackControl_MouseDown;
                 this.MouseMove += BackControl_MouseMove;
@@ -165,7 +165,7 @@ namespace GraphicsLayoutHelper
                 }
                 // Dropping onto a target that is not a structure node reparents the node. The
                 // target is then unfolded so the moved node stays visible.
-                if (_currMoveTargetNode != null && _currMoveTargetNode.Type != MMNodeType.StructureNode)
+                if (_currMoveTargetNode != null && _currMoveTargetNode.Type != MMNodeType.Label)
                 {
                     this.TargetNode.ParentNode.RemoveChildNode(this.TargetNode.Id);
                     _currMoveTargetNode.AddChildNode(this.TargetNode);
@@ -337,7 +337,7 @@ namespace GraphicsLayoutHelper
 
                     if (_currMoveTargetNode != null)
                     {
-                        if (_currMoveTargetNode.Type != MMNodeType.StructureNode)
+                        if (_currMoveTargetNode.Type != MMNodeType.Label)
                         {
                             this.TargetNode.ParentPage.ShowNodeMoveTipLable(_currMoveTargetNode);
                         }
@@ -437,7 +437,7 @@ namespace GraphicsLayoutHelper
         {
             // Hover borders appear only in the editor. Invalidate runs only on a real change, to
             // avoid a repaint on every mouse move.
-            if (ParentPage.ClientType != ClientType.Editor) return;
+            if (ParentPage.ClientType != ClientType.Student) return;
             if (this.IsMouseHover != value)
             {
                 this.IsMouseHover = value;
@@ -456,14 +456,14 @@ namespace GraphicsLayoutHelper
             int height = this.Height;
             int radius = this.GetRadius() + 1;
 
-            return Util.GetRoundRectanglePath(
+            return GraphicsHelp.GetRoundRectanglePath(
                 new Rectangle(x, y, width, height), radius);
 
         }
 
         public void SetRegion()
         {
-            GraphicsPath path = Util.GetRoundRectanglePath(this.ClientRectangle, this.GetRadius());
+            GraphicsPath path = GraphicsHelp.GetRoundRectanglePath(this.ClientRectangle, this.GetRadius());
             this.Region = new Region(path);
         }
 
@@ -501,7 +501,7 @@ namespace GraphicsLayoutHelper
             int height = this.Height - TopCtrlBorderWidth * 4 - 1;
 
 
-            return Util.GetRoundRectanglePath(new Rectangle(x, y, width, height), this.GetRadius());
+            return GraphicsHelp.GetRoundRectanglePath(new Rectangle(x, y, width, height), this.GetRadius());
         }
 
         bool _isMouseDown = false;

@@ -7,7 +7,7 @@ using Business.BusinessModel;
 using Business.Enum;
 using GuiLabs.Undo;
 using Infrastucture;
-using Notify = Infrastucture.Notify;
+using Notify = GraphicsLayoutHelper.Notify;
 
 namespace GraphicsLayoutHelper
 {
@@ -103,7 +103,7 @@ namespace GraphicsLayoutHelper
             // ShowPage finds the canvas by map alone, so it may show a canvas of a different
             // client type than the one just checked.
             ShowPage(mapModel);
-            if(clientType == ClientType.CLIENT_EDIT)
+            if(clientType == ClientType.Student)
             {
                 // Only edit mode creates zoom controls, so only edit mode switches which one is
                 // visible.
@@ -127,7 +127,7 @@ namespace GraphicsLayoutHelper
             {
                 _pages.Add(page);
             }
-            if (clientType == ClientType.CLIENT_EDIT)
+            if (clientType == ClientType.Student)
             {
                 // The zoom control is named after the map identifier. SelectScaleControl finds it
                 // by that name later.
@@ -270,7 +270,7 @@ namespace GraphicsLayoutHelper
                 EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<Notify.SetCurrPageScrollPos>().Publish(targetPage.MapModel);
                 // The font tool and the previous-page record are only updated for the mind-map
                 // client.
-                if (targetPage.ClientType == ClientType.CLIENT_MINDMAP)
+                if (targetPage.ClientType == ClientType.Student)
                 {
                     EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<Notify.SetFontToolTargetPage>().Publish(targetPage);
                     EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<Notify.RecordPrePageId>().Publish(targetPage.Id);
@@ -318,7 +318,7 @@ namespace GraphicsLayoutHelper
 
                 //设置滚动条到记录的位置
                 EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<Notify.SetCurrPageScrollPos>().Publish(targetPage.MapModel);
-                if (targetPage.ClientType == ClientType.CLIENT_MINDMAP)
+                if (targetPage.ClientType == ClientType.Student)
                 {
                     EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<Notify.SetFontToolTargetPage>().Publish(targetPage);
                     EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<Notify.RecordPrePageId>().Publish(targetPage.Id);
@@ -908,7 +908,7 @@ namespace GraphicsLayoutHelper
             RefreshPageTabState(sendTab);
             // In edit mode the page is shown directly. Other clients publish ShowPage so that a
             // listener can load the map first.
-            if (CurrClientType == ClientType.CLIENT_EDIT)
+            if (CurrClientType == ClientType.Student)
             {
                 ShowPage(sendTab.PageIndex);
             }

@@ -546,7 +546,7 @@ namespace GraphicsLayoutHelper {
 
             g.SmoothingMode = SmoothingMode.AntiAlias;
             // A radius of 100 exceeds the badge height, so the ends come out fully rounded.
-            GraphicsPath roundRect = Util.GetRoundRectanglePath(new Rectangle(originPosX, originPosY, width, height), d);
+            GraphicsPath roundRect = GraphicsHelp.GetRoundRectanglePath(new Rectangle(originPosX, originPosY, width, height), d);
             g.FillPath(new SolidBrush(color2), roundRect);
 
             int iconPosX = originPosX + pgSpace + 2;
@@ -647,7 +647,7 @@ namespace GraphicsLayoutHelper {
                     height = (int)strSize.Height + pgIconRBottom * 2;
                 }
                 Bitmap img = new Bitmap(width, height);
-                GraphicsPath roundRect = Util.GetRoundRectanglePath(new Rectangle(0, 0, width, height), d);
+                GraphicsPath roundRect = GraphicsHelp.GetRoundRectanglePath(new Rectangle(0, 0, width, height), d);
 
                 using (Graphics g = Graphics.FromImage(img)) {
                     g.SmoothingMode = SmoothingMode.AntiAlias;

@@ -1,7 +1,5 @@
-using Business.BusinessModel.Manager;
 using Business.BusinessModel.Model;
 using Business.Enum;
-using Business.Util;
 using System;
 using System.Configuration;
 using System.Drawing;
@@ -196,7 +194,7 @@ namespace GraphicsLayoutHelper
                 }
 
                 //自动显示阈值判断
-                if (!(node.Childs.Count == 1 || node.ParentPage.MapModel.lineType == MMLineType.LINE_CURVE))
+                if (!(node.Childs.Count == 1 || node.ParentPage.MapModel.lineType == MMLineType.Poly))
                 {
                     //子节点数大于1 并且 直线连接节点时 做判断，否则固定
                     if (needBiggerHeight(new Point(nodewidth / 2, 0), new Point(maxWidth / 2, currentNodeYGap)))
@@ -331,7 +329,7 @@ namespace GraphicsLayoutHelper
                     var p1 = node.ParentNode.ConnectLineStartPoint;
                     var p2 = node.ConnectLineEndPoint;
                     AccuratePathPoints(ref p1, ref p2, true);
-                    if (lineType == MMLineType.LINE_CURVE)
+                    if (lineType == MMLineType.Poly)
                     {
                         // Elbow line: goes down a third of the vertical distance, across, then
                         // down to the child.

@@ -12,5 +12,10 @@ namespace Business.Enum
         Recycle = 2,
         Guide = 3,
         Cloud = 4,
+        // Other platforms' clients: the pages test for them, this desktop program never creates them.
+        Mobile = 5,
+        Android = 6,
+        Wechat = 7,
+        Asp = 8,
     }
 }
