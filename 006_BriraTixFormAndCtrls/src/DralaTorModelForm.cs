@@ -105,50 +105,50 @@ namespace BriraTix.FormAndCtrls
             if (sender.Name.Equals("LayoutStyle1"))
             {
                 this._skinIndex = 0;
-                this._layoutType = PageLayoutType.ALLAROUND;
-                this._lineType = MMLineType.CURVE;
+                this._layoutType = PageLayoutType.Classical;
+                this._lineType = MMLineType.Curve;
             }
             if (sender.Name.Equals("LayoutStyle2"))
             {
                 this._skinIndex = 1;
-                this._layoutType = PageLayoutType.ALLAROUND;
-                this._lineType = MMLineType.CURVE;
+                this._layoutType = PageLayoutType.Classical;
+                this._lineType = MMLineType.Curve;
             }
             if (sender.Name.Equals("LayoutStyle3"))
             {
                 this._skinIndex = 2;
-                this._layoutType = PageLayoutType.ALLAROUND;
-                this._lineType = MMLineType.POLYLINE;
+                this._layoutType = PageLayoutType.Classical;
+                this._lineType = MMLineType.Poly;
             }
             if (sender.Name.Equals("LayoutStyle4"))
             {
                 this._skinIndex = 3;
-                this._layoutType = PageLayoutType.ALLAROUND;
-                this._lineType = MMLineType.POLYLINE;
+                this._layoutType = PageLayoutType.Classical;
+                this._lineType = MMLineType.Poly;
             }
             if (sender.Name.Equals("LayoutStyle5"))
             {
                 this._skinIndex = 4;
-                this._layoutType = PageLayoutType.RIGHT;
-                this._lineType = MMLineType.CURVED_LINE;
+                this._layoutType = PageLayoutType.HoriLayout;
+                this._lineType = MMLineType.Round;
             }
             if (sender.Name.Equals("LayoutStyle6"))
             {
                 this._skinIndex = 5;
-                this._layoutType = PageLayoutType.RIGHT;
-                this._lineType = MMLineType.CURVED_LINE;
+                this._layoutType = PageLayoutType.HoriLayout;
+                this._lineType = MMLineType.Round;
             }
             if (sender.Name.Equals("LayoutStyle7"))
             {
                 this._skinIndex = 6;
-                this._layoutType = PageLayoutType.LEFT;
-                this._lineType = MMLineType.BEZIER;
+                this._layoutType = PageLayoutType.VertiLayout;
+                this._lineType = MMLineType.Normal;
             }
             if (sender.Name.Equals("LayoutStyle8"))
             {
                 this._skinIndex = 7;
-                this._layoutType = PageLayoutType.LEFT;
-                this._lineType = MMLineType.BEZIER;
+                this._layoutType = PageLayoutType.VertiLayout;
+                this._lineType = MMLineType.Normal;
             }
         }
     }

@@ -1,5 +1,5 @@
 using GraphicsLayoutHelper;
-using GraphicsLayoutHelper.Notify;
+using static GraphicsLayoutHelper.Notify;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
