@@ -9,9 +9,7 @@ using Common;
 using DralaTorAPP.Inner;
 using DralaTorAPP.Properties;
 using BriraTix;
-using BriraTix.EventNames;
 using BriraTix.FormAndCtrls;
-using BriraTix.FormAndCtrls.CloudForm;
 using Microsoft.Practices.Prism.Events;
 using System;
 using System.Collections.Generic;
@@ -152,9 +150,9 @@ namespace DralaTorAPP
         {
             panel_loading1.Show();
             //刷新TreeView
-            WorkSpaceRepository workSpaceRepository = new WorkSpaceRepository(DataBaseType.SQLite);
-            MapRepository mapRepository = new MapRepository(DataBaseType.SQLite);
-            NodeRepository nodeRepository = new NodeRepository(DataBaseType.SQLite);
+            WorkSpaceRepository workSpaceRepository = new WorkSpaceRepository(DataBaseType.Temp);
+            MapRepository mapRepository = new MapRepository(DataBaseType.Temp);
+            NodeRepository nodeRepository = new NodeRepository(DataBaseType.Temp);
             
             List<WorkSpaceModel> workspacelist = new List<WorkSpaceModel>();
             List<MapModel> maplist =new List<MapModel>();
@@ -175,7 +173,7 @@ namespace DralaTorAPP
                 maplist = mapRepository.GetAll();
                 
                 //获取服务器工作空间所有数据
-                List<ProjectListItem> serverWorkSpaceList = ServerSessionUtil.RequestProjectList(ref msg);
+                List<Business.JsonData.Project> serverWorkSpaceList = ServerSessionUtil.RequestProjectList(ref msg);
                 //获取服务器所有文件
                 List<MapModel> serverMapList = ServerSessionUtil.RequestDataInfoList(User.Instance, new List<string>(), ref fileMsg).tfiles.ToModelList();
                 //需要更新的文件列表
@@ -238,7 +236,7 @@ namespace DralaTorAPP
                         string fileMsg2 = "";
 
                         // The status returned in fileMsg2 is not inspected.
-                        ServerSessionUtil.RequestFileList(fileLists, ref fileMsg2, ClientType.CloudPreview);
+                        ServerSessionUtil.RequestFileList(fileLists, ref fileMsg2, ClientType.Cloud);
                     }
 
                     // Re-read after the deletions and downloads. When fileMsg is not "200",
@@ -393,7 +391,7 @@ namespace DralaTorAPP
                 WorkSpaceModel workspace;
                 if (model != null)
                 {
-                    WorkSpaceRepository repository = new WorkSpaceRepository(DataBaseType.Server);
+                    WorkSpaceRepository repository = new WorkSpaceRepository(DataBaseType.Temp);
                     workspace = new WorkSpaceModel();
                     if (string.IsNullOrEmpty(model.parentIdentifier))
                     {
@@ -452,7 +450,7 @@ namespace DralaTorAPP
                                 {
                                     try
                                     {
-                                        MapRepository mapRepository = new MapRepository(DataBaseType.Server);
+                                        MapRepository mapRepository = new MapRepository(DataBaseType.Temp);
                                         MapModel parent = mapRepository.GetModel(model.parentIdentifier);
                                         if (parent != null)
                                         {
@@ -642,8 +640,8 @@ namespace DralaTorAPP
             var map = e.Node.Tag as MapModel;
             if (map != null)
             {
-                if (map.fileType == MMMapType.Map) {
-                    shell.ShowPage(map, ClientType.CloudPreview);
+                if (map.fileType == MMMapType.Item) {
+                    shell.ShowPage(map, ClientType.Cloud);
                 }
             }
         }
@@ -663,9 +661,9 @@ namespace DralaTorAPP
             var map = e.Node.Tag as MapModel;
             if (map != null)
             {
-                if (map.fileType == MMMapType.Map)
+                if (map.fileType == MMMapType.Item)
                 {
-                    shell.ShowPage(map, ClientType.CloudPreview);
+                    shell.ShowPage(map, ClientType.Cloud);
                 }
             }
         }

@@ -9,13 +9,11 @@ using GraphicsLayoutHelper;
 using Business.BusinessModel;
 using System.Collections.Generic;
 using BriraTix;
-using BriraTix.EventNames;
 using Business;
 using Infrastucture;
 using Infrastucture.EventNames;
 using Business.BusinessModel.Repository;
 using Business.ICloud;
-using BriraTix.ImportXML;
 using System.Drawing.Drawing2D;
 using Business.Enum;
 using BriraTix.FormAndCtrls;
@@ -26,7 +24,6 @@ using System.Timers;
 using DAL;
 using System.Configuration;
 using Timer = System.Windows.Forms.Timer;
-using LANVOTRA.Business.JsonObject;
 using System.Xml.Linq;
 using LANVOTRA.Business.Manager;
 using LANVOTRA.Business.Enum;
@@ -235,7 +232,7 @@ namespace DralaTorAPP
         /// </summary>
         private void label2_Click(object sender, EventArgs e)
         {
-            var repository = new WorkSpaceRepository(DatabaseType.DralaTorLocalModelDB);
+            var repository = new WorkSpaceRepository(DatabaseType.Normal);
 
             DralaTorMgr.GetInstance().SpaceModels.Clear();
             DralaTorMgr.GetInstance().SpaceModels = repository.GetAllWorkspaceModel();
@@ -244,7 +241,7 @@ namespace DralaTorAPP
 
             foreach (var item in DralaTorMgr.GetInstance().SpaceModels)
             {
-                LoadPageByWorkSpaceModel(item, ClientType.Desktop);
+                LoadPageByWorkSpaceModel(item, ClientType.Student);
             }
         }
 
@@ -349,7 +346,7 @@ namespace DralaTorAPP
         {
             try
             {
-                if (this._clientType == ClientType.Desktop)
+                if (this._clientType == ClientType.Student)
                 {
                     if (this._cloudWaitingForm != null && _cloudWaitingForm.IsDisposed == false)
                     {
@@ -424,7 +421,7 @@ namespace DralaTorAPP
         {
             EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<TrackMessageEvent>().Publish(EventType.Event_Create_File);
             TrackManager.Instance.RecordFile();
-            CreateFile(PageLayoutType.Vertical);
+            CreateFile(PageLayoutType.VertiLayout);
         }
 
         /// <summary>
@@ -435,14 +432,14 @@ namespace DralaTorAPP
         {
             if (this.MgrForTreeView.HasProjectNode())
             {
-                AddNewPage(pageLayoutType, MMMapType.Mind);
+                AddNewPage(pageLayoutType, MMMapType.Item);
             }
             else
             {
-                var model = new WorkSpaceRepository(DatabaseType.DralaTorLocalModelDB).CreateWorkSpaceModel(0, pageLayoutType, MMLineType.Default);
+                var model = new WorkSpaceRepository(DatabaseType.Normal).CreateWorkSpaceModel(0, pageLayoutType, MMLineType.Normal);
                 if (model != null)
                 {
-                    LoadPageByWorkSpaceModel(model, ClientType.Desktop);
+                    LoadPageByWorkSpaceModel(model, ClientType.Student);
                 }
                 else
                 {
@@ -462,14 +459,14 @@ namespace DralaTorAPP
 
             if (this.MgrForTreeView.HasProjectNode())
             {
-                AddNewPage(PageLayoutType.Vertical, MMMapType.Folder);
+                AddNewPage(PageLayoutType.VertiLayout, MMMapType.Group);
             }
             else
             {
-                var model = new WorkSpaceRepository(DatabaseType.DralaTorLocalModelDB).CreateFolderModel(0, PageLayoutType.Vertical, MMLineType.Default);
+                var model = new WorkSpaceRepository(DatabaseType.Normal).CreateFolderModel(0, PageLayoutType.VertiLayout, MMLineType.Normal);
                 if (model != null)
                 {
-                    LoadPageByWorkSpaceModel(model, ClientType.Desktop);
+                    LoadPageByWorkSpaceModel(model, ClientType.Student);
                 }
                 else
                 {
@@ -744,8 +741,8 @@ namespace DralaTorAPP
         private string GetAuthorName()
         {
             var returnValue = string.Empty;
-            var userInfo = Util.GetUserInfo();
-            var schoolInfoMode = Util.GetSchoolInfo();
+            var userInfo = BriraTix.Util.GetUserInfo();
+            var schoolInfoMode = BriraTix.Util.GetSchoolInfo();
 
             if (userInfo == null || schoolInfoMode == null)
             {
@@ -946,7 +943,7 @@ namespace DralaTorAPP
                 var state = "";
                 // This request runs synchronously on the UI thread, and the server status arrives
                 // through state.
-                List<ProjectListItem> projectList = ServerSessionUtil.RequestProjectList(ref state); //从服务器获取项目列表
+                List<Business.JsonData.Project> projectList = ServerSessionUtil.RequestProjectList(ref state); //从服务器获取项目列表
                 if (state == "200")
                 {
                     // A "200" reply with a null list means the account holds no projects.
@@ -972,7 +969,7 @@ namespace DralaTorAPP
                             this._cloudWaitingForm.TopMost = true;
 
                             var ids = form.GetSelectedSpaceModelIds();
-                            var list = new List<ProjectListItem>();
+                            var list = new List<Business.JsonData.Project>();
 
                             // Selected ids are matched against the fetched list. Each matching
                             // item is added once per selected id that equals its identifier.

@@ -2,7 +2,6 @@ using Business.BusinessModel;
 using Business.BusinessModel.Extension;
 using Business.BusinessModel.Repository;
 using Business.Enum;
-using Business.Export;
 using DAL;
 using GraphicsLayoutHelper;
 using Infrastucture;
@@ -41,7 +40,7 @@ namespace DralaTorAPP
             // The clone, not the dragged node, ends up in the tree, the lookup table and the
             // selection. The original is discarded by Remove.
             TreeNode TD_cloneNode = dragNode.Clone() as TreeNode;//克隆对象
-            MapRepository _mapDAL = new MapRepository(DatabaseType.SQLite);
+            MapRepository _mapDAL = new MapRepository(DatabaseType.Normal);
             if (dropTargetNode != null)
             {
                 if (!this.MgrForTreeView.CanDrag(dragNode, dropTargetNode))
@@ -113,7 +112,7 @@ namespace DralaTorAPP
                 //为内容地图
                 if (MD_mapModel.sourceNodeModel != null && !MD_mapModel.parentIdentifier.Equals(oldParentId))
                 {
-                    NodeRepository nodeRepository = new NodeRepository(DatabaseType.SQLite);
+                    NodeRepository nodeRepository = new NodeRepository(DatabaseType.Normal);
                     nodeRepository.RemoveContentMapModel(MD_mapModel, MD_mapModel.sourceNodeModel);
                     GraphCanvas canvas = this.MgrForPage.GetPage(MD_mapModel.identifier);
                     if (canvas != null && canvas.RootNode != null)
@@ -387,7 +386,7 @@ namespace DralaTorAPP
                 WorkSpaceModel spaceMode = GetWorkSpaceFromFile(path);
                 if (spaceMode != null)
                 {
-                    LoadPageByWorkSpaceModel(spaceMode, ClientType.Self);
+                    LoadPageByWorkSpaceModel(spaceMode, ClientType.Student);
                 }
             }
             catch (Exception ex)
@@ -506,7 +505,7 @@ namespace DralaTorAPP
             string tempPath = tempDir + "\\json";
             string tempImageDir = tempDir + "\\image";
             Directory.CreateDirectory(tempImageDir);
-            MapRepository mapRepository = new MapRepository(DatabaseType.SQLite);
+            MapRepository mapRepository = new MapRepository(DatabaseType.Normal);
             mapRepository.SaveAllImageToLocal(mapModel, tempImageDir);
             //需要取出所有的数据
             using (StreamWriter sw = File.CreateText(tempPath))
@@ -545,11 +544,11 @@ namespace DralaTorAPP
             {
                 return;
             }
-            MapRepository _mapDAL = new MapRepository(DatabaseType.SQLite);
+            MapRepository _mapDAL = new MapRepository(DatabaseType.Normal);
             // A root parent takes the new map directly. Any other map passes it to its own parent
             // file, so the new map becomes its sibling. A non-root map with no parent file adds
             // nothing.
-            if (parentModel.fileType == MMMapType.Root)
+            if (parentModel.fileType == MMMapType.Group)
             {
                 _mapDAL.AddSubModel(newMap, false, parentModel);
                 _mapDAL.SaveToDatabase(parentModel);
@@ -568,7 +567,7 @@ namespace DralaTorAPP
                     return;
                 }
             }
-            LoadPageByMapModel(newMap, false, ClientType.Self);
+            LoadPageByMapModel(newMap, false, ClientType.Student);
 
             this.MgrForTreeView.SetSelectNode(newMap.identifier);
         }
@@ -625,7 +624,7 @@ namespace DralaTorAPP
                         // 当再次导入同一导出文件时，选择继续，旧文件存储位置
                         case ActionResult.CreateNew:
                             MapModel rootFileModel = exportModel.ToModel();
-                            MapRepository mapRepository = new MapRepository(DatabaseType.SQLite);
+                            MapRepository mapRepository = new MapRepository(DatabaseType.Normal);
                             newSpaceModel = mapRepository.CopyAndCreateSpaceModel(rootFileModel, ZipPath.tempFilePath, true);
                             break;
                         case ActionResult.LoadCurrent:
@@ -639,7 +638,7 @@ namespace DralaTorAPP
             else
             {
                 MapModel rootFileModel = exportModel.ToModel();
-                MapRepository mapRepository = new MapRepository(DatabaseType.SQLite);
+                MapRepository mapRepository = new MapRepository(DatabaseType.Normal);
                 newSpaceModel = mapRepository.CopyAndCreateSpaceModel(rootFileModel, ZipPath.tempFilePath, true);
             }
             return newSpaceModel;
@@ -703,7 +702,7 @@ namespace DralaTorAPP
 
         private void BackgroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            RecycleRepository recycleRepository = new RecycleRepository(DatabaseType.SQLite);
+            RecycleRepository recycleRepository = new RecycleRepository(DatabaseType.Normal);
             List<RecycleRecord> records = recycleRepository.GetAll();
             LoadRecycleTreeView(records);
         }
@@ -722,13 +721,13 @@ namespace DralaTorAPP
                 bool isdataDelete = false;
                 // Records come from the SQLite store, but the recycled projects and maps are read
                 // from the old-data store.
-                DatabaseType database = DatabaseType.SQLiteOldData;
+                DatabaseType database = DatabaseType.Recycle;
                 _recycleTreeViewMgr.treeNodes = new List<TreeNode>();
                 if (records != null && records.Count > 0)
                 {
                     foreach (RecycleRecord record in records)
                     {
-                        if (record.type == RecycleRecordType.WorkSpace)
+                        if (record.type == RecycleRecordType.Project)
                         {
                             #region WorkSpace
                             WorkSpaceRepository _spaceDAL = new WorkSpaceRepository(database);
@@ -750,7 +749,7 @@ namespace DralaTorAPP
                             // afterwards.
                             if (rootMapModel == null)
                             {
-                                RecycleRepository deletrecycleRepository = new RecycleRepository(DatabaseType.SQLite);
+                                RecycleRepository deletrecycleRepository = new RecycleRepository(DatabaseType.Normal);
                                 deletrecycleRepository.DeleteByRecursion(record);
                                 isdataDelete = true;
                                 break;
@@ -844,20 +843,20 @@ namespace DralaTorAPP
                     if (mMMap == null) { return; }
                     // The owning project is looked up among open projects only.
                     WorkSpaceModel workSpaceModel = DralaTorMgr.GetInstance().SpaceModels.Find(w => w.identifier == mMMap.workSpaceIdentifier);
-                    MapRepository _mapDAL = new MapRepository(DatabaseType.SQLite);
+                    MapRepository _mapDAL = new MapRepository(DatabaseType.Normal);
                     if (workSpaceModel == null)
                     {
                         #region 恢复前工程已删除并且回收站里也不见了
                         // The project is gone, so the recycle record and the old-data copy are
                         // dropped. A new project is then built around the map, loaded and saved.
                         DeleteRecycleTreeNode(currentNode);
-                        RecycleRepository _recycleDAL = new RecycleRepository(DatabaseType.SQLite);
+                        RecycleRepository _recycleDAL = new RecycleRepository(DatabaseType.Normal);
                         _recycleDAL.DeleteByRecursion(_recycleDAL.GetModel(mMMap.identifier));
-                        MapRepository delmMapDAL = new MapRepository(DatabaseType.SQLiteOldData);
+                        MapRepository delmMapDAL = new MapRepository(DatabaseType.Recycle);
                         delmMapDAL.DeleteByRecursion(mMMap);
-                        WorkSpaceRepository _spaceDAL = new WorkSpaceRepository(DatabaseType.SQLite);
+                        WorkSpaceRepository _spaceDAL = new WorkSpaceRepository(DatabaseType.Normal);
                         workSpaceModel = _spaceDAL.CreateNewByMap(mMMap);
-                        LoadPageByWorkSpaceModel(workSpaceModel, ClientType.Self);
+                        LoadPageByWorkSpaceModel(workSpaceModel, ClientType.Student);
                         _spaceDAL.SaveData(workSpaceModel);
                         #endregion
                     }
@@ -881,9 +880,9 @@ namespace DralaTorAPP
                             parentModel = workSpaceModel.rootFileModel;
                         }
                         DeleteRecycleTreeNode(currentNode);
-                        RecycleRepository _recycleDAL = new RecycleRepository(DatabaseType.SQLite);
+                        RecycleRepository _recycleDAL = new RecycleRepository(DatabaseType.Normal);
                         _recycleDAL.DeleteByRecursion(_recycleDAL.GetModel(mMMap.identifier));
-                        MapRepository delmMapDAL = new MapRepository(DatabaseType.SQLiteOldData);
+                        MapRepository delmMapDAL = new MapRepository(DatabaseType.Recycle);
                         delmMapDAL.DeleteByRecursion(mMMap);
                         // Restoring into this window's project reloads the page as a recycle
                         // restore. For another project, its last open file is set and saved so
@@ -900,9 +899,9 @@ namespace DralaTorAPP
                             _mapDAL.AddSubModel(mMMap, true, parentModel);
                             _mapDAL.SaveData(mMMap);
                             workSpaceModel.lastOpenFileID = mMMap.identifier;
-                            WorkSpaceRepository _spaceDAL = new WorkSpaceRepository(DatabaseType.SQLite);
+                            WorkSpaceRepository _spaceDAL = new WorkSpaceRepository(DatabaseType.Normal);
                             _spaceDAL.SaveToDatabase(workSpaceModel);
-                            LoadPageByMapModel(mMMap, false, ClientType.Self);
+                            LoadPageByMapModel(mMMap, false, ClientType.Student);
                         }
                     }
                     UpdateProjectCount();
@@ -932,13 +931,13 @@ namespace DralaTorAPP
                     return;
                 }
                 DeleteRecycleTreeNode(treeNode);
-                LoadPageByMapModel(spaceModel.rootFileModel, false, ClientType.Self);
-                RecycleRepository _recycleDAL = new RecycleRepository(DatabaseType.SQLite);
+                LoadPageByMapModel(spaceModel.rootFileModel, false, ClientType.Student);
+                RecycleRepository _recycleDAL = new RecycleRepository(DatabaseType.Normal);
                 _recycleDAL.DeleteByRecursion(_recycleDAL.GetModel(spaceModel.identifier));
-                WorkSpaceRepository _spaceDAL = new WorkSpaceRepository(DatabaseType.SQLite);
+                WorkSpaceRepository _spaceDAL = new WorkSpaceRepository(DatabaseType.Normal);
                 // The project is saved to the live store before its old-data copy is removed.
                 _spaceDAL.SaveData(spaceModel);
-                WorkSpaceRepository _spaceDAL2 = new WorkSpaceRepository(DatabaseType.SQLiteOldData);
+                WorkSpaceRepository _spaceDAL2 = new WorkSpaceRepository(DatabaseType.Recycle);
                 _spaceDAL2.DeleteByRecursion(spaceModel);
                 UpdateProjectCount();
             }
@@ -960,7 +959,7 @@ namespace DralaTorAPP
                     throw new Exception();
                 if (ShowCompleteDelete())
                 {
-                    RecycleRepository _recycleDAL = new RecycleRepository(DatabaseType.SQLite);
+                    RecycleRepository _recycleDAL = new RecycleRepository(DatabaseType.Normal);
                     if (obj is WorkSpaceModel)
                     {
                         WorkSpaceModel spaceModel = obj as WorkSpaceModel;
@@ -968,12 +967,12 @@ namespace DralaTorAPP
                         // rows through the old-data one.
                         if (spaceModel.rootFileModel != null)
                         {
-                            MapRepository mapRepository = new MapRepository(DatabaseType.SQLite);
+                            MapRepository mapRepository = new MapRepository(DatabaseType.Normal);
                             mapRepository.DeleteAllImage(spaceModel.rootFileModel);
                         }
                         RecycleRecord record = _recycleDAL.GetModel(spaceModel.identifier);
                         _recycleDAL.DeleteByRecursion(record);
-                        WorkSpaceRepository _spaceDAL2 = new WorkSpaceRepository(DatabaseType.SQLiteOldData);
+                        WorkSpaceRepository _spaceDAL2 = new WorkSpaceRepository(DatabaseType.Recycle);
                         _spaceDAL2.DeleteByRecursion(spaceModel);
                     }
                     else if (obj is MapModel)
@@ -981,7 +980,7 @@ namespace DralaTorAPP
                         MapModel mapModel = obj as MapModel;
                         RecycleRecord record = _recycleDAL.GetModel(mapModel.identifier);
                         _recycleDAL.DeleteByRecursion(record);
-                        MapRepository _mapDAL = new MapRepository(DatabaseType.SQLiteOldData);
+                        MapRepository _mapDAL = new MapRepository(DatabaseType.Recycle);
                         // A map's images are deleted before its rows, both through the old-data
                         // repository.
                         _mapDAL.DeleteAllImage(mapModel);

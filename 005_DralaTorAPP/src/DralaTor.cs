@@ -10,12 +10,10 @@ using Business.BusinessModel;
 using Business.BusinessModel.Repository;
 using Common;
 using GraphicsLayoutHelper;
-using DralaTorAPP.Controls;
 using DralaTorAPP.Inner;
 using Business.Enum;
 using Business.JsonData;
 using CCWin.SkinControl;
-using LayoutHelper.SimilarTreeLayout;
 using DAL;
 using DralaTorAPP.Properties;
 using BriraTix;
@@ -42,15 +40,15 @@ namespace DralaTorAPP
                 _preShowPageids.Push(currPage.Id);
                 pictureBtn_Pre.Enabled = true;
             }
-            MapRepository repository = new MapRepository();
+            MapRepository repository = new MapRepository(DatabaseType.Normal);
             MapModel fatherMapModel = GetCurrGroupMap();
             MapModel newMapModel = repository.AddNewMapModelFromMap(fatherMapModel, 0, layoutType,
-                MMLineType.Lod, mapType, false);
-            if (mapType == MMMapType.DralaTorDocument)
+                MMLineType.Normal, mapType, false);
+            if (mapType == MMMapType.Group)
             {
                 newMapModel.name = "新建文件夹";
             }
-            else if (mapType == MMMapType.DralaTorMap)
+            else if (mapType == MMMapType.Item)
             {
                 newMapModel.name = "新建文件";
             }
@@ -59,16 +57,16 @@ namespace DralaTorAPP
             repository.SaveToDatabase(fatherMapModel);
             repository.SaveData(newMapModel);
             LoadTreeView(newMapModel);
-            LoadPageView(newMapModel, ClientType.UserClient);
+            LoadPageView(newMapModel, ClientType.Student);
             // A new folder starts in rename mode in the tree. A new map instead puts its root node
             // text in edit mode with the text selected.
-            if (newMapModel.fileType == MMMapType.DralaTorDocument)
+            if (newMapModel.fileType == MMMapType.Group)
             {
                 MgrForTreeView.GetTreeNode(newMapModel.identifier).BeginEdit();
             }
             MgrForTreeView.SetSelectNode(newMapModel.identifier);
             GraphCanvas currGraphCanvas = MgrForPage.GetCurrPage();
-            if (currGraphCanvas != null && newMapModel.fileType == MMMapType.DralaTorMap)
+            if (currGraphCanvas != null && newMapModel.fileType == MMMapType.Item)
             {
                 currGraphCanvas.Focus();
                 currGraphCanvas.RootNode.Editing = true;
@@ -135,7 +133,7 @@ namespace DralaTorAPP
                 }
 
                 DralaTorMgr.GetInstance().AddSpaceModel(spaceModel);
-                LoadPageByMapModel(spaceModel.rootFileModel, false, ClientType.UserClient);
+                LoadPageByMapModel(spaceModel.rootFileModel, false, ClientType.Student);
             }
         }
 
@@ -162,7 +160,7 @@ namespace DralaTorAPP
             }
             // Folders get no page. Their child maps are still loaded recursively when isLoadChild
             // is true.
-            if (mapModel.fileType != MMMapType.DralaTorDocument)
+            if (mapModel.fileType != MMMapType.Group)
             {
                 MgrForPage.CreatePageAndPageTab(mapModel, clientType);
                 pictureBtn_Narrow.Enabled = true;
@@ -245,11 +243,11 @@ namespace DralaTorAPP
             // position at the top, and a Level2 layout keeps the horizontal position at the left.
             if (node.Level == 0)
             {
-                if (page.LayoutType == PageLayoutType.MultipleLevel)
+                if (page.LayoutType == PageLayoutType.VertiLayout)
                 {
                     scrollY = 0;
                 }
-                else if (page.LayoutType == PageLayoutType.Level2)
+                else if (page.LayoutType == PageLayoutType.HoriLayout)
                 {
                     scrollX = 0;
                 }
@@ -288,7 +286,7 @@ namespace DralaTorAPP
         {
             int projectCount = DralaTorMgr.GetInstance().SpaceModels.Count;
             // The recycle count reads every recycled entry from the repository on each refresh.
-            int deleteCount = (new RecycleRepository()).GetAll().Count;
+            int deleteCount = (new RecycleRepository(DatabaseType.Normal)).GetAll().Count;
             label_recycleCount.Text = string.Format("({0})", deleteCount);
             lbl_projectCount.Text = string.Format("({0})", projectCount);
         }
@@ -298,23 +296,23 @@ namespace DralaTorAPP
         #region 界面功能
         public void ShowPage(string identfier)
         {
-            ShowPage(MgrForTreeView.GetMapModel(identfier), ClientType.UserClient);
+            ShowPage(MgrForTreeView.GetMapModel(identfier), ClientType.Student);
         }
 
         public void ShowPage(MapModel mapModel, ClientType clientType)
         {
             try
             {
-                if (clientType == ClientType.UserClient)
+                if (clientType == ClientType.Student)
                 {
                     label5.Visible = false;
                 }
-                else if (clientType == ClientType.RendaNexClientRecycle)
+                else if (clientType == ClientType.Recycle)
                 {
                     label5.Visible = true;
                     label5.Text = "当前处于回收站文件查看模式";
                 }
-                else if (clientType == ClientType.RendaNexServerClient)
+                else if (clientType == ClientType.Cloud)
                 {
                     label5.Visible = true;
                     label5.Text = "当前处于云端文件查看模式";
@@ -337,7 +335,7 @@ namespace DralaTorAPP
                 #region 同时更新树与页面
                 TreeNode node = null;
                 //回收站和程序界面需要做的事情
-                if (clientType == ClientType.RendaNexClientRecycle)//如果是回收站界面就更改回收站界面树
+                if (clientType == ClientType.Recycle)//如果是回收站界面就更改回收站界面树
                 {
                     node = _recycleTreeViewMgr.GetTreeNode(mapModel.identifier);
                     if (tv_localRecycle.SelectedNode != node)
@@ -345,7 +343,7 @@ namespace DralaTorAPP
                         tv_localRecycle.SelectedNode = node;
                     }
                 }
-                else if (clientType == ClientType.UserClient)
+                else if (clientType == ClientType.Student)
                 {
                     node = MgrForTreeView.GetTreeNode(mapModel.identifier);
                     if (FileTreeView.SelectedNode != node)
@@ -359,15 +357,15 @@ namespace DralaTorAPP
 
                 #endregion
 
-                if (mapModel.fileType != MMMapType.DralaTorDocument)
+                if (mapModel.fileType != MMMapType.Group)
                 {
                     // Only user and client views record history. Only the user client changes the
                     // current project and saves lastOpenFileID, so recycle-bin and cloud views
                     // never change the saved session.
-                    if (clientType == ClientType.UserClient || clientType == ClientType.RendaNexClient)
+                    if (clientType == ClientType.Student || clientType == ClientType.Cloud)
                     {
                         RecordPrePageId(mapModel.identifier);
-                        if (clientType == ClientType.UserClient)
+                        if (clientType == ClientType.Student)
                         {
                             SkinTool.ReflushView(mapModel);//文件变化后通过这里来显示颜色
                             //将显示的脑图模型的项目设置为当前的项目，以便设置当前脑图的样式
@@ -378,7 +376,7 @@ namespace DralaTorAPP
                             if (CurrSpaceModel != null)
                             {
                                 CurrSpaceModel.lastOpenFileID = mapModel.identifier;
-                                new WorkSpaceRepository().SaveToDatabase(CurrSpaceModel);
+                                new WorkSpaceRepository(DatabaseType.Normal).SaveToDatabase(CurrSpaceModel);
                             }
 
                             #endregion
@@ -466,7 +464,7 @@ namespace DralaTorAPP
 
                 if (mapModel != null)
                 {
-                    MapRepository mapRepository = new MapRepository();
+                    MapRepository mapRepository = new MapRepository(DatabaseType.Normal);
                     //匹配contentmodel，删除相应的文件夹
                     mapRepository.DeleteAllImage(mapModel);
                     // A non-root map is recycled and then deleted recursively from the database,
@@ -476,7 +474,7 @@ namespace DralaTorAPP
                     if (!mapModel.IsRootMap)//如果不是根目录
                     {
                         //先将数据放入回收站的配置表，再把数据从配置表里面删除
-                        RecycleRepository recycleRepository = new RecycleRepository();
+                        RecycleRepository recycleRepository = new RecycleRepository(DatabaseType.Normal);
                         recycleRepository.RecycleData(mapModel);
                         mapRepository.DeleteByRecursion(mapModel);
                         //找到原本父脑图里面的子脑图资源表进行相应的调整
@@ -487,7 +485,7 @@ namespace DralaTorAPP
 
                         if (mapModel.sourceNodeModel != null)
                         {
-                            new NodeRepository().RemoveContentMapModel(mapModel, mapModel.sourceNodeModel);
+                            new NodeRepository(DatabaseType.Normal).RemoveContentMapModel(mapModel, mapModel.sourceNodeModel);
                         }
                     }
                     else
@@ -501,7 +499,7 @@ namespace DralaTorAPP
                             CurrSpaceModel = null;
                         }
                         //删除在数据库中的空间模型就无法恢复，所以改在数据库中把数据清除，把工作空间配置文件的数据也放到回收站配置文件中
-                        RecycleRepository recycleRepository = new RecycleRepository();
+                        RecycleRepository recycleRepository = new RecycleRepository(DatabaseType.Normal);
                         recycleRepository.RecycleData(mapModel.WorkSpaceModel);
                     }
                 }
@@ -538,7 +536,7 @@ namespace DralaTorAPP
                 {
                     fatherMapModel = next.Tag as MapModel;
                 }
-                if (fatherMapModel != null && fatherMapModel.fileType != MMMapType.DralaTorDocument)
+                if (fatherMapModel != null && fatherMapModel.fileType != MMMapType.Group)
                 {
                     newShowPageid = fatherMapModel.identifier;
                 }
@@ -700,7 +698,7 @@ namespace DralaTorAPP
         {
             // The root client gets no tree menu, so null is returned and the caller must allow for
             // that.
-            if (MgrForPage.CurrClientType == ClientType.RootClient)
+            if (MgrForPage.CurrClientType == ClientType.Guide)
             {
                 return null;
             }
@@ -977,7 +975,7 @@ namespace DralaTorAPP
                 // The renamed project is re-registered with the manager and saved, so the manager
                 // and the database hold the same name.
                 DralaTorMgr.GetInstance().AddSpaceModel(CurrSpaceModel);
-                new WorkSpaceRepository().SaveToDatabase(CurrSpaceModel);
+                new WorkSpaceRepository(DatabaseType.Normal).SaveToDatabase(CurrSpaceModel);
             }
         }
 

@@ -2,10 +2,8 @@ using Business;
 using Business.BusinessModel;
 using Business.BusinessModel.Extension;
 using Business.BusinessModel.Model;
-using Business.BusinessModel.Model.PersonalSetting;
 using Business.BusinessModel.Repository;
 using Business.Enum;
-using Business.Export;
 using Business.ICloud;
 using Business.JsonData;
 using Common;
@@ -13,20 +11,9 @@ using CCWin;
 using DAL;
 using GraphicsLayoutHelper;
 using Infrastucture;
-using Infrastucture.Mgr;
-using LayoutHelper;
-using LayoutHelper.Layout;
-using LayoutHelper.Layout.Point;
-using LayoutHelper.Selection;
-using DralaTorAPP.Enum;
 using DralaTorAPP.Inner;
-using DralaTorAPP.UI;
-using DralaTorAPP.UI.Tabbar;
-using DralaTorAPP.UI.TopNav;
-using DralaTorAPP.UI.TrendInfo;
 using BriraTix;
 using BriraTix.FormAndCtrls;
-using BriraTix.NewMessageMgr;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -42,7 +29,7 @@ namespace DralaTorAPP
 {
     public partial class DralaTor : CCSkinMain
     {
-        private void DownloadDataFromServer(User user, List<ProjectListItem> downLoadProjects)
+        private void DownloadDataFromServer(User user, List<Business.JsonData.Project> downLoadProjects)
         {
             try
             {
@@ -52,7 +39,7 @@ namespace DralaTorAPP
                 // The server status is returned through code as a string, for example "200". Any
                 // value other than the ones checked below falls through to the generic
                 // system-error message.
-                List<WorkSpaceModel> workSpaceModels = ServerSessionUtil.RequestProjectData(downLoadProjects, ref code, Business.Enum.ClientType.Client);
+                List<WorkSpaceModel> workSpaceModels = ServerSessionUtil.RequestProjectData(downLoadProjects, ref code, Business.Enum.ClientType.Student);
 
                 if (code.Equals("200"))
                 {
@@ -372,7 +359,7 @@ namespace DralaTorAPP
                 page.LoadPageCtrlOrgInfo();
 
                 // Already at the maximum means nothing happens and the buttons keep their state.
-                if (Util.FloatEqual(page.RotateRatio, DefMaxRotateRatio) == false)
+                if (BriraTix.Util.FloatEqual(page.RotateRatio, DefMaxRotateRatio) == false)
                 {
                     this.pictureBtn_Enlarge.Enabled = true;
                     this.pictureBtn_Narrow.Enabled = true;
@@ -397,7 +384,7 @@ namespace DralaTorAPP
                     page.DrawConnectPaths();
                     page.IsOnRotate = false;
 
-                    if (Util.FloatEqual(page.RotateRatio, DefMaxRotateRatio))
+                    if (BriraTix.Util.FloatEqual(page.RotateRatio, DefMaxRotateRatio))
                     {
                         this.pictureBtn_Enlarge.Enabled = false;
                         updateViewMenuEnlargeBtnState(false);
@@ -427,7 +414,7 @@ namespace DralaTorAPP
             {
                 page.LoadPageCtrlOrgInfo();
 
-                if (Util.FloatEqual(page.RotateRatio, DefMinRotateRatio) == false)
+                if (BriraTix.Util.FloatEqual(page.RotateRatio, DefMinRotateRatio) == false)
                 {
                     pictureBtn_Enlarge.Enabled = true;
                     pictureBtn_Narrow.Enabled = true;
@@ -450,7 +437,7 @@ namespace DralaTorAPP
                     page.DrawConnectPaths();
                     page.IsOnRotate = false;
 
-                    if (Util.FloatEqual(page.RotateRatio, DefMinRotateRatio))
+                    if (BriraTix.Util.FloatEqual(page.RotateRatio, DefMinRotateRatio))
                     {
                         pictureBtn_Narrow.Enabled = false;
                         updateViewMenuNarrowBtnState(false);
@@ -632,7 +619,7 @@ namespace DralaTorAPP
                 MapModel map = e.Node.Tag as MapModel;
 
                 // Only document maps open a page on a single click; folders just become selected.
-                if (map != null && map.fileType == MMMapType.Document)
+                if (map != null && map.fileType == MMMapType.Item)
                 {
                     ShowPage(map, this._clientType);
                 }
@@ -650,7 +637,7 @@ namespace DralaTorAPP
                 {
                     map.name = e.Label;
 
-                    MapRepository mapRepository = new MapRepository(DatabaseType.LocalStorage);
+                    MapRepository mapRepository = new MapRepository(DatabaseType.Normal);
 
                     mapRepository.SaveToDatabase(map);
 
@@ -734,7 +721,7 @@ namespace DralaTorAPP
             if (map.expanded != e.Node.IsExpanded)
             {
                 map.expanded = e.Node.IsExpanded;
-                new MapRepository(DatabaseType.LocalStorage).SaveToDatabase(map);
+                new MapRepository(DatabaseType.Normal).SaveToDatabase(map);
             }
         }
 
@@ -750,7 +737,7 @@ namespace DralaTorAPP
             {
                 map.expanded = e.Node.IsExpanded;
 
-                new MapRepository(DatabaseType.LocalStorage).SaveToDatabase(map);
+                new MapRepository(DatabaseType.Normal).SaveToDatabase(map);
             }
         }
 
@@ -789,15 +776,15 @@ namespace DralaTorAPP
             // action only.
             if (!this._isClickInTreeViewBlank)
             {
-                this.AddNewPage(Business.Enum.PageLayoutType.Vertical, MMMapType.Folder);
+                this.AddNewPage(Business.Enum.PageLayoutType.VertiLayout, MMMapType.Group);
             }
             else
             {
-                Business.BusinessModel.Repository.WorkSpaceRepository repository = new Business.BusinessModel.Repository.WorkSpaceRepository(DatabaseType.LocalStorage);
-                WorkSpaceModel space = repository.CreateFolderModel(LANVOTRA.Business.Enum.DataStatus.Insert, Business.Enum.PageLayoutType.Vertical, Business.Enum.MMLineType.Curve2);
+                Business.BusinessModel.Repository.WorkSpaceRepository repository = new Business.BusinessModel.Repository.WorkSpaceRepository(DatabaseType.Normal);
+                WorkSpaceModel space = repository.CreateFolderModel(0, Business.Enum.PageLayoutType.VertiLayout, Business.Enum.MMLineType.Curve);
                 if (space != null)
                 {
-                    LoadPageByWorkSpaceModel(space, Business.Enum.ClientType.Client);
+                    LoadPageByWorkSpaceModel(space, Business.Enum.ClientType.Student);
                 }
                 else
                 {
@@ -811,7 +798,7 @@ namespace DralaTorAPP
         // 添加水平幂簿图；
         private void item_AddHoriDralaTor_Click(object sender, EventArgs e)
         {
-            CreateNewProject(Business.Enum.PageLayoutType.Horizontal);
+            CreateNewProject(Business.Enum.PageLayoutType.HoriLayout);
         }
 
         /// <summary>
@@ -824,15 +811,15 @@ namespace DralaTorAPP
 
             if (!this._isClickInTreeViewBlank)
             {
-                this.AddNewPage(pageLayoutType, MMMapType.Document);
+                this.AddNewPage(pageLayoutType, MMMapType.Item);
             }
             else
             {
-                Business.BusinessModel.Repository.WorkSpaceRepository repository = new Business.BusinessModel.Repository.WorkSpaceRepository(DatabaseType.LocalStorage);
-                WorkSpaceModel workSpace = repository.CreateWorkSpaceModel(LANVOTRA.Business.Enum.DataStatus.Insert, pageLayoutType, Business.Enum.MMLineType.Curve2);
+                Business.BusinessModel.Repository.WorkSpaceRepository repository = new Business.BusinessModel.Repository.WorkSpaceRepository(DatabaseType.Normal);
+                WorkSpaceModel workSpace = repository.CreateWorkSpaceModel(0, pageLayoutType, Business.Enum.MMLineType.Curve);
                 if (workSpace != null)
                 {
-                    LoadPageByWorkSpaceModel(workSpace, Business.Enum.ClientType.Client);
+                    LoadPageByWorkSpaceModel(workSpace, Business.Enum.ClientType.Student);
                 }
                 else
                 {
@@ -845,7 +832,7 @@ namespace DralaTorAPP
         // 添加垂直幂簿图；
         private void item_AddVertiDralaTor_Click(object sender, EventArgs e)
         {
-            CreateNewProject(Business.Enum.PageLayoutType.Vertical);
+            CreateNewProject(Business.Enum.PageLayoutType.VertiLayout);
         }
 
         private void item_Copy_Click(object sender, EventArgs e)
@@ -861,7 +848,7 @@ namespace DralaTorAPP
                 // pasting twice gives two separate maps with their own identity.
                 this._isCopyProject = copyMap.IsRootMap;
 
-                MapRepository mapRepository = new MapRepository(DatabaseType.LocalStorage);
+                MapRepository mapRepository = new MapRepository(DatabaseType.Normal);
 
                 MapModel map = mapRepository.CopyMapModel(copyMap, false);
 
@@ -874,7 +861,7 @@ namespace DralaTorAPP
 
         private void item_Paste_Click(object sender, EventArgs e)
         {
-            MapRepository mapRepository = new MapRepository(DatabaseType.LocalStorage);
+            MapRepository mapRepository = new MapRepository(DatabaseType.Normal);
 
             if (PasteBoard.DefaultPasteBoard().pasteMapModels.Count <= 0)
             {
@@ -904,12 +891,12 @@ namespace DralaTorAPP
             else
             {
                 // With no selection, the pasted map's whole workspace is copied as a new project.
-                Business.BusinessModel.Repository.WorkSpaceRepository workSpaceRepository = new Business.BusinessModel.Repository.WorkSpaceRepository(DatabaseType.LocalStorage);
+                Business.BusinessModel.Repository.WorkSpaceRepository workSpaceRepository = new Business.BusinessModel.Repository.WorkSpaceRepository(DatabaseType.Normal);
                 WorkSpaceModel space = workSpaceRepository.CopyWorkSpaceModel(copyMap.WorkSpaceModel, false);
                 workSpaceRepository.SaveData(space);
             }
 
-            LoadPageByMapModel(copyMap, false, Business.Enum.ClientType.Client);
+            LoadPageByMapModel(copyMap, false, Business.Enum.ClientType.Student);
         }
 
         private void item_ExpendAllNode_Click(object sender, EventArgs e)
@@ -932,7 +919,7 @@ namespace DralaTorAPP
             {
                 MMMapExportModel exportModel = GetExportModelFromFile(openFileDialog.FileName);
 
-                MapRepository mapRepsoitory = new MapRepository(DatabaseType.LocalStorage);
+                MapRepository mapRepsoitory = new MapRepository(DatabaseType.Normal);
                 // An imported map whose identifier already exists locally asks the user first.
                 // Continue imports a fresh copy with new identity, and the other choice opens the
                 // existing space instead.

@@ -171,7 +171,7 @@ namespace Business.JsonData
                     // Map links are built after all node links, so the root node's children are
                     // already attached when GetAllNodes runs.
                     NodeModel rootNode = nodes.Find(s => s.identifier.Equals(map.rootNodeIdentifier));
-
+                    if (rootNode == null) continue;
                     rootNode.MapModel = map;
                     map.RootNodeModel = rootNode;
                     map.NodeModels = rootNode.GetAllNodes();

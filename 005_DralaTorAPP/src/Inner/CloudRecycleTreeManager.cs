@@ -4,10 +4,8 @@ using Business.Enum;
 using Common;
 using DralaTorAPP;
 using DralaTorAPP.Inner;
-using Microsoft.Samples.CustomControls;
 using System.Windows.Forms;
 using System.Drawing;
-using TreeViewHelper;
 using GraphicsLayoutHelper;
 using Business;
 
@@ -98,13 +96,13 @@ namespace DralaTorAPP.Inner
             node.Text = mapModel.name;
             node.Tag = mapModel;
 
-            if (mapModel.fileType == MMMapType.Folder)
+            if (mapModel.fileType == MMMapType.Group)
             {
                 node.ImageIndex = FolderTreeViewNodeImageIndex;
                 node.SelectedImageIndex = FolderTreeViewNodeImageIndex;
                 node.NodeFont = defFolderNodeFont;
             }
-            else if (mapModel.fileType == MMMapType.Map)
+            else if (mapModel.fileType == MMMapType.Item)
             {
                 node.ImageIndex = NormalTreeViewNodeImageIndex;
                 node.SelectedImageIndex = NormalTreeViewNodeClickImageIndex;

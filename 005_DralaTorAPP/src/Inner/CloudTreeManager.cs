@@ -67,13 +67,13 @@ namespace DralaTorAPP.Inner
         {
             var node = new TreeNode();
 
-            if (mapModel.fileType == MMMapType.Folder)
+            if (mapModel.fileType == MMMapType.Group)
             {
                 node.ImageIndex = FolderTreeViewNodeImageIndex;
                 node.SelectedImageIndex = FolderTreeViewNodeImageIndex;
                 node.NodeFont = defFolderNodeFont;
             }
-            else if (mapModel.fileType == MMMapType.Map)
+            else if (mapModel.fileType == MMMapType.Item)
             {
                 node.ImageIndex = NormalTreeViewNodeImageIndex;
                 node.SelectedImageIndex = NormalTreeViewNodeClickImageIndex;

@@ -58,11 +58,11 @@ namespace DralaTorAPP.Inner
             if (modelForm.ShowDialog() == DialogResult.OK)
             {
                 EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<TrackMessageEvent>().Publish(EventType.Event_ChooseModel_ClickBtn);
-                WorkSpaceRepository _spaceRepository = new WorkSpaceRepository(DatabaseType.SQLITE_CSharp);
+                WorkSpaceRepository _spaceRepository = new WorkSpaceRepository(DatabaseType.Normal);
                 WorkSpaceModel newspaceModel = _spaceRepository.CreateWorkSpaceModel(modelForm.SkinIndex, modelForm.LayoutType, modelForm.LineType);
                 if (newspaceModel != null)
                 {                    
-                    DralaTor _dralator = CreateNewDralaTor(newspaceModel, ClientType.ELearn);
+                    DralaTor _dralator = CreateNewDralaTor(newspaceModel, ClientType.Student);
                     if (_dralator != null)
                     {
                         // On first launch Application.Run makes this window the main form and
@@ -98,7 +98,7 @@ namespace DralaTorAPP.Inner
             // an unreadable file.
             try
             {
-                DralaTor _dralaTor = new DralaTor(ClientType.ELearn);
+                DralaTor _dralaTor = new DralaTor(ClientType.Student);
                 WorkSpaceModel _spaceModel = _dralaTor.GetWorkSpaceFromFile(filePath);
                 if (_spaceModel == null)
                 {
@@ -151,7 +151,7 @@ namespace DralaTorAPP.Inner
             if (!_spaceModels.Contains(spaceModel)) return;//未存在
             _spaceModels.Remove(spaceModel);
             //从数据库中删除
-            WorkSpaceRepository _spaceRepo = new WorkSpaceRepository(DatabaseType.SQLITE_CSharp);
+            WorkSpaceRepository _spaceRepo = new WorkSpaceRepository(DatabaseType.Normal);
             _spaceRepo.DeleteByRecursion(spaceModel);
         }
         /// <summary>
@@ -263,7 +263,7 @@ namespace DralaTorAPP.Inner
                     return dralaTor;
                 }
             }
-            return CreateNewDralaTor(spaceModel, ClientType.ELearn);
+            return CreateNewDralaTor(spaceModel, ClientType.Student);
         }
 
         public WorkSpaceModel GetWorkSpaceModel(string id)
@@ -274,7 +274,7 @@ namespace DralaTorAPP.Inner
                 if (spaceModel.identifier.Equals(id))
                     return spaceModel;
             }
-            WorkSpaceRepository _spaceRepository = new WorkSpaceRepository(DatabaseType.SQLITE_CSharp);
+            WorkSpaceRepository _spaceRepository = new WorkSpaceRepository(DatabaseType.Normal);
             return _spaceRepository.GetWorkSpaceModel(id);
         }
 

@@ -7,10 +7,8 @@ using Business;
 using Business.BusinessModel;
 using Business.Enum;
 using Common;
-using Common.Enum;
 using GraphicsLayoutHelper;
 using Newtonsoft.Json.Serialization;
-using TreeViewHelper;
 
 namespace DralaTorAPP.Inner
 {
@@ -92,13 +90,13 @@ namespace DralaTorAPP.Inner
         {
             var node = new TreeNode();
 
-            if (mapModel.fileType == MMMapType.Folder)
+            if (mapModel.fileType == MMMapType.Group)
             {
                 node.ImageIndex = FolderTreeViewNodeImageIndex;
                 node.SelectedImageIndex = FolderTreeViewNodeImageIndex;
                 node.NodeFont = defFolderNodeFont;
             }
-            else if (mapModel.fileType == MMMapType.Map)
+            else if (mapModel.fileType == MMMapType.Item)
             {
                 node.ImageIndex = NormalTreeViewNodeImageIndex;
                 node.SelectedImageIndex = NormalTreeViewNodeClickImageIndex;
@@ -203,7 +201,7 @@ namespace DralaTorAPP.Inner
             if (map == null)
                 return false;
 
-            return map.fileType == MMMapType.Folder;
+            return map.fileType == MMMapType.Group;
         }
 
         public void Clear()

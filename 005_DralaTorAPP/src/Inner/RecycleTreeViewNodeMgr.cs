@@ -124,13 +124,13 @@ namespace DralaTorAPP.Inner
             node.Text = mapModel.name;
             node.Tag = mapModel;
 
-            if (mapModel.fileType == Business.Enum.MMMapType.Directory)
+            if (mapModel.fileType == Business.Enum.MMMapType.Group)
             {
                 node.ImageIndex = FolderTreeViewNodeImageIndex;
                 node.SelectedImageIndex = FolderTreeViewNodeImageIndex;
                 node.NodeFont = defFolderNodeFont;
             }
-            else if (mapModel.fileType == Business.Enum.MMMapType.Normal)
+            else if (mapModel.fileType == Business.Enum.MMMapType.Item)
             {
                 node.ImageIndex = NormalTreeViewNodeImageIndex;
                 node.SelectedImageIndex = NormalTreeViewNodeClickImageIndex;

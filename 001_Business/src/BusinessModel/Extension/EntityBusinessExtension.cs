@@ -97,9 +97,8 @@ namespace Business.BusinessModel.Extension
             mapModel.lineType = (MMLineType)source.lineType;
             mapModel.name = source.name;
             mapModel.parentIdentifier = source.parentIdentifier;
-            // A null column gives an empty list, but an empty string splits to a list holding one
-            // empty entry.
-            mapModel.childsIdentifiers = source.childsIdentifiers == null ? new List<string>() : source.childsIdentifiers.Split(',').ToList();
+            // A null or empty column (ToTable writes an empty list as "") gives an empty list.
+            mapModel.childsIdentifiers = string.IsNullOrEmpty(source.childsIdentifiers) ? new List<string>() : source.childsIdentifiers.Split(',').ToList();
             mapModel.expanded = source.expanded;
             mapModel.fileType = (MMMapType)source.fileType;
             mapModel.skinIndex = source.skinIndex;

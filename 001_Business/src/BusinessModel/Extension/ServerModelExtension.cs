@@ -67,6 +67,16 @@ namespace Business.BusinessModel.Extension
             return sourceList.Select(s => s.ToModel()).ToList();
         }
 
+        public static List<WorkSpaceModel> ToModelList(this List<ServerSpaceModel> sourceList)
+        {
+            return sourceList.Select(s => s.ToModel()).ToList();
+        }
+
+        public static List<MapModel> ToModelList(this List<ServerMapModel> sourceList)
+        {
+            return sourceList.Select(s => s.ToModel()).ToList();
+        }
+
         public static List<ServerSpaceModel> ToEntityList(this List<WorkSpaceModel> sourceList)
         {
             return sourceList.Select(s => new ServerSpaceModel { identifier = s.identifier, name = s.name, rootFileIdentifier = s.rootFileIdentifier, lastOpenFileID = s.lastOpenFileID }).ToList();

@@ -9,7 +9,7 @@ namespace Business.BusinessModel
     /// </summary>
     public class NodeModel
     {
-        public string identifier { get; set; }
+        public string identifier { get; set; } = System.Guid.NewGuid().ToString();
         public string sourceIdentifier { get; set; }
         public string parentIdentifier { get; set; }
         public string mapIdentifier { get; set; }

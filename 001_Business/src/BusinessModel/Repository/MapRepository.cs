@@ -334,7 +334,7 @@ namespace Business.BusinessModel.Repository
                 {
                     if (childMapNodes.Find(m => m.identifier.Equals(childFileModel.identifier)) == null)
                     {
-                        MapModel childMap=CopyMapModel(childFileModel,saveToDatabase);
+                        MapModel childMap=CopyMapModel(childFileModel,false);
                         AddSubModel(childMap, false, tm);
                     }
                 }
@@ -343,10 +343,9 @@ namespace Business.BusinessModel.Repository
                 {
                     // Makes sure the node copy can reach its source map before copying.
                     rootNodeModel.MapModel = mapModel;
-                    NodeModel tn = rp.CopyNodeModel(rootNodeModel, saveToDatabase);
+                    NodeModel tn = rp.CopyNodeModel(rootNodeModel, false);
 
-                    tn.MapModel = tm;
-                    tn.mapIdentifier = tm.identifier;
+                    tn.GetAllNodes().ForEach(n => { n.MapModel = tm; n.mapIdentifier = tm.identifier; });
                     tm.RootNodeModel = tn;
                     tm.rootNodeIdentifier = tn.identifier;
 
@@ -359,11 +358,11 @@ namespace Business.BusinessModel.Repository
                         AddSubModel(cilidMap, false, tm);
                     }
                 }
-                // Only this new map is saved here. Its child maps were attached with saveData
-                // false and are not saved by this call.
+                // Nothing is saved until the copy is complete; then the new map is saved with its
+                // child maps and node trees.
                 if (saveToDatabase)
                 {
-                    SaveToDatabase(tm);
+                    SaveData(tm);
                 }
                 return tm;
             }

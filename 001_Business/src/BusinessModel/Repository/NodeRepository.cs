@@ -716,8 +716,7 @@ namespace Business.BusinessModel.Repository
 
         #region 节点SubnodeModel，删除与添加
         /// <summary>
-        /// Reorders or reparents source under parentModel. This method leaves
-        /// source.ParentNodeModel and parentIdentifier as they were.
+        /// Reorders or reparents source under parentModel.
         /// </summary>
         public void MoveToParentModel(NodeModel parentModel, NodeIndex nodeIndex, bool saveData, NodeModel source)
         {
@@ -729,6 +728,8 @@ namespace Business.BusinessModel.Repository
                 {
                     RemoveSubModel(source, source.ParentNodeModel);
                     SaveToDatabase(source.ParentNodeModel);
+                    source.ParentNodeModel = parentModel;
+                    source.parentIdentifier = parentModel.identifier;
                 }
 
                 if (parentModel.SubNodeModels == null)

@@ -234,8 +234,8 @@ namespace Business.BusinessModel.Repository
                     rootFolder = mapRepository.CreateRootModel(workspace);
                     rootFile = mapRepository.AddNewMapModelFromMap(rootFolder, skinIndex, layoutType, lineType, Enum.MMMapType.Item, false);
                     
-                    workspace.MapModels.Add(rootFolder);
-                    workspace.MapModels.Add(rootFile);
+                    // AddNewMapModelFromMap has already listed rootFile.
+                    workspace.MapModels.Insert(0, rootFolder);
 
                     this.SaveData(workspace);
                 }))

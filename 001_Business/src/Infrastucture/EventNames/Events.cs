@@ -12,7 +12,10 @@ namespace Infrastucture.EventNames
     /// The name of a user action, for the tracking managers.
     /// </summary>
     public class TrackMessageEvent : CompositePresentationEvent<string> { }
+}
 
+namespace Infrastucture
+{
     /// <summary>
     /// The login state changed: true logged in, false logged out.
     /// </summary>

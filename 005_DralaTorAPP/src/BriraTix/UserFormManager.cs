@@ -1,0 +1,242 @@
+using System;
+using System.Drawing;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using Business;
+using Business.ICloud;
+using Common;
+using Infrastucture;
+using Infrastucture.EventNames;
+
+namespace BriraTix
+{
+    /// <summary>
+    /// The view the sign-in window shows.
+    /// </summary>
+    public enum UserFormType
+    {
+        /// <summary>Email and password, to sign in.</summary>
+        Login,
+
+        /// <summary>The signed-in account, with sign-out.</summary>
+        IsLogined,
+
+        /// <summary>The account's details (from the cloud panel's user menu); shown as IsLogined.</summary>
+        UserShow,
+    }
+
+    /// <summary>
+    /// 用户窗口: the one sign-in window of the program. Which view it shows is set through
+    /// ChangeFormEvent, the email to fill in through SendUserInformation. Signing in goes through
+    /// ServerHelp.UserLogIn; on success the user is saved (ConfigHelper.UpdateUserLog) and
+    /// LoginNotify(true) is published. Closing the window only hides it.
+    /// </summary>
+    public class UserFormManager : Form
+    {
+        private static UserFormManager _instance;
+
+        private readonly Panel _loginPanel;
+        private readonly TextBox _email;
+        private readonly TextBox _password;
+        private readonly Button _login;
+        private readonly Label _loginState;
+        private readonly Panel _userPanel;
+        private readonly Label _userEmail;
+
+        private readonly Action<UserFormType> _onChangeForm;
+        private readonly Action<UserInformation> _onUserInformation;
+
+        private UserFormManager()
+        {
+            Text = "登录";
+            FormBorderStyle = FormBorderStyle.FixedToolWindow;
+            StartPosition = FormStartPosition.Manual;
+            ShowInTaskbar = false;
+            ClientSize = new Size(300, 170);
+
+            _loginPanel = new Panel { Name = "panel_Login", Dock = DockStyle.Fill };
+            _loginPanel.Controls.Add(new Label { Text = "邮箱：", Location = new Point(16, 20), AutoSize = true });
+            _email = new TextBox { Name = "txt_email", Location = new Point(70, 16), Size = new Size(210, 24) };
+            _loginPanel.Controls.Add(_email);
+            _loginPanel.Controls.Add(new Label { Text = "密码：", Location = new Point(16, 56), AutoSize = true });
+            _password = new TextBox { Name = "txt_password", Location = new Point(70, 52), Size = new Size(210, 24), UseSystemPasswordChar = true };
+            _loginPanel.Controls.Add(_password);
+            _loginState = new Label { Name = "lbl_state", Location = new Point(16, 86), Size = new Size(264, 20), ForeColor = Color.Firebrick };
+            _loginPanel.Controls.Add(_loginState);
+            _login = new Button { Name = "btn_Login", Text = "登录", Location = new Point(196, 116), Size = new Size(84, 30) };
+            _login.Click += Login_Click;
+            _loginPanel.Controls.Add(_login);
+
+            _userPanel = new Panel { Name = "panel_User", Dock = DockStyle.Fill, Visible = false };
+            _userEmail = new Label { Name = "lbl_userEmail", Location = new Point(16, 30), Size = new Size(264, 40) };
+            _userPanel.Controls.Add(_userEmail);
+            Button logout = new Button { Name = "btn_Logout", Text = "退出登录", Location = new Point(196, 116), Size = new Size(84, 30) };
+            logout.Click += Logout_Click;
+            _userPanel.Controls.Add(logout);
+
+            Controls.Add(_loginPanel);
+            Controls.Add(_userPanel);
+            AcceptButton = _login;
+
+            _onChangeForm = ShowForm;
+            _onUserInformation = SetUserInformation;
+            EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<ChangeFormEvent>().Subscribe(_onChangeForm);
+            EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<SendUserInformation>().Subscribe(_onUserInformation);
+
+            ShowForm(User.Instance != null && !string.IsNullOrEmpty(User.Instance.token) ? UserFormType.IsLogined : UserFormType.Login);
+        }
+
+        public static UserFormManager GetInstance()
+        {
+            if (_instance == null || _instance.IsDisposed)
+            {
+                _instance = new UserFormManager();
+            }
+            return _instance;
+        }
+
+        /// <summary>
+        /// Places the window below the top-right corner of the main window (the first other
+        /// visible window), kept on its screen.
+        /// </summary>
+        public void SetLocation()
+        {
+            Form main = null;
+            foreach (Form form in Application.OpenForms)
+            {
+                if (form != this && form.Visible && form.TopLevel)
+                {
+                    main = form;
+                    break;
+                }
+            }
+            Point location;
+            Rectangle area;
+            if (main != null)
+            {
+                location = new Point(main.Right - Width - 10, main.Top + 60);
+                area = Screen.FromControl(main).WorkingArea;
+            }
+            else
+            {
+                area = Screen.PrimaryScreen.WorkingArea;
+                location = new Point(area.Left + (area.Width - Width) / 2, area.Top + (area.Height - Height) / 2);
+            }
+            int x = Math.Max(area.Left, Math.Min(location.X, area.Right - Width));
+            int y = Math.Max(area.Top, Math.Min(location.Y, area.Bottom - Height));
+            Location = new Point(x, y);
+        }
+
+        private void ShowForm(UserFormType type)
+        {
+            if (IsDisposed)
+            {
+                return;
+            }
+            bool login = type == UserFormType.Login;
+            _loginPanel.Visible = login;
+            _userPanel.Visible = !login;
+            AcceptButton = login ? _login : null;
+            Text = login ? "登录" : "账号";
+            if (!login)
+            {
+                string email = User.Instance == null ? "" : User.Instance.Email;
+                _userEmail.Text = "已登录：" + email;
+            }
+            _loginState.Text = "";
+        }
+
+        private void SetUserInformation(UserInformation info)
+        {
+            if (IsDisposed || info == null)
+            {
+                return;
+            }
+            _email.Text = info.Email ?? "";
+            _password.Text = info.Password ?? "";
+            _userEmail.Text = "已登录：" + (info.Email ?? "");
+        }
+
+        private async void Login_Click(object sender, EventArgs e)
+        {
+            string email = _email.Text.Trim();
+            string password = _password.Text;
+            if (email.Length == 0 || password.Length == 0)
+            {
+                _loginState.Text = "请输入邮箱和密码";
+                return;
+            }
+
+            _login.Enabled = false;
+            _loginState.Text = "正在登录…";
+            User.Instance.Email = email;
+            User.Instance.Password = password;
+            string state = "";
+            string token = await Task.Run(() =>
+            {
+                try
+                {
+                    return new ServerHelp().UserLogIn(ref state);
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine(ex.Message);
+                    state = "500";
+                    return null;
+                }
+            });
+            if (IsDisposed)
+            {
+                return;
+            }
+            _login.Enabled = true;
+
+            if (!string.IsNullOrEmpty(token))
+            {
+                User.Instance.isOnline = true;
+                ConfigHelper.UpdateUserLog();
+                ShowForm(UserFormType.IsLogined);
+                Hide();
+                EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<LoginNotify>().Publish(true);
+            }
+            else if (state == "500")
+            {
+                _loginState.Text = "网络异常，请检查网络";
+            }
+            else
+            {
+                _loginState.Text = "邮箱或密码错误";
+            }
+        }
+
+        private void Logout_Click(object sender, EventArgs e)
+        {
+            User.Instance.LogOut();
+            ConfigHelper.UpdateUserLog();
+            ShowForm(UserFormType.Login);
+            Hide();
+            EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<LoginNotify>().Publish(false);
+        }
+
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            if (e.CloseReason == CloseReason.UserClosing)
+            {
+                e.Cancel = true;
+                Hide();
+                return;
+            }
+            base.OnFormClosing(e);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<ChangeFormEvent>().Unsubscribe(_onChangeForm);
+                EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<SendUserInformation>().Unsubscribe(_onUserInformation);
+            }
+            base.Dispose(disposing);
+        }
+    }
+}
