@@ -144,7 +144,12 @@ namespace DralaTorAPP
         /// <summary>
         /// The project this window works on: the one whose map was shown last.
         /// </summary>
-        public WorkSpaceModel CurrSpaceModel { get; set; }
+        private WorkSpaceModel _currSpaceModel;
+        public WorkSpaceModel CurrSpaceModel
+        {
+            get { return _currSpaceModel; }
+            set { _currSpaceModel = value; if (SearchTool != null) SearchTool.SpaceModel = value; }
+        }
 
         /// <summary>
         /// False while LoadLocalData fills the tree, so the expand and collapse events of loading
