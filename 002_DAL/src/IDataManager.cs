@@ -16,9 +16,10 @@ namespace DAL
         protected static string _path;
 
         /// <summary>
-        /// All database files live in one folder under the roaming application data folder.
+        /// All database files live in one folder under the roaming application data folder. SQLite
+        /// opens the path itself, so it takes this system's separator.
         /// </summary>
-        protected static string _basePath = System.Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\DralaTorAPP\DralaTor\1.0.0.0\";
+        protected static string _basePath = (System.Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\DralaTorAPP\DralaTor\1.0.0.0\").Replace('\\', System.IO.Path.DirectorySeparatorChar);
 
         static IDataManager()
         {

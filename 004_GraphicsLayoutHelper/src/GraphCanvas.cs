@@ -288,7 +288,6 @@ namespace GraphicsLayoutHelper
             new NodeRepository(DatabaseType).SaveToDatabase(modelsToUpdated);
             RootNode.SetAllExpandState(true);
             RootNode.SetFold(false);
-            RootNode.NodeModel.SubNodeModels.ForEach(f => f.hideSubNode = false);
             RootNode.Childs.ForEach(s =>
             {
                 s.SetAllExpandState(false);

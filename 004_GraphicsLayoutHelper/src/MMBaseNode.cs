@@ -1182,7 +1182,6 @@ namespace GraphicsLayoutHelper
                 // direct children remain visible.
                 this.SetAllExpandState(true);
                 this.SetFold(false);
-                NodeModel.SubNodeModels.ForEach(p => p.hideSubNode = false);
                 Childs.ForEach(child =>
                 {
                     child.SetAllExpandState(false);
@@ -1468,6 +1467,9 @@ namespace GraphicsLayoutHelper
                 ((MMNormalNode)this).PasteRichTextBoxText();
                 return;
             }
+            // With nothing copied there is nothing to paste, and the node keeps its fold state.
+            if (PasteBoard.DefaultPasteBoard().pasteNodeModels.Count == 0)
+                return;
             // Unfolding first makes the pasted children visible. The IsFold setter also relayouts
             // and saves the fold state.
             IsFold = false;
@@ -1746,8 +1748,8 @@ namespace GraphicsLayoutHelper
             GraphCanvas.EnbaleReflushLayout = false;  //关闭  去掉滚动条
             MapModel parentMap = this.NodeModel.MapModel;
 
-            newModel.MapModel = this.NodeModel.MapModel;
-            newModel.mapIdentifier = this.NodeModel.mapIdentifier;
+            // The whole pasted subtree joins this map, also when it was copied from another map.
+            newModel.GetAllNodes().ForEach(n => { n.MapModel = parentMap; n.mapIdentifier = this.NodeModel.mapIdentifier; });
             NodeRepository nodeRepository = new NodeRepository(ParentPage.DatabaseType);
             MapRepository mapRepository = new MapRepository(ParentPage.DatabaseType);
 
@@ -1974,18 +1976,9 @@ namespace GraphicsLayoutHelper
         {
             if (this is MMNormalNode)
             {
-                MMNormalNode node = (MMNormalNode)this;
-                Font nodeFont = GetSkinFont();
-                // TextChangeEnable is off while the font is assigned, then SetTextChange is called
-                // once explicitly.
-                node.TextChangeEnable = false;
-                node.TextBox.Font = nodeFont;
-                NodeModel.fontname = nodeFont.Name;
-                // The size is stored truncated to int, so 10.5 is saved as 10.
-                NodeModel.fontsize = (int)nodeFont.Size;
-                NodeModel.fontstyle = (int)nodeFont.Style;
-                node.TextChangeEnable = true;
-                node.SetTextChange();
+                // SetupFont stores the skin font in the model and shows it scaled by the page's
+                // zoom.
+                ((MMNormalNode)this).SetupFont(GetSkinFont());
             }
 
         }
@@ -1999,26 +1992,26 @@ namespace GraphicsLayoutHelper
             string fontName = "宋体";
             float fontSize = 0f;
             // Level 0 uses the root size, level 1 the main size, and level 2 and deeper the normal
-            // size, all scaled by RotateRatio.
+            // size, unscaled: the zoom is applied when the font is shown.
             switch (Level)
             {
                 case 0:
-                    fontSize = ParentPage.LayoutHelper.RootFontSize * ParentPage.RotateRatio;
+                    fontSize = ParentPage.LayoutHelper.RootFontSize;
                     break;
                 case 1:
-                    fontSize = ParentPage.LayoutHelper.MainFontSize * ParentPage.RotateRatio;
+                    fontSize = ParentPage.LayoutHelper.MainFontSize;
                     break;
                 case 2:
-                    fontSize = ParentPage.LayoutHelper.NormalFontSize * ParentPage.RotateRatio;
+                    fontSize = ParentPage.LayoutHelper.NormalFontSize;
                     break;
                 default:
-                    fontSize = ParentPage.LayoutHelper.NormalFontSize * ParentPage.RotateRatio;
+                    fontSize = ParentPage.LayoutHelper.NormalFontSize;
                     break;
             }
             if (Type == MMNodeType.Label)
             {
                 // Label text is 2 points smaller than its level's size. Example: NormalFontSize 12
-                // and RotateRatio 1.5 give 18, or 16 for a label.
+                // gives 12, or 10 for a label.
                 fontSize -= 2;
             }
             return new Font(fontName, fontSize, FontStyle.Regular);

@@ -233,6 +233,10 @@ namespace GraphicsLayoutHelper
             }
             DoEvent = false;
             TextBox.Text = string.IsNullOrEmpty(nodeModel.nodeString) ? "子节点" : nodeModel.nodeString;
+            // Mono's RichTextBox drops the alignment set on the empty box when Text is set.
+            TextBox.SelectAll();
+            TextBox.SelectionAlignment = Util.GetTextBoxHoriAligment(nodeModel.alignment);
+            TextBox.Select(0, 0);
             SetupFont(Util.ConvertToFont(nodeModel));
             SkinModel skinMode = ParentPage.GetSkinMode();
             List<Color> skinColors = GetSkinColors(skinMode);
@@ -1214,7 +1218,7 @@ namespace GraphicsLayoutHelper
         {
             if (ParentPage.RotateMgr.ContainsInfo(Id))
             {
-                ParentPage.RotateMgr.UpdateFontInfo(Id, NodeView.Name, font);
+                ParentPage.RotateMgr.UpdateFontInfo(Id, TextBox.Name, font);
                 if (ExpendButton != null)
                 {
                     ParentPage.RotateMgr.UpdateFontInfo(Id, ExpendButton.Name, null);

@@ -274,15 +274,16 @@ namespace GraphicsLayoutHelper
             _printDoc.PrintPage += _printDoc_PrintPage;
             _printDoc.DocumentName = _targetPage.MapModel.name;
             // A4 is matched by exact paper name. If the printer lists no "A4", its default paper
-            // size stays.
-            foreach (PaperSize ps in _printDoc.PrinterSettings.PaperSizes)//获取A4纸型
-            {
-                if (ps.PaperName.Equals("A4"))
+            // size stays. Without a printer there are no paper sizes to read.
+            if (_printDoc.PrinterSettings.IsValid)
+                foreach (PaperSize ps in _printDoc.PrinterSettings.PaperSizes)//获取A4纸型
                 {
-                    _printDoc.DefaultPageSettings.PaperSize = ps;
-                    break;
+                    if (ps.PaperName.Equals("A4"))
+                    {
+                        _printDoc.DefaultPageSettings.PaperSize = ps;
+                        break;
+                    }
                 }
-            }
             // With zero margins, each page is laid out against PrintableArea alone.
             _printDoc.DefaultPageSettings.Margins = new System.Drawing.Printing.Margins(0, 0, 0, 0);
         }

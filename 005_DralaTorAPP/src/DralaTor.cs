@@ -854,6 +854,9 @@ namespace DralaTorAPP
                     if (!state)//该参数用于判断第三方直接登录状态，为了解决当直接打开程序时发现用户未登录显示账号密码的bug
                     {
                         user.token = null;
+                        // An expired login ends here too (204/205/206): the cloud tool must show
+                        // the login panel again, which it picks by isOnline.
+                        user.isOnline = false;
                         CloudToolBeforeLogin.Show();
                         CloudToolAfterLogin.Hide();
                         uploadBtn.Visible = false;

@@ -116,12 +116,20 @@ namespace BriraTix.FormAndCtrls
         /// </summary>
         private void OnSetFontToolTargetPage(GraphCanvas page)
         {
+            if (!IsPageOfThisWindow(page))
+            {
+                return;
+            }
             _targetPage = page;
             OnEnableFontTool(page != null ? page.SelectNode : null);
         }
 
         private void OnEnableFontTool(List<MMBaseNode> nodes)
         {
+            if (nodes != null && nodes.Count > 0 && !IsPageOfThisWindow(nodes[0].ParentPage))
+            {
+                return;
+            }
             // A copy: the page keeps changing its own list.
             _targetNodes = nodes == null ? new List<MMNormalNode>() : nodes.OfType<MMNormalNode>().ToList();
             if (_targetNodes.Count > 0)
@@ -130,6 +138,17 @@ namespace BriraTix.FormAndCtrls
             }
             this.Enabled = _targetNodes.Count > 0;
             ReflushView();
+        }
+
+        /// <summary>
+        /// The events are shared by every main window; a page shown in another window is not
+        /// this panel's. A panel or page outside any window takes every page.
+        /// </summary>
+        private bool IsPageOfThisWindow(GraphCanvas page)
+        {
+            Form form = this.FindForm();
+            Form pageForm = page != null ? page.FindForm() : null;
+            return form == null || pageForm == null || form == pageForm;
         }
 
         /// <summary>

@@ -75,9 +75,18 @@ namespace BriraTix.FormAndCtrls
             get { return _items; }
         }
 
+        /// <summary>
+        /// The events are shared by every main window, so a page shown in another window is
+        /// ignored. A panel or page outside any window takes every page.
+        /// </summary>
         private void OnSetCurrPage(GraphCanvas page)
         {
-            _currPage = page;
+            Form form = this.FindForm();
+            Form pageForm = page != null ? page.FindForm() : null;
+            if (form == null || pageForm == null || form == pageForm)
+            {
+                _currPage = page;
+            }
         }
 
         private void KeyBox_KeyDown(object sender, KeyEventArgs e)

@@ -21,11 +21,9 @@ namespace Business.ICloud
         private readonly string _baseUrlStr = string.Empty;
         public ServerHelp()
         {
-            // The ServerMode key must exist in appSettings, because calling ToString on a missing
-            // key throws and the constructor fails. A value of "1" selects the test base URL. Any
-            // other value selects the production base URL.
-            var currentMode = ConfigurationManager.AppSettings["ServerMode"].ToString();
-            _baseUrlStr = currentMode == "1" ? "https://sync.example/test" : "https://sync.example/OssService";
+            // The sync server's address is the appSettings key ServerBaseURL (the stand-in in
+            // stubs/syncserver); it replaces the two fixed addresses ServerMode chose between.
+            _baseUrlStr = (ConfigurationManager.AppSettings["ServerBaseURL"] ?? "").TrimEnd('/');
         }
 
         /// <summary>
@@ -1031,8 +1029,8 @@ namespace Business.ICloud
             //项目类型
             dic.Add("product_type", "Windows");
 
-            // Feedback goes to a fixed plain-HTTP host and does not depend on ServerMode.
-            string Url = "http://203.0.113.10:8080/Statistics_branch/transit/addData";
+            // Feedback goes to its own collector, the appSettings key FeedbackURL.
+            string Url = ConfigurationManager.AppSettings["FeedbackURL"];
             NetworkSupport.NetworkHelp myWeb = new NetworkSupport.NetworkHelp();
             myWeb.Post(Url, dic);
         }

@@ -1,12 +1,16 @@
 using System;
 using System.Drawing;
+using System.Globalization;
+using System.Threading.Tasks;
 using System.Windows.Forms;
+using Business.ICloud;
 
 namespace BriraTix.FormAndCtrls
 {
     /// <summary>
     /// 意见反馈: a text box for the feedback and one for the reply email, OK to submit (enabled
-    /// once some feedback is written) or Cancel. Sending it is not done here.
+    /// once some feedback is written) or Cancel. OK sends it (ServerHelp.SendFeedBack2Server) and
+    /// closes the window; if it cannot be sent the window stays open.
     /// </summary>
     public class FeedBackForm : Form
     {
@@ -44,7 +48,6 @@ namespace BriraTix.FormAndCtrls
             {
                 Name = "btn_OK",
                 Text = "提交",
-                DialogResult = DialogResult.OK,
                 Location = new Point(212, 236),
                 Size = new Size(84, 30),
                 Enabled = false,
@@ -58,6 +61,37 @@ namespace BriraTix.FormAndCtrls
                 Size = new Size(84, 30),
             };
             _content.TextChanged += (sender, e) => ok.Enabled = _content.Text.Trim().Length > 0;
+            ok.Click += async (sender, e) =>
+            {
+                ok.Enabled = false;
+                string content = _content.Text.Trim(), email = _email.Text.Trim(), name = Application.ProductName, version = Application.ProductVersion;
+                bool sent = await Task.Run(() =>
+                {
+                    try
+                    {
+                        new ServerHelp().SendFeedBack2Server(content, email, name, "DralaTorAPP", Environment.OSVersion.ToString(), Environment.MachineName, version, CultureInfo.CurrentCulture.Name, CultureInfo.CurrentUICulture.Name);
+                        return true;
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.WriteLine(ex.Message);
+                        return false;
+                    }
+                });
+                if (IsDisposed)
+                {
+                    return;
+                }
+                if (sent)
+                {
+                    DialogResult = DialogResult.OK;
+                }
+                else
+                {
+                    ok.Enabled = true;
+                    MessageBox.Show("网络异常，请检查网络");
+                }
+            };
 
             Controls.Add(contentLabel);
             Controls.Add(_content);

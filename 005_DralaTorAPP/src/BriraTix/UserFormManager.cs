@@ -23,13 +23,17 @@ namespace BriraTix
 
         /// <summary>The account's details (from the cloud panel's user menu); shown as IsLogined.</summary>
         UserShow,
+
+        /// <summary>Email, password and its repetition, to create an account.</summary>
+        Register,
     }
 
     /// <summary>
     /// 用户窗口: the one sign-in window of the program. Which view it shows is set through
     /// ChangeFormEvent, the email to fill in through SendUserInformation. Signing in goes through
-    /// ServerHelp.UserLogIn; on success the user is saved (ConfigHelper.UpdateUserLog) and
-    /// LoginNotify(true) is published. Closing the window only hides it.
+    /// ServerHelp.UserLogIn, creating an account (the login view's 注册 button) through
+    /// ServerHelp.UserRegister, which signs in too; on success the user is saved
+    /// (ConfigHelper.UpdateUserLog) and LoginNotify(true) is published. Closing the window only hides it.
     /// </summary>
     public class UserFormManager : Form
     {
@@ -42,6 +46,12 @@ namespace BriraTix
         private readonly Label _loginState;
         private readonly Panel _userPanel;
         private readonly Label _userEmail;
+        private readonly Panel _registerPanel;
+        private readonly TextBox _regEmail;
+        private readonly TextBox _regPassword;
+        private readonly TextBox _regRepeat;
+        private readonly Button _register;
+        private readonly Label _registerState;
 
         private readonly Action<UserFormType> _onChangeForm;
         private readonly Action<UserInformation> _onUserInformation;
@@ -66,6 +76,22 @@ namespace BriraTix
             _login = new Button { Name = "btn_Login", Text = "登录", Location = new Point(196, 116), Size = new Size(84, 30) };
             _login.Click += Login_Click;
             _loginPanel.Controls.Add(_login);
+            Button toRegister = new Button { Name = "btn_ToRegister", Text = "注册", Location = new Point(104, 116), Size = new Size(84, 30) };
+            toRegister.Click += (sender, e) => ShowForm(UserFormType.Register);
+            _loginPanel.Controls.Add(toRegister);
+
+            _registerPanel = new Panel { Name = "panel_Register", Dock = DockStyle.Fill, Visible = false };
+            _regEmail = AddField(_registerPanel, "邮箱：", "txt_regEmail", 12, false);
+            _regPassword = AddField(_registerPanel, "密码：", "txt_regPassword", 44, true);
+            _regRepeat = AddField(_registerPanel, "确认：", "txt_regRepeat", 76, true);
+            _registerState = new Label { Name = "lbl_registerState", Location = new Point(16, 104), Size = new Size(264, 16), ForeColor = Color.Firebrick };
+            _registerPanel.Controls.Add(_registerState);
+            _register = new Button { Name = "btn_Register", Text = "注册", Location = new Point(196, 124), Size = new Size(84, 30) };
+            _register.Click += Register_Click;
+            _registerPanel.Controls.Add(_register);
+            Button toLogin = new Button { Name = "btn_ToLogin", Text = "返回登录", Location = new Point(104, 124), Size = new Size(84, 30) };
+            toLogin.Click += (sender, e) => ShowForm(UserFormType.Login);
+            _registerPanel.Controls.Add(toLogin);
 
             _userPanel = new Panel { Name = "panel_User", Dock = DockStyle.Fill, Visible = false };
             _userEmail = new Label { Name = "lbl_userEmail", Location = new Point(16, 30), Size = new Size(264, 40) };
@@ -76,6 +102,7 @@ namespace BriraTix
 
             Controls.Add(_loginPanel);
             Controls.Add(_userPanel);
+            Controls.Add(_registerPanel);
             AcceptButton = _login;
 
             _onChangeForm = ShowForm;
@@ -133,12 +160,14 @@ namespace BriraTix
             {
                 return;
             }
-            bool login = type == UserFormType.Login;
+            bool login = type == UserFormType.Login, register = type == UserFormType.Register;
             _loginPanel.Visible = login;
-            _userPanel.Visible = !login;
-            AcceptButton = login ? _login : null;
-            Text = login ? "登录" : "账号";
-            if (!login)
+            _registerPanel.Visible = register;
+            _userPanel.Visible = !login && !register;
+            AcceptButton = login ? _login : register ? _register : null;
+            Text = login ? "登录" : register ? "注册" : "账号";
+            _registerState.Text = "";
+            if (!login && !register)
             {
                 string email = User.Instance == null ? "" : User.Instance.Email;
                 _userEmail.Text = "已登录：" + email;
@@ -193,11 +222,7 @@ namespace BriraTix
 
             if (!string.IsNullOrEmpty(token))
             {
-                User.Instance.isOnline = true;
-                ConfigHelper.UpdateUserLog();
-                ShowForm(UserFormType.IsLogined);
-                Hide();
-                EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<LoginNotify>().Publish(true);
+                SignedIn();
             }
             else if (state == "500")
             {
@@ -207,6 +232,77 @@ namespace BriraTix
             {
                 _loginState.Text = "邮箱或密码错误";
             }
+        }
+
+        private async void Register_Click(object sender, EventArgs e)
+        {
+            string email = _regEmail.Text.Trim();
+            string password = _regPassword.Text;
+            if (email.Length == 0 || password.Length == 0)
+            {
+                _registerState.Text = "请输入邮箱和密码";
+                return;
+            }
+            if (password != _regRepeat.Text)
+            {
+                _registerState.Text = "两次输入的密码不一致";
+                return;
+            }
+
+            _register.Enabled = false;
+            _registerState.Text = "正在注册…";
+            User.Instance.Email = email;
+            User.Instance.Password = password;
+            // No verification code is asked for, so no temporary token goes with the request.
+            User.Instance.token = "";
+            string state = "";
+            string token = await Task.Run(() =>
+            {
+                try
+                {
+                    return new ServerHelp().UserRegister(ref state);
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine(ex.Message);
+                    state = "500";
+                    return null;
+                }
+            });
+            if (IsDisposed)
+            {
+                return;
+            }
+            _register.Enabled = true;
+
+            if (!string.IsNullOrEmpty(token))
+            {
+                User.Instance.token = token;
+                _email.Text = email;
+                _password.Text = password;
+                SignedIn();
+            }
+            else
+            {
+                _registerState.Text = state == "500" ? "网络异常，请检查网络" : state == "203" ? "该邮箱已注册" : "注册失败，请重试";
+            }
+        }
+
+        private void SignedIn()
+        {
+            User.Instance.isOnline = true;
+            ConfigHelper.UpdateUserLog();
+            ShowForm(UserFormType.IsLogined);
+            Hide();
+            EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<LoginNotify>().Publish(true);
+        }
+
+        private static TextBox AddField(Panel panel, string label, string name, int top, bool password)
+        {
+            panel.Controls.Add(new Label { Text = label, Location = new Point(16, top + 4), AutoSize = true });
+            TextBox box = new TextBox { Name = name, Location = new Point(70, top), Size = new Size(210, 24), UseSystemPasswordChar = password };
+            panel.Controls.Add(box);
+            return box;
         }
 
         private void Logout_Click(object sender, EventArgs e)

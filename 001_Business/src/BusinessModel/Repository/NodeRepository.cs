@@ -726,10 +726,10 @@ namespace Business.BusinessModel.Repository
                 // It is saved twice, once inside RemoveSubModel and once on the next line.
                 if (source.ParentNodeModel != parentModel)
                 {
+                    source.parentIdentifier = parentModel.identifier;
                     RemoveSubModel(source, source.ParentNodeModel);
                     SaveToDatabase(source.ParentNodeModel);
                     source.ParentNodeModel = parentModel;
-                    source.parentIdentifier = parentModel.identifier;
                 }
 
                 if (parentModel.SubNodeModels == null)
