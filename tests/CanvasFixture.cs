@@ -47,7 +47,6 @@ namespace Tests
 
         public const DatabaseType N = DatabaseType.Normal;
         public readonly Form Form = new Form { Width = 1000, Height = 700 };
-        public readonly Panel Container = new Panel { Dock = DockStyle.Fill, AutoScroll = true };
         public readonly PageMgr Mgr;
         public readonly MapModel Map;
         public readonly GraphCanvas Page;
@@ -56,11 +55,11 @@ namespace Tests
         {
             Map = new WorkSpaceRepository(N).CreateWorkSpaceModel(0, PageLayoutType.VertiLayout, MMLineType.Curve).rootFileModel.GetFirstItemMapModel();
             Wait(() => new NodeRepository(N).GetModel(Map.rootNodeIdentifier) != null);
-            Panel tabs = new Panel { Dock = DockStyle.Top, Height = 30 };
-            Form.Controls.Add(Container);
+            Panel container = new Panel { Dock = DockStyle.Fill, AutoScroll = true }, tabs = new Panel { Dock = DockStyle.Top, Height = 30 };
+            Form.Controls.Add(container);
             Form.Controls.Add(tabs);
             Form.Show();
-            Mgr = new PageMgr(Container, tabs);
+            Mgr = new PageMgr(container, tabs);
             Mgr.CreatePageAndPageTab(Map, ClientType.Student);
             Mgr.ShowPageTab(Map);
             Page = Mgr.GetCurrPage();
@@ -97,7 +96,8 @@ namespace Tests
             return got;
         }
 
-        /// <summary>The map's node tree as the database holds it, read through a fresh repository.</summary>
+        /// <summary>The map's node tree as the database holds it, read through a fresh repository ("-" after
+        /// a node whose children are folded away).</summary>
         public string Stored()
         {
             return Tree(new MapRepository(N).CreateNodeTreeFromDB(Map.rootNodeIdentifier, Map));
@@ -115,16 +115,10 @@ namespace Tests
             return (n.Visible ? text : "[" + text + "]") + "(" + string.Join(",", n.Childs.Select(Shown)) + ")";
         }
 
-        public static string Tree(NodeModel n)
+        static string Tree(NodeModel n)
         {
             return n == null ? "" : (n.nodeType == MMNodeType.Image ? "img" : n.nodeString) + (n.hideSubNode ? "-" : "")
                 + "(" + string.Join(",", n.SubNodeModels.Select(Tree)) + ")";
-        }
-
-        /// <summary>The node on the canvas with this text.</summary>
-        public MMNormalNode Node(string text)
-        {
-            return Page.GetAllChildNodes().OfType<MMNormalNode>().Single(n => n.GetContent() == text);
         }
     }
 }

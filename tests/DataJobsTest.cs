@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using Business.BusinessModel;
@@ -9,6 +10,7 @@ using Business.JsonData;
 using DAL;
 using Entity;
 using Newtonsoft.Json;
+using SQLite;
 using Xunit;
 
 namespace Tests
@@ -156,8 +158,12 @@ namespace Tests
             Assert.Equal(Maps(space.rootFileModel), Settle(Maps(space.rootFileModel), () => StoredSpace(DatabaseType.Recycle, project.identifier)));
             MapRepository recycled = new MapRepository(DatabaseType.Recycle);
             Assert.Equal(Maps(a), Settle(Maps(a), () => { MapModel m = recycled.GetMapModel(map.identifier, new List<MapModel>()); if (m != null) m.RootNodeModel = recycled.CreateNodeTreeFromDB(m.rootNodeIdentifier, m); return Maps(m); }));
-            FileTable row = DAL.DbManager.ShareLocalRecycleDataManager.ShareManager().DataBase.Find<FileTable>(map.identifier);
-            Assert.Equal(new[] { a.parentIdentifier, a.workSpaceIdentifier }, new[] { row.parentIdentifier, row.workSpaceIdentifier });
+            using (SQLiteConnection db = new SQLiteConnection(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "DralaTorAPP", "DralaTor", "1.0.0.0", "recycleData.sqlite"), SQLiteOpenFlags.ReadOnly))
+            {
+                FileTable row = db.Find<FileTable>(map.identifier);
+                Assert.Equal(new[] { a.parentIdentifier, a.workSpaceIdentifier }, new[] { row.parentIdentifier, row.workSpaceIdentifier });
+                Assert.Equal(space.name, db.Find<RecycleTable>(project.identifier).name);
+            }
             Assert.Null(new MapRepository(N).GetModel(map.identifier));
         }
 

@@ -118,6 +118,7 @@ namespace GraphicsLayoutHelper {
             try {
                 int nbeginIndex = 0;//开始
                 System.Drawing.Bitmap bmp = null;
+                IntPtr formatted = IntPtr.Zero;
                 if (this.Width != 0 && this.Height != 0) {
 
                     bmp = new System.Drawing.Bitmap(this.Width, this.Height);
@@ -163,12 +164,17 @@ namespace GraphicsLayoutHelper {
                         Marshal.StructureToPtr(fmtRange, lpRtf, false);
 
                         // EM_FORMATRANGE表示对指定设备进行文本格式化
-                        SendMessage(this.Handle, EM_FORMATRANGE, 1, (long)lpRtf);
+                        formatted = SendMessage(this.Handle, EM_FORMATRANGE, 1, (long)lpRtf);
 
                         //释放内存空间
                         Marshal.FreeCoTaskMem(lpRtf);
                         // The HDC must be released before the Graphics is used again or disposed.
                         g.ReleaseHdc(color);
+                    }
+                    // Mono has no Win32 rich edit: its user32 stand-in formats nothing (0), so the
+                    // control paints its text into the bitmap itself.
+                    if (formatted == IntPtr.Zero) {
+                        this.DrawToBitmap(bmp, new System.Drawing.Rectangle(0, 0, this.Width, this.Height));
                     }
                 }
                 if (bmp != null) {

@@ -318,8 +318,11 @@ namespace GraphicsLayoutHelper
             _currPageNumber = _tokens[_currPrintedCount].PageNumber;
             bool isRot = getPrintDirection();
             // PrintableArea and the default page graphics unit are both hundredths of an inch, so
-            // these sizes are used directly as drawing coordinates.
+            // these sizes are used directly as drawing coordinates. Mono leaves PrintableArea
+            // empty; there the whole page (the margins are zero) is the printable area.
             RectangleF rect = e.PageSettings.PrintableArea;
+            if (rect.IsEmpty)
+                rect = e.PageBounds;
             int printWid = (int)rect.Width;
             int printHeight = (int)rect.Height;
             Image img = _currResImg;

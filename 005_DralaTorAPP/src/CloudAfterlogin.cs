@@ -85,6 +85,7 @@ namespace DralaTorAPP
         /// Reloads only after a successful upload while a user is online.
         /// </summary>
         private void RefreshCloudData(bool isSuccess) {
+            if (IsDisposed || Disposing) return;
             if (User.Instance != null && User.Instance.isOnline && isSuccess) {
                 LoadServerData();
             }        
@@ -122,6 +123,14 @@ namespace DralaTorAPP
         /// <param name="isLogin"></param>
         private void UserLoginChanged(bool isLogin)
         {
+            // The aggregator keeps this panel after its window is gone, and some publishers run
+            // off the UI thread.
+            if (IsDisposed || Disposing) return;
+            if (InvokeRequired)
+            {
+                BeginInvoke(new Action<bool>(UserLoginChanged), isLogin);
+                return;
+            }
             if (isLogin)
             {
                 if (User.Instance != null && User.Instance.isOnline)

@@ -663,7 +663,9 @@ namespace DralaTorAPP
                 img.Save(saveAs.FileName);
                 string dir = Directory.GetParent(saveAs.FileName).FullName;
                 // Explorer's /select argument opens the folder with the saved file highlighted.
-                Process.Start(new ProcessStartInfo("Explorer.exe") { Arguments = "/select," + saveAs.FileName });
+                // Explorer is Windows's own; elsewhere the file is only saved.
+                if (!OSHelper.IsUnix)
+                    Process.Start(new ProcessStartInfo("Explorer.exe") { Arguments = "/select," + saveAs.FileName });
             }
         }
 
@@ -903,7 +905,8 @@ namespace DralaTorAPP
             {
                 ExportFile(saveAs.FileName, model);
                 string dir = Directory.GetParent(saveAs.FileName).FullName;
-                Process.Start(new ProcessStartInfo("Explorer.exe") { Arguments = "/select," + saveAs.FileName });
+                if (!OSHelper.IsUnix)
+                    Process.Start(new ProcessStartInfo("Explorer.exe") { Arguments = "/select," + saveAs.FileName });
             }
         }
 

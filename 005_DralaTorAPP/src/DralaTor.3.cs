@@ -84,7 +84,9 @@ namespace DralaTorAPP
                     // parent.
                     if (dropTargetNode.ImageIndex == 1)
                     {
-                        dropTargetNode.Nodes.Insert(dropTargetNode.Nodes.Count + 1, TD_cloneNode);
+                        // Mono does not clamp an index past the end as .NET does, so the last
+                        // place is asked for.
+                        dropTargetNode.Nodes.Insert(dropTargetNode.Nodes.Count, TD_cloneNode);
                         MapModel parent = this.MgrForTreeView.GetMapModel(dropTargetNode);
                         if (parent != null)
                         {
@@ -711,12 +713,8 @@ namespace DralaTorAPP
         {
             try
             {
-                // An unchanged record list returns early and keeps the earlier node list, which
-                // the completed handler shows again.
-                if (RecycleRecord.CompairRecordList(_recycleRecord, records))
-                {
-                    return;
-                }
+                // The list is built again on every load, even from an unchanged record list: a
+                // deleted project's maps are still being written when the delete loads the list.
                 _recycleRecord = records;
                 bool isdataDelete = false;
                 // Records come from the SQLite store, but the recycled projects and maps are read
@@ -884,15 +882,15 @@ namespace DralaTorAPP
                         _recycleDAL.DeleteByRecursion(_recycleDAL.GetModel(mMMap.identifier));
                         MapRepository delmMapDAL = new MapRepository(DatabaseType.Recycle);
                         delmMapDAL.DeleteByRecursion(mMMap);
-                        // Restoring into this window's project reloads the page as a recycle
-                        // restore. For another project, its last open file is set and saved so
-                        // that it opens on the restored map.
+                        // Restoring into this window's project opens the restored map here, as
+                        // an editable page again. For another project, its last open file is set
+                        // and saved so that it opens on the restored map.
                         if (workSpaceModel.identifier == CurrSpaceModel.identifier)
                         {
                             CurrSpaceModel = workSpaceModel;
                             _mapDAL.AddSubModel(mMMap, true, parentModel);
                             _mapDAL.SaveData(mMMap);
-                            LoadPageByMapModel(mMMap, false, ClientType.Recycle);
+                            LoadPageByMapModel(mMMap, false, ClientType.Student);
                         }
                         else
                         {

@@ -894,6 +894,8 @@ namespace DralaTorAPP
                 Business.BusinessModel.Repository.WorkSpaceRepository workSpaceRepository = new Business.BusinessModel.Repository.WorkSpaceRepository(DatabaseType.Normal);
                 WorkSpaceModel space = workSpaceRepository.CopyWorkSpaceModel(copyMap.WorkSpaceModel, false);
                 workSpaceRepository.SaveData(space);
+                // The tree shows the new project that was saved.
+                copyMap = space.rootFileModel;
             }
 
             LoadPageByMapModel(copyMap, false, Business.Enum.ClientType.Student);
@@ -991,7 +993,9 @@ namespace DralaTorAPP
                 // Opens Explorer with the exported file selected. The path is quoted so names with
                 // spaces still work.
                 Info.Arguments = "/select,\"" + saveFileDialog.FileName + "\"";
-                Process.Start(Info);
+                // Explorer is Windows's own; elsewhere the file is only saved.
+                if (!OSHelper.IsUnix)
+                    Process.Start(Info);
 
             }
         }

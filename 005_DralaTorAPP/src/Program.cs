@@ -22,6 +22,15 @@ namespace DralaTorAPP
             Application.SetCompatibleTextRenderingDefault(false);
             DralaTorMgr mgr = DralaTorMgr.GetInstance();
             mgr.LoadSpaceModels(new WorkSpaceRepository(DatabaseType.Normal).GetAllWorkspaceModel());
+            // A start given an exported file imports it as a new project and opens that. Under
+            // Mono no running window can be found to hand the path over to (WM_COPYDATA), so this
+            // start opens it; a file that is not an export gives the usual start.
+            DralaTor fileWindow = args.Length > 0 ? mgr.CreateNewDralaTor(args[0]) : null;
+            if (fileWindow != null)
+            {
+                Application.Run(fileWindow);
+                return;
+            }
             if (mgr.SpaceModels.Count == 0)
             {
                 mgr.ShowModelForm(true);

@@ -91,11 +91,12 @@ namespace Business.BusinessModel.Repository
                         mapModel = mapRepository.CopyMapModel(mapModel, saveToDatabase);
                     }
  
-                    // From here on the root map, copied or reused, belongs to the copy.
+                    // From here on the root map, copied or reused, and every map below it belong
+                    // to the copy.
                     workSpaceModelCopy.rootFileModel = mapModel;
                     workSpaceModelCopy.rootFileIdentifier = mapModel.identifier;
-                    mapModel.WorkSpaceModel = workSpaceModelCopy;
-                    mapModel.workSpaceIdentifier = workSpaceModelCopy.identifier;
+                    workSpaceModelCopy.MapModels = mapModel.GetAllMapModel();
+                    workSpaceModelCopy.MapModels.ForEach(m => { m.WorkSpaceModel = workSpaceModelCopy; m.workSpaceIdentifier = workSpaceModelCopy.identifier; });
                 }
                 if (saveToDatabase)
                 {
