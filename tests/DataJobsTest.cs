@@ -149,12 +149,13 @@ namespace Tests
         {
             WorkSpaceModel space = NewSpace(out MapModel a);
             RecycleRepository recycle = new RecycleRepository();
+            List<string> before = recycle.GetAll().Select(r => r.identifier).ToList();
             recycle.RecycleData(a);
             recycle.RecycleData(space);
 
-            List<RecycleRecord> records = recycle.GetAll();
-            RecycleRecord map = records.Single(r => r.type == RecycleRecordType.File && r.name == "A" && r.identifier != a.identifier);
-            RecycleRecord project = records.Single(r => r.type == RecycleRecordType.Project && r.name == space.name && r.identifier != space.identifier);
+            List<RecycleRecord> records = recycle.GetAll().Where(r => !before.Contains(r.identifier)).ToList();
+            RecycleRecord map = records.Single(r => r.type == RecycleRecordType.File), project = records.Single(r => r.type == RecycleRecordType.Project);
+            Assert.Equal(new[] { "A", space.name }, new[] { map.name, project.name });
             Assert.Equal(Maps(space.rootFileModel), Settle(Maps(space.rootFileModel), () => StoredSpace(DatabaseType.Recycle, project.identifier)));
             MapRepository recycled = new MapRepository(DatabaseType.Recycle);
             Assert.Equal(Maps(a), Settle(Maps(a), () => { MapModel m = recycled.GetMapModel(map.identifier, new List<MapModel>()); if (m != null) m.RootNodeModel = recycled.CreateNodeTreeFromDB(m.rootNodeIdentifier, m); return Maps(m); }));

@@ -199,11 +199,13 @@ namespace DralaTorAPP
                         // local copy and its maps.
                         if (!serverWorkSpaceList.Exists(s => s.identifier == workSpaceModel.identifier && s.name == workSpaceModel.name))
                         {
-                            workSpaceRepository.DeleteByRecursion(workSpaceModel);
+                            // Deleted here and now (the repositories delete in the background), so
+                            // the tree read below no longer holds it.
+                            new DAL.WorkSpaceTableDal(DataBaseType.Temp).Delete(workSpaceModel.identifier);
                             //删除该工作空间下的文件
                             foreach (var m in maplist.FindAll(p => p.workSpaceIdentifier == workSpaceModel.identifier))
                             {
-                                mapRepository.Delete(m);
+                                new DAL.FileTableDal(DataBaseType.Temp).Delete(m.identifier);
                                 nodeRepository.DeleteNodeByMapId(m.identifier);
                             }
                         }
@@ -236,7 +238,9 @@ namespace DralaTorAPP
                         // descendants.
                         if (serverMapList.Exists(c => c.identifier == mapModel.identifier) == false)
                         {
-                            mapRepository.DeleteByRecursion(mapModel);
+                            // Each descendant is unlisted too, so it goes in its own turn.
+                            new DAL.FileTableDal(DataBaseType.Temp).Delete(mapModel.identifier);
+                            nodeRepository.DeleteNodeByMapId(mapModel.identifier);
                         }
                     }
 

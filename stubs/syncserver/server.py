@@ -26,6 +26,7 @@ import secrets
 import sys
 import threading
 import time
+import traceback
 from datetime import datetime, timedelta
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 from urllib.parse import parse_qs, urlsplit
@@ -168,8 +169,8 @@ class Handler(BaseHTTPRequestHandler):
                     result = handler(self, values, user)
                 else:
                     result = handler(self, values)
-            except (KeyError, TypeError, ValueError, AttributeError) as e:
-                self.log_message("bad request to %s: %r", path, e)
+            except Exception:   # a request the stand-in cannot read: say so, keep serving
+                sys.stderr.write("syncserver: bad request to %s\n%s" % (path, traceback.format_exc()))
                 return self.reply({"state": "400"})
             if self.command == "POST" and handler not in READ_ONLY:
                 save()

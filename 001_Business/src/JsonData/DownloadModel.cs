@@ -60,8 +60,6 @@ namespace Business.JsonData
                 {
                     _databaseType = DatabaseType.Temp;
                 }
-                WorkSpaceRepository workSpaceRepository = new WorkSpaceRepository(_databaseType);
-                MapRepository mapRepository = new MapRepository(_databaseType);
                 NodeRepository nodeRepository = new NodeRepository(_databaseType);
                 var _nodes = new List<NodeModel>();
                 var _maps = new List<MapModel>();
@@ -70,12 +68,15 @@ namespace Business.JsonData
                 {
                     _spaces.Add(item.ToModel());
                 }
-                workSpaceRepository.SaveToDatabase(_spaces);
+                // Saved at once, not by the repositories' background saves: callers read the data
+                // back right after, and background writes would share the connection with the
+                // node saves below.
+                new WorkSpaceTableDal(_databaseType).Save(_spaces.ToTableList());
                 foreach (var item in tfiles)
                 {
                     _maps.Add(item.ToModel());
                 }
-                mapRepository.SaveToDatabase(_maps);
+                new FileTableDal(_databaseType).Save(_maps.ToTableList());
                 foreach (var item in tnodes)
                 {
                     _nodes.Add(item.ToModel());

@@ -165,11 +165,23 @@ namespace BriraTix.FormAndCtrls
         private void Add(string name, string identifier, string currIdentifier)
         {
             bool isCurrent = !string.IsNullOrEmpty(identifier) && identifier == currIdentifier;
-            _list.Items.Add(string.IsNullOrEmpty(name) ? identifier : name, isCurrent);
+            // One object per entry: Mono keeps the check marks by item, so equal names (every new
+            // project is "新建文件夹") would share one.
+            _list.Items.Add(new Entry { Text = string.IsNullOrEmpty(name) ? identifier : name }, isCurrent);
             _ids.Add(identifier);
             if (isCurrent)
             {
                 _ok.Enabled = true;
+            }
+        }
+
+        private class Entry
+        {
+            public string Text;
+
+            public override string ToString()
+            {
+                return Text;
             }
         }
     }
