@@ -46,7 +46,7 @@ namespace Tests
         }
 
         public const DatabaseType N = DatabaseType.Normal;
-        public readonly Form Form = new Form { Width = 1000, Height = 700 };
+        public readonly Form Form = new Form { Width = 1000, Height = 700, StartPosition = FormStartPosition.Manual, Location = new System.Drawing.Point(100, 100) };
         public readonly PageMgr Mgr;
         public readonly MapModel Map;
         public readonly GraphCanvas Page;
@@ -58,6 +58,8 @@ namespace Tests
             Panel container = new Panel { Dock = DockStyle.Fill, AutoScroll = true }, tabs = new Panel { Dock = DockStyle.Top, Height = 30 };
             Form.Controls.Add(container);
             Form.Controls.Add(tabs);
+            // A pointer left on a node by the last test would keep Mono's hover messages coming.
+            Cursor.Position = System.Drawing.Point.Empty;
             Form.Show();
             Mgr = new PageMgr(container, tabs);
             Mgr.CreatePageAndPageTab(Map, ClientType.Student);

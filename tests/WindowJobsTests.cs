@@ -50,6 +50,8 @@ namespace Tests
                 WorkSpaceModel last = new WorkSpaceRepository(N).CreateWorkSpaceModel(0, PageLayoutType.VertiLayout, MMLineType.Curve);
                 Assert.True(Wait(() => Saved(last)));
                 ConfigHelper.UpdateLastDralaTorId(last.identifier);
+                // The pointer stays off the pages, whose nodes show hover marks (the screenshot compares pages).
+                Cursor.Position = Point.Empty;
                 _ui = new Thread(() => typeof(DralaTor).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] })) { IsBackground = true };
                 _ui.SetApartmentState(ApartmentState.STA);
                 _ui.Start();
@@ -206,9 +208,9 @@ namespace Tests
                 TreeView bin = F<TreeView>(w, "tv_localRecycle");
                 Func<TreeNode> mapEntry = () => bin.Nodes.Cast<TreeNode>().FirstOrDefault(n => (n.Tag as MapModel)?.sourceIdentifier == map.identifier);
                 Func<TreeNode> projectEntry = () => bin.Nodes.Cast<TreeNode>().FirstOrDefault(n => (n.Tag as WorkSpaceModel)?.rootFileModel.sourceIdentifier == project.rootFileIdentifier);
-                Assert.True(Wait(() => new RecycleRepository().GetAll().Select(r => new WorkSpaceRepository(DatabaseType.Recycle).GetWorkSpaceModel(r.identifier)).Any(p => p?.MapModels.Count == 2)));
+                Assert.True(Wait(() => new RecycleRepository().GetAll().Select(r => new WorkSpaceRepository(DatabaseType.Recycle).GetWorkSpaceModel(r.identifier)).Any(p => p?.MapModels.Count == 2)), "recycled project");
                 Click(F<PictureBox>(w, "pictureBox_recycleListClose"));
-                Assert.True(Wait(() => bin.Visible && mapEntry() != null && projectEntry() != null));
+                Assert.True(Wait(() => bin.Visible && mapEntry() != null && projectEntry() != null), "listed " + bin.Nodes.Count);
                 Assert.Equal("新建文件()", Tree(mapEntry()));
                 Assert.Equal(NewTree, Tree(projectEntry()));
                 Assert.Equal("(" + new RecycleRepository().GetAll().Count + ")", F<Label>(w, "label_recycleCount").Text);
@@ -386,12 +388,14 @@ namespace Tests
                 Tv(w).SelectedNode.EndEdit(true);
                 Assert.True(Wait(() => new MapRepository(N).GetModel(folder.identifier) != null));
 
+                Func<WorkSpaceModel, string> stored = p => Maps(new WorkSpaceRepository(N).GetWorkSpaceModel(p.identifier).rootFileModel);
                 Drag(w, map, folder);
                 Assert.Equal("新建文件夹(新建文件夹(新建文件()))", Tree(w.MgrForTreeView.GetTreeNode(project.rootFileIdentifier)));
+                // Saves run on pool threads; like a user, the next drag comes once this one is stored.
+                Assert.True(Wait(() => stored(project) == "新建文件夹(新建文件夹(新建文件()))"), stored(project));
                 Drag(w, folder, other.rootFileModel);
                 Assert.Equal("新建文件夹()", Tree(w.MgrForTreeView.GetTreeNode(project.rootFileIdentifier)));
                 Assert.Equal("新建文件夹(新建文件(),新建文件夹(新建文件()))", Tree(w.MgrForTreeView.GetTreeNode(other.rootFileIdentifier)));
-                Func<WorkSpaceModel, string> stored = p => Maps(new WorkSpaceRepository(N).GetWorkSpaceModel(p.identifier).rootFileModel);
                 Assert.True(Wait(() => stored(other) == "新建文件夹(新建文件(),新建文件夹(新建文件()))" && stored(project) == "新建文件夹()"), stored(other) + " / " + stored(project));
             });
         }

@@ -33,7 +33,10 @@ namespace BriraTix
         public static List<WorkSpaceModel> RequestProjectData(List<Project> projects, ref string state, ClientType clientType)
         {
             DownloadModel model = new ServerHelp().RequestProjectData(projects, ref state);
-            return model == null ? new List<WorkSpaceModel>() : model.SaveData(clientType);
+            if (model == null) return new List<WorkSpaceModel>();
+            // ServerHelp leaves the reply's state code to its caller here.
+            state = model.state;
+            return state == "200" ? model.SaveData(clientType) : new List<WorkSpaceModel>();
         }
 
         public static void UploadFileData(User user, List<WorkSpaceModel> spaces, List<MapModel> maps, List<NodeModel> nodes, List<ImageRecord> images, out string uploadTime)

@@ -1,0 +1,465 @@
+using System;
+using System.Configuration;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using BriraTix;
+using BriraTix.FormAndCtrls;
+using Business;
+using Business.BusinessModel;
+using Business.BusinessModel.Repository;
+using Business.Enum;
+using DAL;
+using DralaTorAPP;
+using DralaTorAPP.Inner;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Starts the sync server stand-in (stubs/syncserver) on a free port and points the settings
+    /// ServerBaseURL and FeedbackURL at it; starts the UI thread the cloud tests' windows live on.
+    /// </summary>
+    public sealed class SyncServer : IDisposable
+    {
+        public readonly string Base;
+        readonly Process _process;
+        internal static Form Ui;
+
+        public SyncServer()
+        {
+            // Mono sends the awaits of every WinForms thread to the thread that made the first control
+            // (another test's, which pumps no messages now), unless the thread has a context of its own,
+            // which creating controls replaces while AutoInstall (one for all threads) is on.
+            WindowsFormsSynchronizationContext.AutoInstall = false;
+            using (ManualResetEventSlim ready = new ManualResetEventSlim())
+            {
+                Thread t = new Thread(() =>
+                {
+                    Ui = new Form();
+                    IntPtr handle = Ui.Handle;
+                    SynchronizationContext.SetSynchronizationContext(new UiContext(Ui));
+                    ready.Set();
+                    Application.Run();
+                }) { IsBackground = true };
+                t.SetApartmentState(ApartmentState.STA);
+                t.Start();
+                ready.Wait();
+            }
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "stubs/syncserver/server.py"))) dir = Path.GetDirectoryName(dir);
+            _process = Process.Start(new ProcessStartInfo("python3", $"\"{dir}/stubs/syncserver/server.py\" --port {port} --quiet") { UseShellExecute = false, RedirectStandardOutput = true });
+            _process.StandardOutput.ReadLine();
+            Base = "http://127.0.0.1:" + port;
+            Point("ServerBaseURL", Base);
+            Point("FeedbackURL", Base + "/Statistics_branch/transit/addData");
+        }
+
+        /// <summary>
+        /// Mono hands out a copy of the appSettings it read and refreshes nothing, so the value is set
+        /// in the configuration it keeps.
+        /// </summary>
+        static void Point(string key, string value)
+        {
+            object system = typeof(ConfigurationManager).GetProperty("ConfigurationSystem", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            Configuration config = (Configuration)system.GetType().GetProperty("Configuration", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(system);
+            config.AppSettings.Settings.Remove(key);
+            config.AppSettings.Settings.Add(key, value);
+            Assert.Equal(value, ConfigurationManager.AppSettings[key]);
+        }
+
+        public string Get(string path)
+        {
+            using (WebClient web = new WebClient()) return web.DownloadString(Base + path);
+        }
+
+        public void Dispose()
+        {
+            Ui.Invoke(new Action(Application.ExitThread));
+            WindowsFormsSynchronizationContext.AutoInstall = true;
+            _process.Kill();
+            _process.Dispose();
+        }
+
+        sealed class UiContext : SynchronizationContext
+        {
+            readonly Control _ui;
+            public UiContext(Control ui) { _ui = ui; }
+            public override void Post(SendOrPostCallback d, object state) => _ui.BeginInvoke(d, state);
+            public override void Send(SendOrPostCallback d, object state) => _ui.Invoke(d, state);
+            public override SynchronizationContext CreateCopy() => this;
+        }
+    }
+
+    /// <summary>
+    /// The cloud jobs driven through the main window, its cloud panel and dialogs, against the
+    /// stand-in server. The windows live on the fixture's UI thread; the test thread clicks through
+    /// Invoke and answers the modal dialogs as they appear.
+    /// </summary>
+    public class CloudTests : IClassFixture<SyncServer>
+    {
+        static Form Ui => SyncServer.Ui;
+        readonly SyncServer _server;
+
+        public CloudTests(SyncServer server)
+        {
+            _server = server;
+        }
+
+        static T On<T>(Func<T> f) => (T)Ui.Invoke(f);
+        static void On(Action a) => Ui.Invoke(a);
+        static void Post(Action a) => Ui.BeginInvoke(a);
+
+        static void Until(Func<bool> done, string what) => Until(done, () => what);
+
+        static void Until(Func<bool> done, Func<string> what)
+        {
+            for (int i = 0; i < 400; i++, Thread.Sleep(50)) if (On(done)) return;
+            Assert.Fail("timed out waiting for " + what() + "; open: " + On(() => string.Join(", ", Application.OpenForms.Cast<Form>().Where(f => f.Visible).Select(f => f.GetType().Name))));
+        }
+
+        static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+
+        static void Call(object o, string name, params object[] args) => o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, args);
+
+        static MouseEventArgs Left => new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0);
+
+        static void MouseClick(Control c) => Call(c, "OnMouseClick", Left);
+
+        static Control Find(Control root, string name) => root.Controls.Find(name, true).Single();
+
+        static void Type(Control root, string name, string text) => On(() => Find(root, name).Text = text);
+
+        static void Click(Control root, string name) => On(() => Call(Find(root, name), "OnClick", EventArgs.Empty));
+
+        /// <summary>Waits for a modal dialog and presses one of its buttons.</summary>
+        static T Answer<T>(string button) where T : Form
+        {
+            T form = null;
+            Until(() => (form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible)) != null, typeof(T).Name);
+            // A press that comes as the dialog starts can be lost, so it is pressed until it closes.
+            Until(() => { if (form.Visible) Call(Find(form, button), "OnClick", EventArgs.Empty); return !form.Visible; }, typeof(T).Name + " closed");
+            return form;
+        }
+
+        /// <summary>Waits for a message box and closes it.</summary>
+        static void CloseMessageBox()
+        {
+            Form box = null;
+            Until(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm")) != null, "a message box");
+            On(() => box.Close());
+        }
+
+        static string Tree(MapModel m) => m == null ? "-" : m.name + "/" + m.fileType + "{" + Nodes(m.RootNodeModel) + "}[" + string.Join(",", m.ChildFileModels.Select(Tree)) + "]";
+
+        static string Nodes(NodeModel n) => n == null ? "" : n.nodeString + "(" + string.Join(",", n.SubNodeModels.Select(Nodes)) + ")";
+
+        static string Stored(DatabaseType db, string id) => Tree(new WorkSpaceRepository(db).GetSpaceModel(id)?.rootFileModel);
+
+        /// <summary>The stored project below its folder: map "Map" with nodes x (z below) and y, and map "B".</summary>
+        const string Expected = "[Map/Item{Map(x(z()),y())}[],B/Item{B()}[]]";
+
+        /// <summary>A window on a new project holding Expected, stored before the window opens.</summary>
+        static (DralaTor, WorkSpaceModel) NewWindow()
+        {
+            WorkSpaceModel space = new WorkSpaceRepository(DatabaseType.Normal).CreateWorkSpaceModel(0, PageLayoutType.VertiLayout, MMLineType.Curve);
+            MapRepository maps = new MapRepository(DatabaseType.Normal);
+            NodeRepository nodes = new NodeRepository(DatabaseType.Normal);
+            MapModel folder = space.rootFileModel, first = folder.GetFirstItemMapModel();
+            MapModel b = maps.AddNewMapModelFromMap(folder, 0, PageLayoutType.VertiLayout, MMLineType.Curve, MMMapType.Item, false);
+            maps.SaveToDatabase(folder);
+            maps.SaveData(b);
+            // Renamed once both maps and their root nodes are stored, so no earlier save lands later.
+            Wait(space, t => t.Contains("/Item{") && t.Split(new[] { "/Item{" }, 0).Skip(1).All(m => !m.StartsWith("}")) && t.Split(new[] { "/Item{" }, 0).Length == 3);
+            first.name = first.RootNodeModel.nodeString = "Map";
+            b.name = b.RootNodeModel.nodeString = "B";
+            maps.SaveToDatabase(first);
+            maps.SaveToDatabase(b);
+            nodes.SaveToDatabase(first.RootNodeModel);
+            nodes.SaveToDatabase(b.RootNodeModel);
+            Wait(space, t => t.EndsWith("[Map/Item{Map()}[],B/Item{B()}[]]"));
+            NodeModel x = Add(space, first.RootNodeModel, "x", "Map(x())");
+            Add(space, first.RootNodeModel, "y", "Map(x(),y())");
+            Add(space, x, "z", Expected);
+            DralaTor w = On(() =>
+            {
+                DralaTor window = DralaTorMgr.GetInstance().CreateNewDralaTor(space, ClientType.Student);
+                window.Show();
+                return window;
+            });
+            return (w, space);
+        }
+
+        /// <summary>Adds a node as the page does; the next step waits until it is stored.</summary>
+        static NodeModel Add(WorkSpaceModel space, NodeModel parent, string text, string stored)
+        {
+            NodeModel node = new NodeModel { nodeType = MMNodeType.Normal, MapModel = parent.MapModel, mapIdentifier = parent.mapIdentifier, nodeString = text };
+            new NodeRepository(DatabaseType.Normal).AddSubModel(node, null, parent);
+            Wait(space, t => t.Contains(stored));
+            return node;
+        }
+
+        static void Wait(WorkSpaceModel space, Func<string, bool> stored)
+        {
+            for (int i = 0; i < 250 && !stored(Stored(DatabaseType.Normal, space.identifier)); i++) Thread.Sleep(20);
+            Assert.True(stored(Stored(DatabaseType.Normal, space.identifier)), Stored(DatabaseType.Normal, space.identifier));
+        }
+
+        static void Close(DralaTor w, WorkSpaceModel space)
+        {
+            // Replies still on their way would bring the token back after the sign-out.
+            CloudAfterlogin panel = On(() => Field<CloudAfterlogin>(w, "CloudToolAfterLogin"));
+            Until(() => !Field<Panel>(panel, "panel_loading1").Visible && !Field<Panel>(panel, "panel_loading2").Visible, "the cloud panel");
+            On(() =>
+            {
+                UserFormManager.GetInstance().Hide();
+                User.Instance.LogOut();
+                // The project goes too, so other tests find the user database as they left it.
+                DralaTorMgr.GetInstance().DeleteSapceModel(DralaTorMgr.GetInstance().SpaceModels.Find(s => s.identifier == space.identifier));
+                w.Dispose();
+            });
+        }
+
+        static string Email() => "u" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.org";
+
+        /// <summary>Opens the cloud tool, presses its login button and creates the account in the login window.</summary>
+        static void Register(DralaTor w, string email, string password)
+        {
+            OpenCloudTool(w);
+            Assert.True(On(() => Field<Panel>(w, "CloudToolBeforeLogin").Visible));
+            On(() => MouseClick(Field<Button>(w, "button_CloudLogin")));
+            UserFormManager login = On(() => UserFormManager.GetInstance());
+            Until(() => login.Visible, "the login window");
+            Click(login, "btn_ToRegister");
+            Type(login, "txt_regEmail", email);
+            Type(login, "txt_regPassword", password);
+            Type(login, "txt_regRepeat", password);
+            Click(login, "btn_Register");
+            Until(() => User.Instance.isOnline && !login.Visible, () => "the account: " + On(() => Find(login, "lbl_registerState").Text));
+            Loaded(w);
+        }
+
+        /// <summary>Waits until the cloud panel shows and has loaded both its trees.</summary>
+        static void Loaded(DralaTor w)
+        {
+            CloudAfterlogin panel = On(() => Field<CloudAfterlogin>(w, "CloudToolAfterLogin"));
+            Until(() => panel.Visible && !Field<Panel>(panel, "panel_loading1").Visible && !Field<Panel>(panel, "panel_loading2").Visible, "the cloud panel");
+        }
+
+        static void SignOut(DralaTor w)
+        {
+            On(() => Field<Label>(Field<CloudAfterlogin>(w, "CloudToolAfterLogin"), "lbl_userEmail").ContextMenu.MenuItems[1].PerformClick());
+            Until(() => !User.Instance.isOnline && !Field<CloudAfterlogin>(w, "CloudToolAfterLogin").Visible, "the sign-out");
+        }
+
+        /// <summary>Presses the login panel's button: the login window shows its login view.</summary>
+        static UserFormManager OpenLogin(DralaTor w)
+        {
+            UserFormManager login = On(() => UserFormManager.GetInstance());
+            On(() => MouseClick(Field<Button>(w, "button_CloudLogin")));
+            Until(() => login.Visible && Find(login, "panel_Login").Visible, "the login view");
+            return login;
+        }
+
+        /// <summary>Logs in through the login window, opened from the login panel unless it is open.</summary>
+        static void LogIn(DralaTor w, string email, string password, UserFormManager login = null)
+        {
+            login = login ?? OpenLogin(w);
+            Type(login, "txt_email", email);
+            Type(login, "txt_password", password);
+            Click(login, "btn_Login");
+            Until(() => User.Instance.isOnline && !login.Visible, "the login");
+            Loaded(w);
+        }
+
+        static void OpenCloudTool(DralaTor w)
+        {
+            On(() => { if (!Field<CloudAfterlogin>(w, "CloudToolAfterLogin").Visible && !Field<Panel>(w, "CloudToolBeforeLogin").Visible) Call(w, "pictureBtn_Cloud_Click", null, EventArgs.Empty); });
+        }
+
+        static TreeView CloudTree(DralaTor w) => Field<TreeView>(Field<CloudAfterlogin>(w, "CloudToolAfterLogin"), "tv_cloudProject");
+
+        static TreeView RecycleTree(DralaTor w) => Field<TreeView>(Field<CloudAfterlogin>(w, "CloudToolAfterLogin"), "tv_recycle");
+
+        static string Names(TreeView tree) => On(() => string.Join(",", All(tree.Nodes).Select(n => n.Text)));
+
+        static TreeNode[] All(TreeNodeCollection nodes) => nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(All(n.Nodes))).ToArray();
+
+        static TreeNode Node(TreeView tree, string text) => On(() => All(tree.Nodes).First(n => n.Text == text));
+
+        /// <summary>Uploads the window's project through the upload button and its project list.</summary>
+        static void Upload(DralaTor w)
+        {
+            Post(() => Call(w, "uploadBtn_Click", Field<PictureBox>(w, "uploadBtn"), EventArgs.Empty));
+            CloudProjectListForm list = Answer<CloudProjectListForm>("btn_OK");
+            Until(() => !list.Visible && !Application.OpenForms.OfType<WaitingForm>().Any(f => f.Visible), "the upload");
+        }
+
+        [Fact]
+        public void RegistersLogsInAndRefusesAWrongPassword()
+        {
+            (DralaTor w, WorkSpaceModel space) = NewWindow();
+            try
+            {
+                string email = Email();
+                Register(w, email, "secret1");
+                Assert.True(On(() => Field<PictureBox>(w, "uploadBtn").Visible));
+                string state = "";
+                Assert.NotNull(ServerSessionUtil.RequestProjectList(ref state));
+                Assert.Equal("200", state);
+
+                // Signed out from the cloud panel's user menu, the login panel comes back.
+                SignOut(w);
+                Assert.True(On(() => Field<Panel>(w, "CloudToolBeforeLogin").Visible));
+                UserFormManager login = OpenLogin(w);
+                Type(login, "txt_email", email);
+                Type(login, "txt_password", "wrong");
+                Click(login, "btn_Login");
+                Until(() => Find(login, "lbl_state").Text == "邮箱或密码错误", "the refusal");
+                Assert.False(User.Instance.isOnline);
+                LogIn(w, email, "secret1", login);
+            }
+            finally { Close(w, space); }
+        }
+
+        [Fact]
+        public void UploadsAProjectAndDownloadsTheSameTree()
+        {
+            (DralaTor w, WorkSpaceModel space) = NewWindow();
+            try
+            {
+                string email = Email();
+                Register(w, email, "pw");
+                Assert.Equal("-", Stored(DatabaseType.Temp, space.identifier));
+                Upload(w);
+                string state = "";
+                Assert.Contains(ServerSessionUtil.RequestProjectList(ref state), p => p.identifier == space.identifier);
+
+                // Signed out and in again, the cloud panel shows what the cloud database got from the server.
+                Until(() => Names(CloudTree(w)).Contains("B"), "the cloud tree");
+                Loaded(w);
+                SignOut(w);
+                Assert.Equal(0, On(() => CloudTree(w).Nodes.Count));
+                LogIn(w, email, "pw");
+                Assert.Equal("新建文件夹,Map,B", Names(CloudTree(w)));
+                string uploaded = Stored(DatabaseType.Normal, space.identifier);
+                Assert.Equal(uploaded, Stored(DatabaseType.Temp, space.identifier));
+
+                // Gone from the local database, the project comes back from the download button.
+                On(() => DralaTorMgr.GetInstance().DeleteSapceModel(DralaTorMgr.GetInstance().SpaceModels.Find(s => s.identifier == space.identifier)));
+                Until(() => Stored(DatabaseType.Normal, space.identifier) == "-", "the local copy deleted");
+                Post(() => Call(w, "DownloadBtn_MouseClick", Field<PictureBox>(w, "DownloadBtn"), Left));
+                Answer<CloudProjectListForm>("btn_OK");
+                Until(() => Stored(DatabaseType.Normal, space.identifier) == uploaded, () => "the download: " + Stored(DatabaseType.Normal, space.identifier));
+                Until(() => !Application.OpenForms.Cast<Form>().Any(f => f is WaitingForm || f.GetType().Name == "MessageBoxForm"), "the download's end");
+            }
+            finally { Close(w, space); }
+        }
+
+        [Fact]
+        public void PreviewsACloudMap()
+        {
+            (DralaTor w, WorkSpaceModel space) = NewWindow();
+            try
+            {
+                Register(w, Email(), "pw");
+                Upload(w);
+                Until(() => Names(CloudTree(w)).Contains("B"), "the cloud tree");
+                TreeNode b = Node(CloudTree(w), "B");
+                On(() => CloudTree(w).SelectedNode = b);
+                Until(() => w.MgrForPage.GetCurrPage()?.MapModel.identifier == ((MapModel)b.Tag).identifier, "the preview");
+                Assert.Equal("B", On(() => w.MgrForPage.GetCurrPage().RootNode.NodeModel.nodeString));
+                Assert.Equal("当前处于云端文件查看模式", On(() => Field<Label>(w, "label5").Text));
+            }
+            finally { Close(w, space); }
+        }
+
+        [Fact]
+        public void MovesACloudMapToTheCloudRecycleBinRestoresItAndDeletesItForGood()
+        {
+            (DralaTor w, WorkSpaceModel space) = NewWindow();
+            try
+            {
+                Register(w, Email(), "pw");
+                Upload(w);
+                Until(() => Names(CloudTree(w)).Contains("B"), "the cloud tree");
+
+                Post(() => Node(CloudTree(w), "B").ContextMenu.MenuItems[1].PerformClick());
+                Answer<RecycleAlertForm>("btn_Yes");
+                Until(() => !Names(CloudTree(w)).Contains("B") && Names(RecycleTree(w)) == "B", () => "B in the recycle bin: " + Names(CloudTree(w)) + " | " + Names(RecycleTree(w)));
+                Assert.Contains("\"identifier\": \"" + ((MapModel)Node(RecycleTree(w), "B").Tag).identifier, Recycled());
+
+                Post(() => Node(RecycleTree(w), "B").ContextMenu.MenuItems[0].PerformClick());
+                Answer<RecycleAlertForm>("btn_Yes");
+                Until(() => Names(CloudTree(w)).Contains("B") && Names(RecycleTree(w)) == "", "B restored");
+
+                Post(() => Node(CloudTree(w), "B").ContextMenu.MenuItems[1].PerformClick());
+                Answer<RecycleAlertForm>("btn_Yes");
+                Until(() => Names(RecycleTree(w)) == "B", "B in the recycle bin again");
+                Post(() => Node(RecycleTree(w), "B").ContextMenu.MenuItems[1].PerformClick());
+                Answer<RecycleAlertForm>("btn_Yes");
+                Until(() => Names(RecycleTree(w)) == "" && !Names(CloudTree(w)).Contains("B"), "B deleted");
+                Assert.DoesNotContain("\"identifier\"", Recycled());
+            }
+            finally { Close(w, space); }
+        }
+
+        /// <summary>The signed-in user's cloud recycle bin as the server lists it.</summary>
+        string Recycled()
+        {
+            using (WebClient web = new WebClient())
+            {
+                web.Headers[HttpRequestHeader.ContentType] = "application/json";
+                return web.UploadString(_server.Base + "/recycle/dataRecycleList", "{\"token\":\"" + User.Instance.token + "\"}");
+            }
+        }
+
+        [Fact]
+        public void SendsFeedbackThatTheServerKeeps()
+        {
+            (DralaTor w, WorkSpaceModel space) = NewWindow();
+            try
+            {
+                string text = "feedback " + Guid.NewGuid();
+                Post(() => Call(w, "pictureBtn_feed_MouseClick", Field<PictureBox>(w, "pictureBtn_feed"), Left));
+                FeedBackForm form = null;
+                Until(() => (form = Application.OpenForms.OfType<FeedBackForm>().FirstOrDefault()) != null, "the feedback window");
+                Type(form, "txt_content", text);
+                Type(form, "txt_email", "me@example.org");
+                Click(form, "btn_OK");
+                Until(() => form.IsDisposed || !form.Visible, "the feedback sent");
+                Assert.Contains(text, _server.Get("/feedback/list"));
+            }
+            finally { Close(w, space); }
+        }
+
+        [Fact]
+        public void AnExpiredLoginLeadsBackToTheLogin()
+        {
+            (DralaTor w, WorkSpaceModel space) = NewWindow();
+            try
+            {
+                Register(w, Email(), "pw");
+                On(() => User.Instance.token = "expired");
+                Post(() => Call(w, "DownloadBtn_MouseClick", Field<PictureBox>(w, "DownloadBtn"), Left));
+                CloseMessageBox();
+                Until(() => Field<Panel>(w, "CloudToolBeforeLogin").Visible && !Field<CloudAfterlogin>(w, "CloudToolAfterLogin").Visible, "the login panel");
+                Assert.False(On(() => User.Instance.isOnline || Field<PictureBox>(w, "uploadBtn").Visible));
+
+                Post(() => Call(w, "DownloadBtn_MouseClick", Field<PictureBox>(w, "DownloadBtn"), Left));
+                UserFormManager login = On(() => UserFormManager.GetInstance());
+                Until(() => login.Visible && Find(login, "panel_Login").Visible, "the login window");
+            }
+            finally { Close(w, space); }
+        }
+    }
+}
