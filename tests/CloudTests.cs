@@ -383,31 +383,40 @@ namespace Tests
             finally { Close(w, space); }
         }
 
+        /// <summary>Chooses an entry of a tree item's right-click menu and confirms the alert.</summary>
+        static void Choose(TreeView tree, string item, int entry)
+        {
+            Post(() => Node(tree, item).ContextMenu.MenuItems[entry].PerformClick());
+            Answer<RecycleAlertForm>("btn_Yes");
+        }
+
         [Fact]
-        public void MovesACloudMapToTheCloudRecycleBinRestoresItAndDeletesItForGood()
+        public void MovesACloudProjectToTheCloudRecycleBinRestoresItAndDeletesItForGood()
         {
             (DralaTor w, WorkSpaceModel space) = NewWindow();
             try
             {
                 Register(w, Email(), "pw");
                 Upload(w);
-                Until(() => Names(CloudTree(w)).Contains("B"), "the cloud tree");
+                Until(() => Names(CloudTree(w)) == "新建文件夹,Map,B", "the cloud tree");
+                Func<string> trees = () => Names(CloudTree(w)) + " | " + Names(RecycleTree(w));
 
-                Post(() => Node(CloudTree(w), "B").ContextMenu.MenuItems[1].PerformClick());
-                Answer<RecycleAlertForm>("btn_Yes");
-                Until(() => !Names(CloudTree(w)).Contains("B") && Names(RecycleTree(w)) == "B", () => "B in the recycle bin: " + Names(CloudTree(w)) + " | " + Names(RecycleTree(w)));
+                // A map alone goes to the bin and comes back.
+                Choose(CloudTree(w), "B", 1);
+                Until(() => trees() == "新建文件夹,Map | B", trees);
                 Assert.Contains("\"identifier\": \"" + ((MapModel)Node(RecycleTree(w), "B").Tag).identifier, Recycled());
+                Choose(RecycleTree(w), "B", 0);
+                Until(() => trees() == "新建文件夹,Map,B | ", trees);
 
-                Post(() => Node(RecycleTree(w), "B").ContextMenu.MenuItems[0].PerformClick());
-                Answer<RecycleAlertForm>("btn_Yes");
-                Until(() => Names(CloudTree(w)).Contains("B") && Names(RecycleTree(w)) == "", "B restored");
-
-                Post(() => Node(CloudTree(w), "B").ContextMenu.MenuItems[1].PerformClick());
-                Answer<RecycleAlertForm>("btn_Yes");
-                Until(() => Names(RecycleTree(w)) == "B", "B in the recycle bin again");
-                Post(() => Node(RecycleTree(w), "B").ContextMenu.MenuItems[1].PerformClick());
-                Answer<RecycleAlertForm>("btn_Yes");
-                Until(() => Names(RecycleTree(w)) == "" && !Names(CloudTree(w)).Contains("B"), "B deleted");
+                // The project goes with its maps, comes back, goes again and is deleted for good.
+                Choose(CloudTree(w), "新建文件夹", 1);
+                Until(() => trees() == " | 新建文件夹,新建文件夹,Map,B", trees);
+                Choose(RecycleTree(w), "新建文件夹", 0);
+                Until(() => trees() == "新建文件夹,Map,B | ", trees);
+                Choose(CloudTree(w), "新建文件夹", 1);
+                Until(() => trees() == " | 新建文件夹,新建文件夹,Map,B", trees);
+                Choose(RecycleTree(w), "新建文件夹", 1);
+                Until(() => trees() == " | ", trees);
                 Assert.DoesNotContain("\"identifier\"", Recycled());
             }
             finally { Close(w, space); }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Business.BusinessModel;
 using Business.Enum;
 using Common;
@@ -67,7 +68,8 @@ namespace DralaTorAPP.Inner
             // added with false.
             if (needCreateMenu)
                 node.ContextMenu = _target.CreateRecycleMenu(spaceModel.rootFileModel);
-            foreach (var childModel in spaceModel.MapModels)
+            // MapModels holds every map of the project; each brings its children, so only the top ones start.
+            foreach (var childModel in spaceModel.MapModels.Where(m => m.ParentFileModel == null))
                 AddNewNode(childModel, false);
         }
 
