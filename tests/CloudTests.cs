@@ -305,7 +305,7 @@ namespace Tests
         }
 
         [Fact]
-        public void RegistersLogsInAndRefusesAWrongPassword()
+        public void RegistersChangesThePasswordAndRefusesTheOldOne()
         {
             (DralaTor w, WorkSpaceModel space) = NewWindow();
             try
@@ -317,16 +317,29 @@ namespace Tests
                 Assert.NotNull(ServerSessionUtil.RequestProjectList(ref state));
                 Assert.Equal("200", state);
 
+                // The user menu's 修改密码 takes the old password first.
+                On(() => Field<Label>(Field<CloudAfterlogin>(w, "CloudToolAfterLogin"), "lbl_userEmail").ContextMenu.MenuItems[0].PerformClick());
+                UserFormManager account = On(() => UserFormManager.GetInstance());
+                Until(() => account.Visible && Find(account, "panel_User").Visible, "the account view");
+                foreach ((string old, string answer) in new[] { ("wrong", "原密码错误"), ("secret1", "密码已修改") })
+                {
+                    Type(account, "txt_oldPassword", old);
+                    Type(account, "txt_newPassword", "secret2");
+                    Click(account, "btn_ChangePassword");
+                    Until(() => Find(account, "lbl_userState").Text == answer, answer);
+                }
+                On(() => account.Hide());
+
                 // Signed out from the cloud panel's user menu, the login panel comes back.
                 SignOut(w);
                 Assert.True(On(() => Field<Panel>(w, "CloudToolBeforeLogin").Visible));
                 UserFormManager login = OpenLogin(w);
                 Type(login, "txt_email", email);
-                Type(login, "txt_password", "wrong");
+                Type(login, "txt_password", "secret1");
                 Click(login, "btn_Login");
                 Until(() => Find(login, "lbl_state").Text == "邮箱或密码错误", "the refusal");
                 Assert.False(User.Instance.isOnline);
-                LogIn(w, email, "secret1", login);
+                LogIn(w, email, "secret2", login);
             }
             finally { Close(w, space); }
         }
@@ -361,6 +374,14 @@ namespace Tests
                 Answer<CloudProjectListForm>("btn_OK");
                 Until(() => Stored(DatabaseType.Normal, space.identifier) == uploaded, () => "the download: " + Stored(DatabaseType.Normal, space.identifier));
                 Until(() => !Application.OpenForms.Cast<Form>().Any(f => f is WaitingForm || f.GetType().Name == "MessageBoxForm"), "the download's end");
+
+                // The cloud panel's menu brings the project into the window's tree too.
+                On(() => { DralaTorMgr.GetInstance().DeleteSpaceModelWithoutDatabase(space.identifier); w.MgrForTreeView.RemoveNode(space.rootFileIdentifier); });
+                Assert.Null(On(() => w.MgrForTreeView.GetTreeNode(space.rootFileIdentifier)));
+                Post(() => Node(CloudTree(w), "新建文件夹").ContextMenu.MenuItems[0].PerformClick());
+                Answer<DownloadProjectTipForm>("btn_Yes");
+                Until(() => Tree(DralaTorMgr.GetInstance().SpaceModels.Find(s => s.identifier == space.identifier)?.rootFileModel) == Stored(DatabaseType.Temp, space.identifier)
+                    && w.MgrForTreeView.GetTreeNode(space.rootFileIdentifier) != null, "the project from the cloud panel");
             }
             finally { Close(w, space); }
         }

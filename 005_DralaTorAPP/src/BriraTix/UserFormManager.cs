@@ -46,6 +46,9 @@ namespace BriraTix
         private readonly Label _loginState;
         private readonly Panel _userPanel;
         private readonly Label _userEmail;
+        private readonly TextBox _oldPassword;
+        private readonly TextBox _newPassword;
+        private readonly Label _userState;
         private readonly Panel _registerPanel;
         private readonly TextBox _regEmail;
         private readonly TextBox _regPassword;
@@ -94,8 +97,15 @@ namespace BriraTix
             _registerPanel.Controls.Add(toLogin);
 
             _userPanel = new Panel { Name = "panel_User", Dock = DockStyle.Fill, Visible = false };
-            _userEmail = new Label { Name = "lbl_userEmail", Location = new Point(16, 30), Size = new Size(264, 40) };
+            _userEmail = new Label { Name = "lbl_userEmail", Location = new Point(16, 10), Size = new Size(264, 20) };
             _userPanel.Controls.Add(_userEmail);
+            _oldPassword = AddField(_userPanel, "原密码：", "txt_oldPassword", 34, true);
+            _newPassword = AddField(_userPanel, "新密码：", "txt_newPassword", 66, true);
+            _userState = new Label { Name = "lbl_userState", Location = new Point(16, 94), Size = new Size(264, 16), ForeColor = Color.Firebrick };
+            _userPanel.Controls.Add(_userState);
+            Button changePassword = new Button { Name = "btn_ChangePassword", Text = "修改密码", Location = new Point(104, 116), Size = new Size(84, 30) };
+            changePassword.Click += ChangePassword_Click;
+            _userPanel.Controls.Add(changePassword);
             Button logout = new Button { Name = "btn_Logout", Text = "退出登录", Location = new Point(196, 116), Size = new Size(84, 30) };
             logout.Click += Logout_Click;
             _userPanel.Controls.Add(logout);
@@ -167,6 +177,7 @@ namespace BriraTix
             AcceptButton = login ? _login : register ? _register : null;
             Text = login ? "登录" : register ? "注册" : "账号";
             _registerState.Text = "";
+            _userState.Text = "";
             if (!login && !register)
             {
                 string email = User.Instance == null ? "" : User.Instance.Email;
@@ -303,6 +314,52 @@ namespace BriraTix
             TextBox box = new TextBox { Name = name, Location = new Point(70, top), Size = new Size(210, 24), UseSystemPasswordChar = password };
             panel.Controls.Add(box);
             return box;
+        }
+
+        /// <summary>
+        /// 修改密码 through ServerHelp.ChangePassword, which sends User.oldPassword and the new
+        /// User.Password and answers a new token.
+        /// </summary>
+        private async void ChangePassword_Click(object sender, EventArgs e)
+        {
+            string oldPassword = _oldPassword.Text, newPassword = _newPassword.Text;
+            if (oldPassword.Length == 0 || newPassword.Length == 0)
+            {
+                _userState.Text = "请输入原密码和新密码";
+                return;
+            }
+            User.Instance.oldPassword = oldPassword;
+            User.Instance.Password = newPassword;
+            string state = "";
+            string token = await Task.Run(() =>
+            {
+                try
+                {
+                    return new ServerHelp().ChangePassword(ref state);
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine(ex.Message);
+                    state = "500";
+                    return null;
+                }
+            });
+            if (IsDisposed)
+            {
+                return;
+            }
+            if (!string.IsNullOrEmpty(token))
+            {
+                User.Instance.token = token;
+                ConfigHelper.UpdateUserLog();
+                _oldPassword.Text = _newPassword.Text = "";
+                _userState.Text = "密码已修改";
+            }
+            else
+            {
+                User.Instance.Password = oldPassword;
+                _userState.Text = state == "500" ? "网络异常，请检查网络" : "原密码错误";
+            }
         }
 
         private void Logout_Click(object sender, EventArgs e)
