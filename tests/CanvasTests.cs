@@ -74,6 +74,26 @@ namespace Tests
         }
 
         [Fact]
+        public void ChildMapFromANodeIsStoredBelowThePageWithTheNodesTextAsItsRoot()
+        {
+            Run(w =>
+            {
+                MMNormalNode a = Add(w, w.Page.RootNode, "a");
+                a.NodeView.ContextMenu.MenuItems.Cast<MenuItem>().Single(m => m.Text == "创建子图").PerformClick();
+                MapModel child = a.NodeModel.ContentMapModels.Single();
+                Assert.True(a.ContainsChildMap);
+                Func<string> stored = () =>
+                {
+                    MapModel map = new MapRepository(N).GetModel(child.identifier);
+                    return map?.parentIdentifier + " " + map?.fileType + " " + (map == null ? null : new NodeRepository(N).GetModel(map.rootNodeIdentifier)?.nodeString)
+                        + " " + new NodeRepository(N).GetModel(a.NodeModel.identifier).contentMapIdentifiers.Contains(child.identifier);
+                };
+                string expected = w.Map.identifier + " Item a True";
+                Assert.Equal(expected, Settle(expected, stored));
+            });
+        }
+
+        [Fact]
         public void ChildAndLabelNodesAreAddedStoredUndoneAndRedone()
         {
             Run(w =>

@@ -1307,9 +1307,11 @@ namespace GraphicsLayoutHelper
             // The child map is attached under the current map before its root node is created.
             mapRepository.AddSubModel(childMapModel, true, parentMapModel);
             //添加根节点
-            mapRepository.CreateMapModel(parentMapModel.fileType, "中心节点", parentMapModel.layoutType, parentMapModel.skinIndex, parentMapModel.lineType, childMapModel);
-            // The placeholder root text passed to CreateMapModel is replaced with this node's text
-            // a few steps below.
+            childMapModel.layoutType = parentMapModel.layoutType;
+            childMapModel.skinIndex = parentMapModel.skinIndex;
+            childMapModel.lineType = parentMapModel.lineType;
+            new NodeRepository(ParentPage.DatabaseType).CreateRootModel(childMapModel, true);
+            // The root node's placeholder text is replaced with this node's text a few steps below.
             childMapModel.WorkSpaceModel = parentMapModel.WorkSpaceModel;
             childMapModel.workSpaceIdentifier = parentMapModel.workSpaceIdentifier;
             childMapModel.fileType = MMMapType.Item;
