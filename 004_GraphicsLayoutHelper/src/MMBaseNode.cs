@@ -1388,7 +1388,7 @@ namespace GraphicsLayoutHelper
             List<MapModel> addChildMaps = new List<MapModel>();
             foreach (MMBaseNode node in this.Childs)
             {
-                nodeRepository.GetAllChildMapModels(node.NodeModel);
+                addChildMaps.AddRange(nodeRepository.GetAllChildMapModels(node.NodeModel));
             }
             foreach (var map in addChildMaps)
             {
