@@ -181,7 +181,7 @@ namespace Tests
                 map.name = map.RootNodeModel.nodeString = name;
                 // One save at a time, as the user's steps come: overlapping async saves share a connection.
                 maps.SaveToDatabase(folder);
-                Assert.True(Until(() => maps.GetModel(folder.identifier).childsIdentifiers.Contains(map.identifier)));
+                Assert.True(Until(() => maps.GetModel(folder.identifier)?.childsIdentifiers.Contains(map.identifier) == true));
                 maps.SaveToDatabase(map);
                 Assert.True(Until(() => maps.GetModel(map.identifier)?.name == name));
                 new NodeRepository(N).SaveToDatabase(map.RootNodeModel);
