@@ -96,6 +96,7 @@ namespace Tests
                 Assert.True(b.ContainsChildMap);
                 string expected = w.Map.identifier + " Item b()";
                 Assert.Equal(expected, Settle(expected, () => stored(ofB)));
+                Assert.True(Wait(() => new NodeRepository(N).GetModel(b.NodeModel.identifier).contentMapIdentifiers.Contains(ofB.identifier)));
 
                 // 将子节点迁移到子图: a's children move to a new map, which takes b's child map along.
                 MapModel ofA = menu(a, "将子节点迁移到子图");

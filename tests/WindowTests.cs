@@ -174,10 +174,12 @@ namespace Tests
         {
             WorkSpaceModel space = new WorkSpaceRepository(N).CreateWorkSpaceModel(0, PageLayoutType.VertiLayout, MMLineType.Curve);
             MapRepository maps = new MapRepository(N);
-            MapModel folder = space.rootFileModel;
+            MapModel folder = space.rootFileModel, first = folder.GetFirstItemMapModel();
+            // The new project's own saves land first, so none comes after the renames below.
+            Assert.True(Until(() => maps.GetModel(folder.identifier) != null && maps.GetModel(first.identifier) != null && new NodeRepository(N).GetModel(first.rootNodeIdentifier) != null));
             foreach (string name in names)
             {
-                MapModel map = name == names[0] ? folder.GetFirstItemMapModel() : maps.AddNewMapModelFromMap(folder, 0, PageLayoutType.VertiLayout, MMLineType.Curve, MMMapType.Item, false);
+                MapModel map = name == names[0] ? first : maps.AddNewMapModelFromMap(folder, 0, PageLayoutType.VertiLayout, MMLineType.Curve, MMMapType.Item, false);
                 map.name = map.RootNodeModel.nodeString = name;
                 // One save at a time, as the user's steps come: overlapping async saves share a connection.
                 maps.SaveToDatabase(folder);
