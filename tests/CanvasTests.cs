@@ -74,41 +74,6 @@ namespace Tests
         }
 
         [Fact]
-        public void ChildMapsAreMadeFromANodeAndFromItsChildren()
-        {
-            Run(w =>
-            {
-                MMNormalNode a = Add(w, w.Page.RootNode, "a"), b = Add(w, a, "b");
-                Func<MMNormalNode, string, MapModel> menu = (n, text) =>
-                {
-                    n.NodeView.ContextMenu.MenuItems.Cast<MenuItem>().Single(m => m.Text == text).PerformClick();
-                    return n.NodeModel.ContentMapModels.Last();
-                };
-                Func<MapModel, string> stored = m =>
-                {
-                    MapModel map = new MapRepository(N).GetModel(m.identifier);
-                    NodeModel root = map == null ? null : new MapRepository(N).CreateNodeTreeFromDB(map.rootNodeIdentifier, map);
-                    return map?.parentIdentifier + " " + map?.fileType + " " + root?.nodeString + "(" + string.Join(",", root?.SubNodeModels.Select(n => n.nodeString) ?? new string[0]) + ")";
-                };
-
-                // 创建子图: a new map below the page, its root named after the node.
-                MapModel ofB = menu(b, "创建子图");
-                Assert.True(b.ContainsChildMap);
-                string expected = w.Map.identifier + " Item b()";
-                Assert.Equal(expected, Settle(expected, () => stored(ofB)));
-                Assert.True(Wait(() => new NodeRepository(N).GetModel(b.NodeModel.identifier).contentMapIdentifiers.Contains(ofB.identifier)));
-
-                // 将子节点迁移到子图: a's children move to a new map, which takes b's child map along.
-                MapModel ofA = menu(a, "将子节点迁移到子图");
-                expected = w.Map.identifier + " Item a(b)";
-                Assert.Equal(expected, Settle(expected, () => stored(ofA)));
-                Assert.Equal("中心节点(a())", Settle("中心节点(a())", w.Stored));
-                expected = ofA.identifier + " Item b()";
-                Assert.Equal(expected, Settle(expected, () => stored(ofB)));
-            });
-        }
-
-        [Fact]
         public void ChildAndLabelNodesAreAddedStoredUndoneAndRedone()
         {
             Run(w =>

@@ -1307,11 +1307,9 @@ namespace GraphicsLayoutHelper
             // The child map is attached under the current map before its root node is created.
             mapRepository.AddSubModel(childMapModel, true, parentMapModel);
             //添加根节点
-            childMapModel.layoutType = parentMapModel.layoutType;
-            childMapModel.skinIndex = parentMapModel.skinIndex;
-            childMapModel.lineType = parentMapModel.lineType;
-            new NodeRepository(ParentPage.DatabaseType).CreateRootModel(childMapModel, true);
-            // The root node's placeholder text is replaced with this node's text a few steps below.
+            mapRepository.CreateMapModel(parentMapModel.fileType, "中心节点", parentMapModel.layoutType, parentMapModel.skinIndex, parentMapModel.lineType, childMapModel);
+            // The placeholder root text passed to CreateMapModel is replaced with this node's text
+            // a few steps below.
             childMapModel.WorkSpaceModel = parentMapModel.WorkSpaceModel;
             childMapModel.workSpaceIdentifier = parentMapModel.workSpaceIdentifier;
             childMapModel.fileType = MMMapType.Item;
@@ -1388,7 +1386,7 @@ namespace GraphicsLayoutHelper
             List<MapModel> addChildMaps = new List<MapModel>();
             foreach (MMBaseNode node in this.Childs)
             {
-                addChildMaps.AddRange(nodeRepository.GetAllChildMapModels(node.NodeModel));
+                nodeRepository.GetAllChildMapModels(node.NodeModel);
             }
             foreach (var map in addChildMaps)
             {
