@@ -33,17 +33,14 @@ namespace Tests
 
         public SyncServer()
         {
-            // Mono sends the awaits of every WinForms thread to the thread that made the first control
-            // (another test's, which pumps no messages now), unless the thread has a context of its own,
-            // which creating controls replaces while AutoInstall (one for all threads) is on.
-            WindowsFormsSynchronizationContext.AutoInstall = false;
+            // The first control of the process (.ci/test runs each class alone) is made here, so Mono
+            // sends the awaits of every WinForms thread to this thread.
             using (ManualResetEventSlim ready = new ManualResetEventSlim())
             {
                 Thread t = new Thread(() =>
                 {
                     Ui = new Form();
                     IntPtr handle = Ui.Handle;
-                    SynchronizationContext.SetSynchronizationContext(new UiContext(Ui));
                     ready.Set();
                     Application.Run();
                 }) { IsBackground = true };
@@ -85,18 +82,8 @@ namespace Tests
         public void Dispose()
         {
             Ui.Invoke(new Action(Application.ExitThread));
-            WindowsFormsSynchronizationContext.AutoInstall = true;
             _process.Kill();
             _process.Dispose();
-        }
-
-        sealed class UiContext : SynchronizationContext
-        {
-            readonly Control _ui;
-            public UiContext(Control ui) { _ui = ui; }
-            public override void Post(SendOrPostCallback d, object state) => _ui.BeginInvoke(d, state);
-            public override void Send(SendOrPostCallback d, object state) => _ui.Invoke(d, state);
-            public override SynchronizationContext CreateCopy() => this;
         }
     }
 

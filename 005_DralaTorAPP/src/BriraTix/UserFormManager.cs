@@ -211,20 +211,7 @@ namespace BriraTix
             _loginState.Text = "正在登录…";
             User.Instance.Email = email;
             User.Instance.Password = password;
-            string state = "";
-            string token = await Task.Run(() =>
-            {
-                try
-                {
-                    return new ServerHelp().UserLogIn(ref state);
-                }
-                catch (Exception ex)
-                {
-                    Console.WriteLine(ex.Message);
-                    state = "500";
-                    return null;
-                }
-            });
+            (string token, string state) = await Send(new ServerHelp().UserLogIn);
             if (IsDisposed)
             {
                 return;
@@ -266,20 +253,7 @@ namespace BriraTix
             User.Instance.Password = password;
             // No verification code is asked for, so no temporary token goes with the request.
             User.Instance.token = "";
-            string state = "";
-            string token = await Task.Run(() =>
-            {
-                try
-                {
-                    return new ServerHelp().UserRegister(ref state);
-                }
-                catch (Exception ex)
-                {
-                    Console.WriteLine(ex.Message);
-                    state = "500";
-                    return null;
-                }
-            });
+            (string token, string state) = await Send(new ServerHelp().UserRegister);
             if (IsDisposed)
             {
                 return;
@@ -330,20 +304,7 @@ namespace BriraTix
             }
             User.Instance.oldPassword = oldPassword;
             User.Instance.Password = newPassword;
-            string state = "";
-            string token = await Task.Run(() =>
-            {
-                try
-                {
-                    return new ServerHelp().ChangePassword(ref state);
-                }
-                catch (Exception ex)
-                {
-                    Console.WriteLine(ex.Message);
-                    state = "500";
-                    return null;
-                }
-            });
+            (string token, string state) = await Send(new ServerHelp().ChangePassword);
             if (IsDisposed)
             {
                 return;
@@ -360,6 +321,29 @@ namespace BriraTix
                 User.Instance.Password = oldPassword;
                 _userState.Text = state == "500" ? "网络异常，请检查网络" : "原密码错误";
             }
+        }
+
+        private delegate string ServerRequest(ref string state);
+
+        /// <summary>
+        /// Runs a ServerHelp request off the window's thread and answers its token and state code;
+        /// a request that fails (no server) answers state "500".
+        /// </summary>
+        private static Task<(string token, string state)> Send(ServerRequest request)
+        {
+            return Task.Run(() =>
+            {
+                string state = "";
+                try
+                {
+                    return (request(ref state), state);
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine(ex.Message);
+                    return ((string)null, "500");
+                }
+            });
         }
 
         private void Logout_Click(object sender, EventArgs e)
