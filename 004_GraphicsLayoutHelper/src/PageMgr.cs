@@ -274,6 +274,7 @@ namespace GraphicsLayoutHelper
                 {
                     EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<Notify.SetFontToolTargetPage>().Publish(targetPage);
                     EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<Notify.RecordPrePageId>().Publish(targetPage.Id);
+                    SelectScaleControl(targetPage.Id);
                 }
                 EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<Notify.SetNarrowAndEnlargeBtnState>().Publish(targetPage.RotateRatio);
             }
@@ -322,6 +323,7 @@ namespace GraphicsLayoutHelper
                 {
                     EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<Notify.SetFontToolTargetPage>().Publish(targetPage);
                     EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<Notify.RecordPrePageId>().Publish(targetPage.Id);
+                    SelectScaleControl(targetPage.Id);
                 }
                 EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<Notify.SetNarrowAndEnlargeBtnState>().Publish(targetPage.RotateRatio);
             }

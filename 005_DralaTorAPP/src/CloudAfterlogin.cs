@@ -404,7 +404,8 @@ namespace DralaTorAPP
                 WorkSpaceModel workspace;
                 if (model != null)
                 {
-                    WorkSpaceRepository repository = new WorkSpaceRepository(DataBaseType.Temp);
+                    // Downloaded to this computer: into the local user database, as the download button does.
+                    WorkSpaceRepository repository = new WorkSpaceRepository(DataBaseType.Normal);
                     workspace = new WorkSpaceModel();
                     if (string.IsNullOrEmpty(model.parentIdentifier))
                     {
@@ -463,7 +464,7 @@ namespace DralaTorAPP
                                 {
                                     try
                                     {
-                                        MapRepository mapRepository = new MapRepository(DataBaseType.Temp);
+                                        MapRepository mapRepository = new MapRepository(DataBaseType.Normal);
                                         MapModel parent = mapRepository.GetModel(model.parentIdentifier);
                                         if (parent != null)
                                         {

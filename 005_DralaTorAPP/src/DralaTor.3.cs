@@ -834,7 +834,7 @@ namespace DralaTorAPP
             {
                 try
                 {
-                    TreeNode currentNode = this.tv_localRecycle.SelectedNode;
+                    TreeNode currentNode = RecycleNodeOf(sender);
                     MenuItem menuItem = sender as MenuItem;
                     MapModel mMMap = (MapModel)menuItem.Tag;
                     MapModel parentModel = null;
@@ -922,7 +922,7 @@ namespace DralaTorAPP
             {
                 // The selected node's Tag must be a WorkSpaceModel. Anything else returns without
                 // change.
-                TreeNode treeNode = this.tv_localRecycle.SelectedNode;
+                TreeNode treeNode = RecycleNodeOf(sender);
                 WorkSpaceModel spaceModel = treeNode.Tag as WorkSpaceModel;
                 if (spaceModel == null)
                 {
@@ -950,7 +950,7 @@ namespace DralaTorAPP
         {
             try
             {
-                TreeNode treeNode = this.tv_localRecycle.SelectedNode;
+                TreeNode treeNode = RecycleNodeOf(sender);
                 object obj = treeNode.Tag;
                 // A node without a Tag throws here to reach the shared failure message.
                 if (obj == null)

@@ -193,6 +193,8 @@ namespace DralaTorAPP
 
             SubscribeEvents();
             StartTrackManagers();
+            // A window made after the sign-in got no LoginNotify: it starts signed in, as the first one is.
+            uploadBtn.Visible = User.Instance.isOnline;
 
             refFlushCloseButtonLocation();
             pictureBox_Expend.BringToFront();
@@ -702,8 +704,7 @@ namespace DralaTorAPP
         }
 
         /// <summary>
-        /// Any click on a recycle entry selects it, so the entry's menu (restore, delete) acts on
-        /// the entry that was right-clicked.
+        /// Any click on a recycle entry selects it.
         /// </summary>
         private void tv_localRecycle_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
         {
@@ -711,6 +712,17 @@ namespace DralaTorAPP
             {
                 tv_localRecycle.SelectedNode = e.Node;
             }
+        }
+
+        /// <summary>
+        /// The recycle entry whose menu item was clicked: the items carry the entry's model, and
+        /// under Mono the menu opens before the click selects the entry.
+        /// </summary>
+        private TreeNode RecycleNodeOf(object sender)
+        {
+            object tag = (sender as MenuItem)?.Tag;
+            string id = tag is WorkSpaceModel ? ((WorkSpaceModel)tag).identifier : (tag as MapModel)?.identifier;
+            return id == null ? null : _recycleTreeViewMgr.GetTreeNode(id);
         }
 
         /// <summary>

@@ -969,16 +969,16 @@ namespace DralaTorAPP
                 pictureBtn_Back.Enabled = false;
             }
         }
-        private void RefreshSpaceModelName(string name)
+        private void RefreshSpaceModelName(WorkSpaceModel spaceModel, string name)
         {
             UpdatProjectNameLableText(name);
-            if (CurrSpaceModel != null)
+            if (spaceModel != null)
             {
-                CurrSpaceModel.name = name;
+                spaceModel.name = name;
                 // The renamed project is re-registered with the manager and saved, so the manager
                 // and the database hold the same name.
-                DralaTorMgr.GetInstance().AddSpaceModel(CurrSpaceModel);
-                new WorkSpaceRepository(DatabaseType.Normal).SaveToDatabase(CurrSpaceModel);
+                DralaTorMgr.GetInstance().AddSpaceModel(spaceModel);
+                new WorkSpaceRepository(DatabaseType.Normal).SaveToDatabase(spaceModel);
             }
         }
 

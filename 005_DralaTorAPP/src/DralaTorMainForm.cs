@@ -644,7 +644,7 @@ namespace DralaTorAPP
                     //根节点改名的时候才会再MainForm中显示
                     if (e.Node.Parent == null)
                     {
-                        this.RefreshSpaceModelName(map.name);
+                        this.RefreshSpaceModelName(map.WorkSpaceModel, map.name);
                     }
 
                     MgrForPage.UpdateTabContent(map.identifier, e.Label);

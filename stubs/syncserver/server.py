@@ -5,13 +5,12 @@ and for the feedback collector it posts to; neither can be had here.
 It answers the paths ServerHelp calls under its base address (appSettings "ServerBaseURL") and the
 feedback post (appSettings "FeedbackURL"), with the reply fields and "state" codes ServerHelp reads:
 "200" done, "201" wrong password, "202" no such account, "203" email already registered,
-"205" login expired (unknown or expired token; the client treats 204/205/206 alike),
-"207" wrong verification code, "400" bad request.
+"205" login expired (unknown or expired token; the client treats 204/205/206 alike), "400" bad request.
 
 Sign-in is plain: users register with an email and a password and get a token at login; the data,
-recycle, school and image endpoints check the token. Each user's workspaces, maps, nodes and images
-are stored as uploaded and answer the lists and downloads; the recycle endpoints move, restore and
-delete them. Feedback is stored and listed by GET /feedback/list.
+recycle, school information and image endpoints check the token. Each user's workspaces, maps, nodes
+and images are stored as uploaded and answer the lists and downloads; the recycle endpoints move,
+restore and delete them. Feedback is stored and listed by GET /feedback/list.
 
     python3 stubs/syncserver/server.py --port 8090 [--data FILE] [--token-ttl SECONDS]
 
@@ -34,8 +33,6 @@ from urllib.parse import parse_qs, urlsplit
 LOCK = threading.RLock()
 DB = {"users": {}, "feedback": [], "nextId": 1}   # users by email
 TOKENS = {}       # token -> (email, issued at)
-TMP_TOKENS = {}   # tmpToken from /user/checkedCode -> email
-CODES = {}        # email -> verification code
 ARGS = None
 
 
@@ -189,8 +186,6 @@ def registered(h, v):
     mail, password = (v.get("email") or "").strip(), v.get("password") or ""
     if not mail or not password:
         return {"state": "400"}
-    if v.get("tmpToken") and TMP_TOKENS.get(v["tmpToken"]) != mail:
-        return {"state": "207"}
     if mail in DB["users"]:
         return {"state": "203"}
     DB["users"][mail] = {"email": mail, "password": password, "userId": str(new_id()),
@@ -199,18 +194,12 @@ def registered(h, v):
 
 
 def login(h, v):
-    if v.get("token") and not v.get("email"):   # /school/schoolLogin with a token checks it
-        return checked_token(h, v)
     user = DB["users"].get((v.get("email") or "").strip())
     if user is None:
         return {"state": "202"}
     if user["password"] != (v.get("password") or ""):
         return {"state": "201"}
     return {"state": "200", "token": issue_token(user["email"])}
-
-
-def checked_token(h, v):
-    return {"state": "200", "token": v["token"]} if user_of(v.get("token")) else {"state": "205"}
 
 
 def change_password(h, v):
@@ -221,32 +210,6 @@ def change_password(h, v):
         return {"state": "201"}
     user["password"] = v["newPassword"]
     return {"state": "200", "token": issue_token(user["email"])}
-
-
-def reset_password(h, v):
-    user = DB["users"].get(v.get("email") or "")
-    if user is None:
-        return {"state": "202"}
-    if TMP_TOKENS.get(v.get("tmpToken") or "") != user["email"] or not v.get("password"):
-        return {"state": "207"}
-    user["password"] = v["password"]
-    return {"state": "200", "token": issue_token(user["email"])}
-
-
-def get_code(h, v):
-    CODES[v.get("to") or ""] = code = "%06d" % secrets.randbelow(1000000)
-    sys.stderr.write("syncserver: verification code for %s: %s\n" % (v.get("to"), code))
-    return {"state": "200"}
-
-
-def checked_code(h, v):
-    mail = v.get("email") or ""
-    if not CODES.get(mail) or CODES.get(mail) != v.get("code"):
-        return {"state": "207"}
-    del CODES[mail]
-    tmp = secrets.token_hex(8)
-    TMP_TOKENS[tmp] = mail
-    return {"state": "200", "tmpToken": tmp}
 
 
 # ---- data ----
@@ -409,36 +372,11 @@ def delete_recycle(h, v, user):
     return {"state": "200"}
 
 
-# ---- school, versions, feedback ----
+# ---- school information, questionnaire, feedback ----
 
 def school_info(h, v, user):
     return {"state": "200", "schoolInfo": {"name": user["email"].split("@")[0], "email": user["email"], "identity": 1,
                                            "userId": user["userId"], "school": "", "classes": "", "sex": "", "entranceYear": ""}}
-
-
-def student_list(h, v, user):
-    students = [{"name": u["email"].split("@")[0], "email": u["email"], "userId": u["userId"], "identity": 1}
-                for u in DB["users"].values() if u is not user]
-    return {"state": "200", "studentInfo": [{"schoolId": 1, "schoolName": "Stand-in school",
-                                             "classInfo": [{"id": 1, "className": "Class 1", "students": students}]}]}
-
-
-def student(v):
-    return next((u for u in DB["users"].values() if u["userId"] == v.get("userId")), None)
-
-
-def student_files(h, v, user):
-    other = student(v)
-    return download(h, other, live_files(other)) if other else {"state": "202"}
-
-
-def student_file(h, v, user):
-    other = student(v)
-    return {"state": "200", "tnodes": nodes_of(h, other, {v.get("identifier")})} if other else {"state": "202"}
-
-
-def edition(h, v):
-    return {"version_code": ARGS.version, "version_name": ARGS.version, "update_logs": [], "update_policy": 0, "download_url": ""}
 
 
 def questionnaire(h, v):
@@ -459,11 +397,8 @@ def feedback_list(h, v):
 
 
 ROUTES = {
-    "/user/registered": registered, "/user/login": login, "/user/checkedToken": checked_token,
-    "/user/changepassword": change_password, "/user/resetpassword": reset_password,
-    "/user/getCode": get_code, "/user/checkedCode": checked_code,
-    "/school/schoolLogin": login, "/school/getSchoolInfo": school_info, "/school/getStudentList": student_list,
-    "/school/getStudentTfileList": student_files, "/school/downloadStudentTfile": student_file,
+    "/user/registered": registered, "/user/login": login, "/user/changepassword": change_password,
+    "/school/getSchoolInfo": school_info,
     "/data/dataSynchronousList": project_list, "/data/dataInfoList": data_info_list,
     "/data/fileSynchronousDownload": file_download, "/data/dataSynchronousDownload": project_download,
     "/data/dataSynchronousUpload": lambda h, v, u: store(h, v, u, True),
@@ -471,15 +406,14 @@ ROUTES = {
     "/file/up": file_up, "/file/get": file_get,
     "/recycle/dataRecycleList": recycle_list, "/recycle/dataRecycleDownload": recycle_download,
     "/recycle/dataRecycle": recycle, "/recycle/restoreDataRecycle": restore, "/recycle/deleteRecycle": delete_recycle,
-    "/edition/getEdition": edition, "/custom/getQQGRCode": lambda h, v: {"state": "200", "qqGRCodeInfo": {}},
     "/questionnaire/getQuestionnaire": questionnaire, "/questionnaire/page": questionnaire_page,
     "/Statistics_branch/transit/addData": feedback_add, "/feedback/list": feedback_list,
 }
-TOKEN_CHECKED = {school_info, student_list, student_files, student_file, project_list, data_info_list, file_download,
+TOKEN_CHECKED = {school_info, project_list, data_info_list, file_download,
                  project_download, ROUTES["/data/dataSynchronousUpload"], ROUTES["/data/fileSynchronousUpload"], file_up,
                  recycle_list, recycle_download, recycle, restore, delete_recycle}
-READ_ONLY = {checked_token, school_info, student_list, student_files, student_file, project_list, data_info_list,
-             file_download, project_download, recycle_list, recycle_download, edition, questionnaire, feedback_list}
+READ_ONLY = {school_info, project_list, data_info_list, file_download, project_download, recycle_list, recycle_download,
+             questionnaire, feedback_list}
 
 
 def main():
@@ -489,7 +423,6 @@ def main():
     p.add_argument("--host", default="127.0.0.1")
     p.add_argument("--data", help="JSON file keeping the users, their data and the feedback")
     p.add_argument("--token-ttl", type=float, default=7 * 24 * 3600, help="seconds a login token lasts")
-    p.add_argument("--version", default="1.0.0.0", help="version /edition/getEdition reports")
     p.add_argument("--quiet", action="store_true")
     ARGS = p.parse_args()
     if ARGS.data and os.path.exists(ARGS.data):
