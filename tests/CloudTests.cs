@@ -340,6 +340,15 @@ namespace Tests
                 string email = Email();
                 Register(w, email, "pw");
                 Assert.Equal("-", Stored(DatabaseType.Temp, space.identifier));
+
+                // A window opened now, as 新建项目 opens one, starts signed in: its upload button and cloud panel show.
+                WorkSpaceModel other = new WorkSpaceRepository(DatabaseType.Normal).CreateWorkSpaceModel(0, PageLayoutType.VertiLayout, MMLineType.Curve);
+                DralaTor second = On(() => DralaTorMgr.GetInstance().CreateNewDralaTor(other, ClientType.Student));
+                On(() => second.Show());
+                Assert.True(On(() => Field<PictureBox>(second, "uploadBtn").Visible));
+                OpenCloudTool(second);
+                Loaded(second);
+                On(() => { DralaTorMgr.GetInstance().DeleteSapceModel(other); second.Dispose(); });
                 Upload(w);
                 string state = "";
                 Assert.Contains(ServerSessionUtil.RequestProjectList(ref state), p => p.identifier == space.identifier);
@@ -362,12 +371,13 @@ namespace Tests
                 Until(() => Stored(DatabaseType.Normal, space.identifier) == uploaded, () => "the download: " + Stored(DatabaseType.Normal, space.identifier));
                 Until(() => !Application.OpenForms.Cast<Form>().Any(f => f is WaitingForm || f.GetType().Name == "MessageBoxForm"), "the download's end");
 
-                // The cloud panel's menu brings the project into the window's tree too.
-                On(() => { DralaTorMgr.GetInstance().DeleteSpaceModelWithoutDatabase(space.identifier); w.MgrForTreeView.RemoveNode(space.rootFileIdentifier); });
-                Assert.Null(On(() => w.MgrForTreeView.GetTreeNode(space.rootFileIdentifier)));
+                // Gone again, the project comes back from the cloud panel's menu, into the local database and the tree.
+                On(() => { DralaTorMgr.GetInstance().DeleteSapceModel(DralaTorMgr.GetInstance().SpaceModels.Find(s => s.identifier == space.identifier)); w.MgrForTreeView.RemoveNode(space.rootFileIdentifier); });
+                Until(() => Stored(DatabaseType.Normal, space.identifier) == "-", "the local copy deleted");
                 Post(() => Node(CloudTree(w), "新建文件夹").ContextMenu.MenuItems[0].PerformClick());
                 Answer<DownloadProjectTipForm>("btn_Yes");
-                Until(() => Tree(DralaTorMgr.GetInstance().SpaceModels.Find(s => s.identifier == space.identifier)?.rootFileModel) == Stored(DatabaseType.Temp, space.identifier)
+                Until(() => Stored(DatabaseType.Normal, space.identifier) == uploaded, () => "the download: " + Stored(DatabaseType.Normal, space.identifier));
+                Until(() => Tree(DralaTorMgr.GetInstance().SpaceModels.Find(s => s.identifier == space.identifier)?.rootFileModel) == uploaded
                     && w.MgrForTreeView.GetTreeNode(space.rootFileIdentifier) != null, "the project from the cloud panel");
             }
             finally { Close(w, space); }

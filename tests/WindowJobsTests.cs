@@ -132,10 +132,13 @@ namespace Tests
             projects.HideDropDown();
         }
 
-        /// <summary>Chooses an entry of a recycle list item's right-click menu.</summary>
+        /// <summary>
+        /// Chooses an entry of a recycle list item's right-click menu. Under Mono the menu opens before
+        /// the click selects the item, so another item stays selected.
+        /// </summary>
         static void Choose(TreeNode item, string text)
         {
-            item.TreeView.SelectedNode = item;
+            item.TreeView.SelectedNode = item.TreeView.Nodes.Cast<TreeNode>().FirstOrDefault(n => n != item);
             item.ContextMenu.MenuItems.Cast<MenuItem>().Single(i => i.Text == text).PerformClick();
         }
 
@@ -352,6 +355,7 @@ namespace Tests
                 List<FileTable> files = c.Table<FileTable>().ToList();
                 FileTable root = files.Single(f => f.identifier == space.rootFileIdentifier), copy = files.Single(f => f.identifier != root.identifier);
                 Assert.Equal((map.name, map.name, (int)MMMapType.Group, (int)MMMapType.Item), (root.name, copy.name, root.type, copy.type));
+                Assert.All(files, f => Assert.Equal(space.identifier, f.workSpaceIdentifier));
                 Assert.NotEqual(map.identifier, copy.identifier);
                 MapModel stored = new MMMapExportModel { identifier = copy.identifier, files = files, nodes = c.Table<NodeTable>().ToList() }.ToModel();
                 Assert.Equal(Exported, Nodes(stored.RootNodeModel));

@@ -275,14 +275,21 @@ namespace Tests
         {
             Start(NewHome(), () =>
             {
-                WorkSpaceModel space = Workspace("A", "B");
+                WorkSpaceModel space = Workspace("A", "B"), other = Workspace("C");
                 Main(w =>
                 {
                     Click(w, Node(w, "B"));
                     Menu(w, "重命名");
                     TypeName(w, "Plan");
-                    Assert.Equal("新建文件夹[A,Plan]", Shown(Tree(w).Nodes));
+                    Assert.Contains("新建文件夹[A,Plan]", Shown(Tree(w).Nodes));
                     Assert.Equal("新建文件夹[A,Plan]", Settle("新建文件夹[A,Plan]", () => Stored(space)));
+                    // A project's top folder renames that project, not the one whose page is shown.
+                    Click(w, Node(w, "C"));
+                    Click(w, w.MgrForTreeView.GetTreeNode(space.rootFileIdentifier));
+                    Menu(w, "重命名");
+                    TypeName(w, "ProjOne");
+                    Assert.Equal("ProjOne", Settle("ProjOne", () => new WorkSpaceRepository(N).GetModel(space.identifier).name));
+                    Assert.Equal("新建文件夹", new WorkSpaceRepository(N).GetModel(other.identifier).name);
                 });
             });
         }
@@ -330,6 +337,11 @@ namespace Tests
                     Press(w, "pictureBtn_Pre");
                     Assert.Equal("A", Page(w).MapModel.name);
                     Assert.Equal("A", Tree(w).SelectedNode.Text);
+                    // The zoom control in view is the shown page's and zooms it.
+                    UserScaleControl zoom = w.Controls.OfType<UserScaleControl>().Single(c => c.Visible);
+                    Assert.Equal(Page(w).Id, zoom.Name);
+                    Raise(zoom.Controls.OfType<Control>().Single(c => c.Text == "+"), "OnClick", EventArgs.Empty);
+                    Assert.Equal(1.1f, Page(w).RotateRatio, 3);
                 });
             });
         }
@@ -373,13 +385,36 @@ namespace Tests
                     Func<string> open = () => string.Join(",", new[] { "FontTool", "SkinTool", "SearchTool" }.Where(p => Field<Control>(w, p).Visible)) + (pane.Width > 0 ? " open" : "");
                     Raise(Field<Control>(w, "ToolButton_Font"), "OnMouseClick", Left);
                     Assert.Equal("FontTool open", Settle("FontTool open", open));
+                    Fits(pane, Field<Control>(w, "FontTool"));
                     Raise(Field<Control>(w, "ToolButton_Skin"), "OnMouseClick", Left);
                     Assert.Equal("SkinTool open", Settle("SkinTool open", open));
+                    SkinTool skin = Field<SkinTool>(w, "SkinTool");
+                    Fits(pane, skin);
+                    // Each preview is as large as the frame that marks the chosen one.
+                    Assert.All(skin.Tabs[0].Models, m => Assert.Equal(skin.Tabs[0].SkinPictureFrame.Size, m.Size));
                     Press(w, "ToolButton_Search");
                     Assert.Equal("SearchTool open", Settle("SearchTool open", open));
                 });
             });
         }
+
+        /// <summary>Once the pane is open: the panel's buttons lie inside it, each showing its name.</summary>
+        static void Fits(Control pane, Control panel)
+        {
+            Assert.True(Until(() => pane.Width >= 201));
+            foreach (Button b in AllControls(panel).OfType<Button>())
+            {
+                Assert.True(pane.ClientRectangle.Contains(pane.RectangleToClient(b.RectangleToScreen(b.ClientRectangle))), b.Text + " outside the pane");
+                Assert.True(b.Parent.ClientRectangle.Contains(b.Bounds), b.Text + " outside its bar");
+                using (Bitmap view = new Bitmap(b.Width, b.Height))
+                {
+                    b.DrawToBitmap(view, new Rectangle(Point.Empty, b.Size));
+                    Assert.True(Enumerable.Range(0, (b.Width - 6) * (b.Height - 6)).Select(i => view.GetPixel(3 + i % (b.Width - 6), 3 + i / (b.Width - 6))).Distinct().Count() > 1, b.Text + " shows no name");
+                }
+            }
+        }
+
+        static Control[] AllControls(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(AllControls(x))).ToArray();
 
         [Fact]
         public void StartingAgainShowsTheSameTreeAndOpensTheLastWorkspace()

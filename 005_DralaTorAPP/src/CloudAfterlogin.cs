@@ -420,7 +420,7 @@ namespace DralaTorAPP
                             {
                                 try
                                 {
-                                    repository.SaveData(model.WorkSpaceModel);
+                                    SaveToLocal(model.WorkSpaceModel, model.WorkSpaceModel.MapModels);
                                     // isRefresh is written inside the task and read after the
                                     // await. An exception leaves it false, so the shell is not
                                     // asked to load anything.
@@ -474,7 +474,7 @@ namespace DralaTorAPP
                                             if (!parent.childsIdentifiers.Contains(model.identifier))
                                             {
                                                 parent.childsIdentifiers.Add(model.identifier);
-                                                mapRepository.SaveToDatabase(parent);
+                                                new DAL.FileTableDal(DataBaseType.Normal).Save(parent.ToTable());
                                             }
                                         }
                                         else
@@ -488,7 +488,7 @@ namespace DralaTorAPP
                                         }
                                         // The file is saved after its parent link has been
                                         // updated.
-                                        mapRepository.SaveData(model);
+                                        SaveToLocal(null, model.GetAllMapModel());
                                         isRefresh = true;
 
                                         return repository.GetSpaceModel(model.workSpaceIdentifier);
@@ -513,7 +513,7 @@ namespace DralaTorAPP
                                 {
                                     try
                                     {
-                                        repository.SaveData(model.WorkSpaceModel);
+                                        SaveToLocal(model.WorkSpaceModel, model.WorkSpaceModel.MapModels);
                                         isRefresh = true;
 
                                         return repository.GetSpaceModel(model.workSpaceIdentifier);
@@ -540,6 +540,20 @@ namespace DralaTorAPP
 
                 }
             }
+        }
+
+        /// <summary>
+        /// Saves a downloaded project or file into the local database at once, not by the
+        /// repositories' background saves: the handler reads it back right after.
+        /// </summary>
+        private static void SaveToLocal(WorkSpaceModel workspace, List<MapModel> maps)
+        {
+            if (workspace != null)
+            {
+                new DAL.WorkSpaceTableDal(DataBaseType.Normal).Save(workspace.ToTable());
+            }
+            new DAL.FileTableDal(DataBaseType.Normal).Save(maps.ToTableList());
+            new NodeRepository(DataBaseType.Normal).SaveToDatabase(maps.SelectMany(m => m.NodeModels).ToList());
         }
 
         /// <summary>

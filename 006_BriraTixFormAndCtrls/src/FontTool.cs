@@ -39,8 +39,8 @@ namespace BriraTix.FormAndCtrls
         public FontTool()
         {
             _fontNameBox = new ComboBox();
-            _fontNameBox.Location = new Point(10, 10);
-            _fontNameBox.Width = 130;
+            _fontNameBox.Location = new Point(6, 10);
+            _fontNameBox.Width = 128;
             foreach (FontFamily family in FontFamily.Families)
             {
                 _fontNameBox.Items.Add(family.Name);
@@ -49,8 +49,8 @@ namespace BriraTix.FormAndCtrls
             _fontNameBox.KeyDown += (sender, e) => { if (e.KeyCode == Keys.Enter) SetFontName(_fontNameBox.Text); };
 
             _fontSizeBox = new ComboBox();
-            _fontSizeBox.Location = new Point(146, 10);
-            _fontSizeBox.Width = 56;
+            _fontSizeBox.Location = new Point(140, 10);
+            _fontSizeBox.Width = 55;
             foreach (int size in DefFontSizes)
             {
                 _fontSizeBox.Items.Add(size.ToString());
@@ -58,13 +58,13 @@ namespace BriraTix.FormAndCtrls
             _fontSizeBox.SelectedIndexChanged += (sender, e) => { if (!_reflushing) SetFontSize(_fontSizeBox.Text); };
             _fontSizeBox.KeyDown += (sender, e) => { if (e.KeyCode == Keys.Enter) SetFontSize(_fontSizeBox.Text); };
 
-            _colorBtn = CreateButton("颜色", new Point(10, 42));
+            _colorBtn = CreateButton("颜色", new Point(6, 42));
             _colorBtn.Click += ColorBtn_Click;
-            _alignLeftBtn = CreateButton("左对齐", new Point(62, 42));
+            _alignLeftBtn = CreateButton("左对齐", new Point(53, 42));
             _alignLeftBtn.Click += (sender, e) => SetAlignment(AlignButtonType.Left);
-            _alignCenterBtn = CreateButton("居中", new Point(114, 42));
+            _alignCenterBtn = CreateButton("居中", new Point(100, 42));
             _alignCenterBtn.Click += (sender, e) => SetAlignment(AlignButtonType.Center);
-            _alignRightBtn = CreateButton("右对齐", new Point(166, 42));
+            _alignRightBtn = CreateButton("右对齐", new Point(147, 42));
             _alignRightBtn.Click += (sender, e) => SetAlignment(AlignButtonType.Right);
 
             this.Controls.Add(_fontNameBox);
@@ -73,7 +73,10 @@ namespace BriraTix.FormAndCtrls
             this.Controls.Add(_alignLeftBtn);
             this.Controls.Add(_alignCenterBtn);
             this.Controls.Add(_alignRightBtn);
-            this.Size = new Size(220, 80);
+            // Laid out for the 201-pixel tool pane: the window's font scaling would push the
+            // controls past its edge and make the buttons too low for their names.
+            this.AutoScaleMode = AutoScaleMode.None;
+            this.Size = new Size(201, 80);
             this.Enabled = false;
             reflushAlignButtonState();
 
@@ -86,7 +89,7 @@ namespace BriraTix.FormAndCtrls
             Button button = new Button();
             button.Text = text;
             button.Location = location;
-            button.Size = new Size(48, 26);
+            button.Size = new Size(45, 26);
             button.FlatStyle = FlatStyle.Flat;
             button.BackColor = DefBtnBackColor;
             return button;

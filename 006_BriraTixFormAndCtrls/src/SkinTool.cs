@@ -43,7 +43,7 @@ namespace BriraTix.FormAndCtrls
                 SkinTabButtonType type = (SkinTabButtonType)i;
                 Button button = new Button();
                 button.Text = names[i];
-                button.Size = new Size(48, 26);
+                button.Size = new Size(44, 26);
                 button.FlatStyle = FlatStyle.Flat;
                 button.Click += (sender, e) => SelectTab(type);
                 buttonPanel.Controls.Add(button);
@@ -60,7 +60,10 @@ namespace BriraTix.FormAndCtrls
             // The fill panel is added first so that the top bar docks before it.
             this.Controls.Add(tabPanel);
             this.Controls.Add(buttonPanel);
-            this.Size = new Size(220, 400);
+            // Laid out for the 201-pixel tool pane: the window's font scaling would widen the
+            // buttons out of the bar and make them too low for their names.
+            this.AutoScaleMode = AutoScaleMode.None;
+            this.Size = new Size(201, 400);
             SelectTab(SkinTabButtonType.Tab1);
         }
 

@@ -468,8 +468,12 @@ namespace Business.BusinessModel.Repository
                 workSpaceModel.rootFileIdentifier = rootModel.identifier;
                 workSpaceModel.rootFileModel = rootModel;
                 workSpaceModel.name = rootModel.name;
-                rootModel.WorkSpaceModel = workSpaceModel;
-                rootModel.workSpaceIdentifier = workSpaceModel.identifier;
+                // Every folder and map of the new project belongs to it, not to the one it came from.
+                foreach (MapModel map in rootModel.GetAllMapModel())
+                {
+                    map.WorkSpaceModel = workSpaceModel;
+                    map.workSpaceIdentifier = workSpaceModel.identifier;
+                }
             }
             catch (System.Exception ex)
             {
