@@ -920,7 +920,7 @@ namespace DralaTorAPP
         {
             if (ShowRestoreDataTipForm())
             {
-                // The selected node's Tag must be a WorkSpaceModel. Anything else returns without
+                // The entry's Tag must be a WorkSpaceModel. Anything else returns without
                 // change.
                 TreeNode treeNode = RecycleNodeOf(sender);
                 WorkSpaceModel spaceModel = treeNode.Tag as WorkSpaceModel;
