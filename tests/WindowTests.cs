@@ -227,23 +227,30 @@ namespace Tests
                 WorkSpaceModel space = Workspace("A");
                 Main(w =>
                 {
+                    // Each step's saves land before the next step, as a user's pause between steps lets them.
+                    void Saved(string tree) => Assert.Equal(tree, Settle(tree, () => Stored(space)));
                     // The toolbar: a folder beside the selected map, named as it starts in rename mode, then a map in it.
                     Press(w, "pictureBtn_AddFolder");
+                    Saved("新建文件夹[A,新建文件夹[]]");
                     TypeName(w, "Toolbar");
+                    Saved("新建文件夹[A,Toolbar[]]");
                     Press(w, "pictureBtn_AddVertiMnt");
                     MapModel map = (MapModel)Tree(w).SelectedNode.Tag;
                     Assert.Equal("Toolbar", map.ParentFileModel.name);
                     Assert.Same(map, Page(w).MapModel);
                     Assert.True(Root(w).Editing);
+                    Saved("新建文件夹[A,Toolbar[新建文件]]");
                     // The tree menu on the project's folder: a folder in it, then a map in that folder.
                     Click(w, Tree(w).Nodes[0]);
                     Menu(w, "新建文件夹");
+                    Saved("新建文件夹[A,Toolbar[新建文件],新建文件夹[]]");
                     TypeName(w, "Menu");
+                    Saved("新建文件夹[A,Toolbar[新建文件],Menu[]]");
                     Menu(w, "新建纵向知识结构图");
                     Assert.Equal("Menu", Page(w).MapModel.ParentFileModel.name);
                     string expected = "新建文件夹[A,Toolbar[新建文件],Menu[新建文件]]";
                     Assert.Equal(expected, Shown(Tree(w).Nodes));
-                    Assert.Equal(expected, Settle(expected, () => Stored(space)));
+                    Saved(expected);
                 });
             });
         }
@@ -429,6 +436,8 @@ namespace Tests
                     Assert.NotEqual(second.identifier, w.CurrSpaceModel.identifier);
                     Click(w, Node(w, "B"));
                     Press(w, "pictureBtn_AddFolder");
+                    // The new folder's saves land before the rename, as a user's pause lets them.
+                    Assert.Equal("新建文件夹[B,新建文件夹[]]", Settle("新建文件夹[B,新建文件夹[]]", () => Stored(second)));
                     TypeName(w, "Kept");
                     Assert.Equal(second.identifier, w.CurrSpaceModel.identifier);
                     string shown = Maps(w.CurrSpaceModel.rootFileModel);
