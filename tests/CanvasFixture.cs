@@ -54,7 +54,8 @@ namespace Tests
         CanvasWindow()
         {
             Map = new WorkSpaceRepository(N).CreateWorkSpaceModel(0, PageLayoutType.VertiLayout, MMLineType.Curve).rootFileModel.GetFirstItemMapModel();
-            Wait(() => new NodeRepository(N).GetModel(Map.rootNodeIdentifier) != null);
+            // The new project's own saves land first, so none comes after a test's save of the map.
+            Wait(() => new NodeRepository(N).GetModel(Map.rootNodeIdentifier) != null && new MapRepository(N).GetModel(Map.identifier) != null);
             Panel container = new Panel { Dock = DockStyle.Fill, AutoScroll = true }, tabs = new Panel { Dock = DockStyle.Top, Height = 30 };
             Form.Controls.Add(container);
             Form.Controls.Add(tabs);

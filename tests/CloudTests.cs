@@ -162,6 +162,8 @@ namespace Tests
             MapRepository maps = new MapRepository(DatabaseType.Normal);
             NodeRepository nodes = new NodeRepository(DatabaseType.Normal);
             MapModel folder = space.rootFileModel, first = folder.GetFirstItemMapModel();
+            // The new project's own saves land first, so none comes after the folder's save below.
+            Wait(space, t => t == "新建文件夹/Group{}[新建文件/Item{中心节点()}[]]");
             MapModel b = maps.AddNewMapModelFromMap(folder, 0, PageLayoutType.VertiLayout, MMLineType.Curve, MMMapType.Item, false);
             maps.SaveToDatabase(folder);
             maps.SaveData(b);
