@@ -386,19 +386,39 @@ namespace Tests
         }
 
         [Fact]
-        public void PreviewsACloudMap()
+        public void PreviewsACloudMapAndDownloadsItAloneIntoTheProject()
         {
             (DralaTor w, WorkSpaceModel space) = NewWindow();
             try
             {
                 Register(w, Email(), "pw");
+                // A folder beside the shown map and a map in it, from the toolbar.
+                Click(w, "pictureBtn_AddFolder");
+                On(() => Field<TreeView>(w, "FileTreeView").SelectedNode.EndEdit(false));
+                Wait(space, t => t.EndsWith(",新建文件夹/Group{}[]]"));
+                Click(w, "pictureBtn_AddVertiMnt");
+                string deep = "新建文件/Item{中心节点()}[]";
+                Wait(space, t => t.EndsWith(",新建文件夹/Group{}[" + deep + "]]"));
                 Upload(w);
-                Until(() => Names(CloudTree(w)).Contains("B"), "the cloud tree");
-                TreeNode b = Node(CloudTree(w), "B");
-                On(() => CloudTree(w).SelectedNode = b);
-                Until(() => w.MgrForPage.GetCurrPage()?.MapModel.identifier == ((MapModel)b.Tag).identifier, "the preview");
-                Assert.Equal("B", On(() => w.MgrForPage.GetCurrPage().RootNode.NodeModel.nodeString));
+                Until(() => Names(CloudTree(w)) == "新建文件夹,Map,B,新建文件夹,新建文件", "the cloud tree");
+                MapModel map = (MapModel)Node(CloudTree(w), "新建文件").Tag;
+
+                // Its folder deleted here, the map is previewed (as a right click does) and downloaded alone.
+                On(() => Field<TreeView>(w, "FileTreeView").SelectedNode = w.MgrForTreeView.GetTreeNode(map.parentIdentifier));
+                Post(() => Call(w, "item_Delete_Click", null, EventArgs.Empty));
+                Answer<DeleteMapTipForm>("btn_OK");
+                Wait(space, t => t == "新建文件夹/Group{}" + Expected);
+                On(() => CloudTree(w).SelectedNode = Node(CloudTree(w), "新建文件"));
+                Until(() => w.MgrForPage.GetCurrPage()?.MapModel.identifier == map.identifier, "the preview");
+                Assert.Equal("中心节点", On(() => w.MgrForPage.GetCurrPage().RootNode.NodeModel.nodeString));
                 Assert.Equal("当前处于云端文件查看模式", On(() => Field<Label>(w, "label5").Text));
+                Post(() => Node(CloudTree(w), "新建文件").ContextMenu.MenuItems[0].PerformClick());
+                Answer<DownloadProjectTipForm>("btn_Yes");
+
+                // It comes into the project's top folder, stored and in the tree, under the local page with no cloud-view bar.
+                Wait(space, t => t == "新建文件夹/Group{}" + Expected.Substring(0, Expected.Length - 1) + "," + deep + "]");
+                Until(() => w.MgrForTreeView.GetTreeNode(map.identifier)?.Parent == w.MgrForTreeView.GetTreeNode(space.rootFileIdentifier), "the map in the tree");
+                Assert.False(On(() => Field<Label>(w, "label5").Visible));
             }
             finally { Close(w, space); }
         }

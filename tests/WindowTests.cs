@@ -399,6 +399,13 @@ namespace Tests
                     Fits(pane, skin);
                     // Each preview is as large as the frame that marks the chosen one.
                     Assert.All(skin.Tabs[0].Models, m => Assert.Equal(skin.Tabs[0].SkinPictureFrame.Size, m.Size));
+                    // A skin chosen under 曲线, then one under 横向: the page takes the second, and only its thumbnail is framed.
+                    Func<int, bool> framed = tab => { skin.SelectTab((SkinTabButtonType)tab); Application.DoEvents(); return skin.Tabs[tab].SkinPictureFrame.Visible; };
+                    Raise(skin.Tabs[0].Models[1], "OnMouseClick", Left);
+                    framed(3);
+                    Raise(skin.Tabs[3].Models[2], "OnMouseClick", Left);
+                    Assert.Equal((PageLayoutType.HoriLayout, skin.Tabs[3].Models[2].Id), (Page(w).MapModel.layoutType, Page(w).MapModel.skinIndex));
+                    Assert.Equal(new[] { false, false, false, true }, Enumerable.Range(0, 4).Select(framed));
                     Press(w, "ToolButton_Search");
                     Assert.Equal("SearchTool open", Settle("SearchTool open", open));
                 });

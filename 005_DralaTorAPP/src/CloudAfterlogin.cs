@@ -482,8 +482,13 @@ namespace DralaTorAPP
                                             MapModel root = mapRepository.GetModel(workspace.rootFileIdentifier);
                                             if (root != null)
                                             {
-                                                root.childsIdentifiers.Add(model.identifier);
-
+                                                // Its folder is not on this computer: the file comes into the project's top folder.
+                                                if (!root.childsIdentifiers.Contains(model.identifier))
+                                                {
+                                                    root.childsIdentifiers.Add(model.identifier);
+                                                    new DAL.FileTableDal(DataBaseType.Normal).Save(root.ToTable());
+                                                }
+                                                model.parentIdentifier = root.identifier;
                                             }
                                         }
                                         // The file is saved after its parent link has been

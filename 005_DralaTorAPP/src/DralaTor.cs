@@ -162,6 +162,11 @@ namespace DralaTorAPP
             // is true.
             if (mapModel.fileType != MMMapType.Group)
             {
+                // A local page is shown: no cloud or recycle-bin view bar over it.
+                if (clientType == ClientType.Student)
+                {
+                    label5.Visible = false;
+                }
                 MgrForPage.CreatePageAndPageTab(mapModel, clientType);
                 pictureBtn_Narrow.Enabled = true;
                 GraphCanvas newPage = MgrForPage.GetCurrPage();
@@ -1001,6 +1006,8 @@ namespace DralaTorAPP
                 return;
             }
             currPage.ChangeSkin(tabID, skinIndex);
+            // Only the chosen thumbnail keeps its frame, in its own tab.
+            SkinTool.ReflushView(currPage.MapModel);
         }
 
         #endregion
