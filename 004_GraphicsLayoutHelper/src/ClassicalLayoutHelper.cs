@@ -246,13 +246,13 @@ namespace GraphicsLayoutHelper
                 int num2 = 0;
                 if (node.ParentNode == null)
                 {
-                    int nodeBigGap = NodeBigGap;
+                    int nodeBigGap = (int)(NodeBigGap * node.ParentPage.RotateRatio);
                     num = node.Location.X + node.Width + nodeBigGap;
                     num2 = point.Y - node.LayoutPosiUtil.RightNeedsSize.Height / 2;
 
-                    // Right-branch X is the root's right edge plus NodeBigGap; left-branch X is
-                    // the root's left edge minus the gap, and the left helper subtracts each
-                    // child's width from it.
+                    // Right-branch X is the root's right edge plus NodeBigGap, scaled as in the
+                    // measure pass; left-branch X is the root's left edge minus the gap, and the
+                    // left helper subtracts each child's width from it.
                     LayoutRightSubnodes(node, node.RightChilds, new Point(num, num2), animated);
                     num = node.Location.X - nodeBigGap;
                     num2 = point.Y - node.LayoutPosiUtil.LeftNeedsSize.Height / 2;
@@ -411,7 +411,7 @@ namespace GraphicsLayoutHelper
                     //draw the bezier line
                     path.AddBezier(startPoint, controlPoint, controlPointEnd, endPoint);
                     g.DrawPath(node.GetPen(lineColor), path);
-
+                    path.Dispose();
                 }
                 // Children of a folded node are hidden, so their connectors are not drawn.
                 if (!node.IsFold)//如果不是折叠起来的才画

@@ -16,11 +16,12 @@ namespace GraphicsLayoutHelper
         public DralaTorModelSelectBack()
         {
             _lineColor = defLineColor;
-            // The stroke width is copied before the setting is read, so it stays 2 while only the
-            // inset follows the configured value.
-            _lineWidth = DefLineWidth;
-            // A missing key yields null, which Convert.ToInt32 turns into 0, giving no inset.
+            // A missing key yields null, which Convert.ToInt32 turns into 0, giving no inset and
+            // a one-pixel (zero-width) stroke.
             DefLineWidth=Convert.ToInt32(ConfigurationManager.AppSettings["DefLineWidth"]);
+            // The stroke width is copied after the setting is read, so it follows the configured
+            // value like the inset.
+            _lineWidth = DefLineWidth;
 
         }
 
@@ -29,8 +30,8 @@ namespace GraphicsLayoutHelper
             base.OnPaint(pe);
             var g = pe.Graphics;
             g.SmoothingMode = SmoothingMode.AntiAlias;
-            var pen = new Pen(_lineColor, _lineWidth);
-            g.DrawPath(pen, _backPath);
+            using (var pen = new Pen(_lineColor, _lineWidth))
+                g.DrawPath(pen, _backPath);
         }
 
         protected override void OnSizeChanged(EventArgs e)

@@ -298,6 +298,7 @@ namespace GraphicsLayoutHelper
                     Point controlPointEnd = new Point(xFactorEnd, yFactorEnd);
                     path.AddBezier(startPoint, controlPoint, controlPointEnd, endPoint);
                     g.DrawPath(node.GetPen(lineColor), path);
+                    path.Dispose();
                 }
                 if (!node.IsFold)//如果不是折叠起来的才画
                 {

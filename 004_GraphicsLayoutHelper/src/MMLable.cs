@@ -6,7 +6,7 @@ namespace GraphicsLayoutHelper
 {
     public class MMLable:System.Windows.Forms.Label
     {
-        private string text;
+        private string text = "";
 
         public MMLable()
         {

@@ -178,7 +178,9 @@ namespace GraphicsLayoutHelper {
                     }
                 }
                 if (bmp != null) {
-                    return (System.Drawing.Bitmap)bmp.Clone();
+                    using (bmp) {
+                        return (System.Drawing.Bitmap)bmp.Clone();
+                    }
                 }
             } catch (Exception ex) {
                 System.Console.WriteLine(ex.StackTrace);

@@ -346,6 +346,8 @@ namespace GraphicsLayoutHelper
                     imgSize.Width, imgSize.Height),
                 new Rectangle(0, 0, img.Width, img.Height), GraphicsUnit.Pixel);
             }
+            if (isRot)
+                img.Dispose();
             //页码
             if (_tokens.Count > 1)
             {
@@ -355,6 +357,7 @@ namespace GraphicsLayoutHelper
                 int x = printWid - (int)size.Width - 10;
                 int y = 0;
                 printPageNumber(g, new Point(x, y), pageNumText, f, size);
+                f.Dispose();
             }
 
             drawStudentSign(g, getSignWaterText(), printWid, printHeight);
@@ -397,10 +400,12 @@ namespace GraphicsLayoutHelper
             int width = horMargin * 2 + (int)textSize.Width;
             int height = (int)textSize.Height + verMargin * 2;
             Rectangle bgRec = new Rectangle(location, new Size(width, height));
-            g.FillRectangle(new SolidBrush(bgClr), bgRec);
+            using (SolidBrush bgBrush = new SolidBrush(bgClr))
+                g.FillRectangle(bgBrush, bgRec);
             int x = location.X + horMargin;
             int y = location.Y + verMargin;
-            g.DrawString(content, font, new SolidBrush(fontClr), new Point(x, y));
+            using (SolidBrush fontBrush = new SolidBrush(fontClr))
+                g.DrawString(content, font, fontBrush, new Point(x, y));
         }
 
         private void drawStudentSign(Graphics g, string text, int pageWidth, int pageHeight)
@@ -419,7 +424,10 @@ namespace GraphicsLayoutHelper
             int x = (int)(pageWidth - size.Width - 10);
             int y = (int)(pageHeight - size.Height);
 
-            g.DrawString(text, f, new SolidBrush(sinFClr), new Point(x, y));
+            using (SolidBrush brush = new SolidBrush(sinFClr))
+                g.DrawString(text, f, brush, new Point(x, y));
+            f.Dispose();
+            format.Dispose();
         }
 
         /// <summary>

@@ -49,8 +49,13 @@ namespace GraphicsLayoutHelper
             graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
             // Fill first, then the border over it; base.OnPaint then draws the text on top of
             // both.
-            graphics.FillPath(getBrush(), getFillPath());
-            graphics.DrawPath(getPen(), getBorderPath());
+            using (SolidBrush brush = getBrush())
+            using (Pen pen = getPen())
+            using (System.Drawing.Drawing2D.GraphicsPath fillPath = getFillPath(), borderPath = getBorderPath())
+            {
+                graphics.FillPath(brush, fillPath);
+                graphics.DrawPath(pen, borderPath);
+            }
             base.OnPaint(pe);
         }
 
@@ -98,7 +103,7 @@ namespace GraphicsLayoutHelper
 
         private SolidBrush getBrush()
         {
-            return new SolidBrush(DefaultBackColor);
+            return new SolidBrush(DefBackColor);
         }
 
         protected override void Dispose(bool disposing)

@@ -95,6 +95,7 @@ namespace GraphicsLayoutHelper
                 {
                     e.Graphics.FillPath(brush, this._backGroundpath);
                 }
+                brush.Dispose();
                 // Paint order: fill, click border, normal border, then the hover border last so it
                 // lies on top.
                 if (this.IsMouseClick && this.MouseHoverBorderPath != null)
@@ -103,6 +104,7 @@ namespace GraphicsLayoutHelper
                     pen.LineJoin = LineJoin.Round;
                     pen.StartCap= LineCap.Round;
                     e.Graphics.DrawPath(pen, this.MouseHoverBorderPath);
+                    pen.Dispose();
                 }
                 if (this.NormalBorderPath != null)
                 {
@@ -110,6 +112,7 @@ namespace GraphicsLayoutHelper
                     pen.LineJoin = LineJoin.Round;
                     pen.StartCap = LineCap.Round;
                     e.Graphics.DrawPath(pen, this.NormalBorderPath);
+                    pen.Dispose();
                 }
                 if (this.IsMouseHover && this.MouseHoverBorderPath != null)
                 {
@@ -117,6 +120,7 @@ namespace GraphicsLayoutHelper
                     pen.LineJoin = LineJoin.Round;
                     pen.StartCap= LineCap.Round;
                     e.Graphics.DrawPath(pen, this.MouseHoverBorderPath);
+                    pen.Dispose();
                 }
             }
             catch (Exception ex)
@@ -349,18 +353,18 @@ namespace GraphicsLayoutHelper
                     try
                     {
 
-                        // -1 means the target is not in that side's child list.
+                        // -1 means the dragged node is not in that side's child list.
                         int leftIndex = -1;
                         int rightIndex = -1;
                         if (this.TargetNode.ParentNode.LeftChilds != null)
                         {
-                            if (this.TargetNode.ParentNode.LeftChilds.Contains(_currMoveTargetNode))
-                                leftIndex = this.TargetNode.ParentNode.LeftChilds.IndexOf(_currMoveTargetNode);
+                            if (this.TargetNode.ParentNode.LeftChilds.Contains(this.TargetNode))
+                                leftIndex = this.TargetNode.ParentNode.LeftChilds.IndexOf(this.TargetNode);
                         }
                         if (this.TargetNode.ParentNode.RightChilds != null)
                         {
-                            if (this.TargetNode.ParentNode.RightChilds.Contains(_currMoveTargetNode))
-                                rightIndex = this.TargetNode.ParentNode.RightChilds.IndexOf(_currMoveTargetNode);
+                            if (this.TargetNode.ParentNode.RightChilds.Contains(this.TargetNode))
+                                rightIndex = this.TargetNode.ParentNode.RightChilds.IndexOf(this.TargetNode);
                         }
                         Business.BusinessModel.Model.NodeIndex targetIndex = new Business.BusinessModel.Model.NodeIndex(leftIndex, rightIndex,
                             this.TargetNode.ParentNode.Childs.IndexOf(this.TargetNode));

@@ -184,13 +184,13 @@ namespace GraphicsLayoutHelper
             if (_pageCtrlInfo.ContainsKey(id))
             {
                 float[] oldVal = this.GetInfoValues(id, name);
-                int orignPosX = (int)oldVal[0];
-                int orignPosY = (int)oldVal[1];
-                int width = (int)(oldVal[2]);
-                int height = (int)(oldVal[3]);
-                // Cast to int, so with a null font a stored 10.5 is rewritten as 10. The position
-                // and size values are truncated the same way.
-                float fontSize = (int)(oldVal[4]);
+                float orignPosX = oldVal[0];
+                float orignPosY = oldVal[1];
+                float width = oldVal[2];
+                float height = oldVal[3];
+                // Kept as read, so with a null font a stored 10.5 is written back as 10.5. The
+                // position and size values are kept the same way.
+                float fontSize = oldVal[4];
                 StringBuilder builder = new StringBuilder();
                 builder.Append(orignPosX + ";");
                 builder.Append(orignPosY + ";");

@@ -49,6 +49,7 @@ namespace GraphicsLayoutHelper
                     int y = 0;
                     pe.Graphics.SmoothingMode = SmoothingMode.HighQuality;
                     pe.Graphics.DrawImage(pageLableTmpImg, new Point(x, y));
+                    pageLableTmpImg.Dispose();
                 }
                 
             }
@@ -65,7 +66,9 @@ namespace GraphicsLayoutHelper
                 int x = this.Width - (int)size.Width - 10;
                 int y = this.Height - (int)size.Height - 5;
 
-                pe.Graphics.DrawString(_signWaterText, f, new SolidBrush(sinFClr), new Point(x, y));
+                using (SolidBrush brush = new SolidBrush(sinFClr))
+                    pe.Graphics.DrawString(_signWaterText, f, brush, new Point(x, y));
+                f.Dispose();
             }
 
             // The size is reduced by one so the 1-pixel border's right and bottom lines stay
@@ -73,8 +76,8 @@ namespace GraphicsLayoutHelper
             Rectangle rec = new Rectangle(0, 0, this.Width - 1, this.Height - 1);
 
             pe.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
-            Pen pen = new Pen(Color.LightGray, 1);
-            pe.Graphics.DrawRectangle(pen, rec);
+            using (Pen pen = new Pen(Color.LightGray, 1))
+                pe.Graphics.DrawRectangle(pen, rec);
 
             base.OnPaint(pe);
         }

@@ -547,7 +547,8 @@ namespace GraphicsLayoutHelper {
             g.SmoothingMode = SmoothingMode.AntiAlias;
             // A radius of 100 exceeds the badge height, so the ends come out fully rounded.
             GraphicsPath roundRect = GraphicsHelp.GetRoundRectanglePath(new Rectangle(originPosX, originPosY, width, height), d);
-            g.FillPath(new SolidBrush(color2), roundRect);
+            using (SolidBrush bgBrush = new SolidBrush(color2))
+                g.FillPath(bgBrush, roundRect);
 
             int iconPosX = originPosX + pgSpace + 2;
             int iconPosY = originPosY + Math.Abs(height - imgSize.Height) / 2;
@@ -555,7 +556,11 @@ namespace GraphicsLayoutHelper {
 
             int strPosX = originPosX + pgSpace + imgSize.Width + iconRight;
             int strPosY = originPosY + pgIconRight;
-            g.DrawString(str, font, new SolidBrush(color), new PointF(strPosX, strPosY));
+            using (SolidBrush textBrush = new SolidBrush(color))
+                g.DrawString(str, font, textBrush, new PointF(strPosX, strPosY));
+            roundRect.Dispose();
+            font.Dispose();
+            image.Dispose();
         }
 
         /// <summary>
@@ -590,6 +595,7 @@ namespace GraphicsLayoutHelper {
                 int posX = resImg.Width - lableImg.Width;
                 int posY = 0;
                 gs.DrawImage(lableImg, new Point(posX, posY));
+                lableImg.Dispose();
             }
             return resImg;
         }
@@ -632,7 +638,8 @@ namespace GraphicsLayoutHelper {
             }
             // A 1x1 bitmap supplies a Graphics just for measuring text before the real size is
             // known.
-            using (Graphics py = Graphics.FromImage(new Bitmap(1, 1))) {
+            using (Bitmap measureImg = new Bitmap(1, 1))
+            using (Graphics py = Graphics.FromImage(measureImg)) {
                 SizeF strSize = py.MeasureString(str, font);
                 int pgSpace = 8; //左右压框边框的宽度
                 int pgIconRBottom = 2; //箭头右底距离
@@ -651,7 +658,8 @@ namespace GraphicsLayoutHelper {
 
                 using (Graphics g = Graphics.FromImage(img)) {
                     g.SmoothingMode = SmoothingMode.AntiAlias;
-                    g.FillPath(new SolidBrush(color2), roundRect);
+                    using (SolidBrush bgBrush = new SolidBrush(color2))
+                        g.FillPath(bgBrush, roundRect);
 
                     if (drawIcon) {
                         int iconPosX = pgSpace + 1;
@@ -665,8 +673,12 @@ namespace GraphicsLayoutHelper {
                     }
 
                     int strPosY = pgIconRBottom;
-                    g.DrawString(str, font, new SolidBrush(color), new PointF(strPosX, strPosY));
+                    using (SolidBrush textBrush = new SolidBrush(color))
+                        g.DrawString(str, font, textBrush, new PointF(strPosX, strPosY));
                 }
+                roundRect.Dispose();
+                font.Dispose();
+                image.Dispose();
                 return img;
             }
         }

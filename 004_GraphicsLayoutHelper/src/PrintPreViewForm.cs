@@ -66,8 +66,9 @@ namespace GraphicsLayoutHelper
                 _instance.pictureBox_NextPage.Enabled = false;
             }
 
-            // Both arrows are made visible on every load. GetInstance hides them again for a
-            // single-page document, and that must happen after LoadImg.
+            // Both arrows and the page label are made visible on every load. GetInstance hides
+            // them again for a single-page document, and that must happen after LoadImg.
+            _instance.label_pageNumber.Visible = true;
             _instance.pictureBox_PrePage.Visible = true;
             _instance.pictureBox_NextPage.Visible = true;
         }
@@ -85,7 +86,7 @@ namespace GraphicsLayoutHelper
                 _instance = new PrintPreViewForm();
             _instance.LoadImg(token);
             // A one-page document hides the page label and both arrows. This runs after LoadImg,
-            // which would otherwise make the arrows visible again.
+            // which would otherwise make them visible again.
             if (token.PrintForm.TokenCount == 1)
             {
                 _instance.label_pageNumber.Visible = false;

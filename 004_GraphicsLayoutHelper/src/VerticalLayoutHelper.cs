@@ -199,9 +199,9 @@ namespace GraphicsLayoutHelper
                     //子节点数大于1 并且 直线连接节点时 做判断，否则固定
                     if (needBiggerHeight(new Point(nodewidth / 2, 0), new Point(maxWidth / 2, currentNodeYGap)))
                     {
-                        // Grows the gap so the line gets steeper. For example, maxWidth 1000 with
-                        // MaxDegress 10 gives 1000/2.5/10 = 40 px.
-                        currentNodeYGap = (int)(maxWidth / 2.5 / MaxDegress);//系数2.5为字体的影响
+                        // Grows the gap so the line gets steeper, never below the default gap. For
+                        // example, maxWidth 1000 with MaxDegress 10 gives 1000/2.5/10 = 40 px.
+                        currentNodeYGap = Math.Max(currentNodeYGap, (int)(maxWidth / 2.5 / MaxDegress));//系数2.5为字体的影响
                     }
                 }
 
@@ -344,6 +344,7 @@ namespace GraphicsLayoutHelper
                         path.AddLine(p1, p2);
                     }
                     g.DrawPath(node.GetPen(lineColor), path);
+                    path.Dispose();
                 }
                 // Children of a folded node are hidden, so their lines are not drawn.
                 if (!node.IsFold)
