@@ -28,6 +28,11 @@ namespace Tests
             }
             // A map with no stored position starts at the top left.
             Assert.Equal(new System.Drawing.Point(0, 0), ConfigHelper.GetPageScrollPos(new MapModel { identifier = "no such map" }));
+            // A list of many projects (over 500 characters) is read back whole.
+            var ids = new System.Collections.Generic.List<string>();
+            for (int i = 0; i < 20; i++) ids.Add(Guid.NewGuid().ToString());
+            ConfigHelper.UpdateSortedProjectIdList(ids);
+            Assert.Equal(ids, ConfigHelper.GetSortedProjectIdList());
         }
     }
 }

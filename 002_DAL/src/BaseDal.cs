@@ -58,7 +58,7 @@ namespace DAL
         // 删除操作  根据数据模型的整体删除数据
         public virtual bool Delete(T obj)
         {
-            return dataManager.DataBase.Delete<T>(obj) > 0;
+            return dataManager.DataBase.Delete(obj) > 0;
         }
 
 

@@ -59,15 +59,17 @@ namespace DAL
                     if(sourceParentNode != null)
                     {
                         // Child ids are stored as a comma-separated string; an empty string splits
-                        // into a single "" item. For example, moving "b" to an empty parent gives
-                        // ",b".
+                        // into a single "" item, so the target's list drops empty items: moving "b"
+                        // to an empty parent gives "b".
                         var sourceChildIds = sourceParentNode.subNodeIdentifiers.Split(',').ToList();
                         sourceChildIds.Remove(sourceId);
                         sourceParentNode.subNodeIdentifiers = String.Join(",", sourceChildIds);
 
                         sourceNode.parentIdentifier = targetNode.identifier;
 
-                        var targetChildIds = targetNode.subNodeIdentifiers.Split(',').ToList();
+                        // The target may be the source's own parent, whose list still holds sourceId.
+                        var targetChildIds = targetNode.subNodeIdentifiers.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+                        targetChildIds.Remove(sourceId);
                         targetChildIds.Add(sourceId);
                         targetNode.subNodeIdentifiers = String.Join(",", targetChildIds);
                     

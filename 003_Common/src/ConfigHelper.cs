@@ -19,8 +19,14 @@ namespace Common
 
         private static string IniReadValue(string Section, string Key, string InIpath)
         {
-            StringBuilder retVal = new StringBuilder(500);
-            GetPrivateProfileString(Section, Key, "", retVal, 500, InIpath);
+            int size = 500;
+            StringBuilder retVal = new StringBuilder(size);
+            // A value that fills the buffer (size - 1 returned) may have been cut: read again with a larger one.
+            while (GetPrivateProfileString(Section, Key, "", retVal, size, InIpath) >= size - 1)
+            {
+                size *= 2;
+                retVal = new StringBuilder(size);
+            }
             if (retVal != null)
             {
                 return retVal.ToString();

@@ -55,12 +55,11 @@ namespace BriraTix.FormAndCtrls
             // highlight.
             this._selectHelper.SendToBack();
             // With DefLineWidth 2, a picture at (24,46) sized 208x126 gets a frame at (18,40)
-            // sized 218x136. That is 6 px of margin on the left and top but only 4 px on the right
-            // and bottom.
+            // sized 220x138, 6 px of margin on every side.
             int left = target.Location.X - this.DefLineWidth * 3;
             int top = target.Location.Y - this.DefLineWidth * 3;
-            int width = target.Width + this.DefLineWidth * 5;
-            int height = target.Height + this.DefLineWidth * 5;
+            int width = target.Width + this.DefLineWidth * 6;
+            int height = target.Height + this.DefLineWidth * 6;
             this._selectHelper.Location = new Point(left, top);
             this._selectHelper.Size = new Size(width, height);
             this._selectHelper.Show();

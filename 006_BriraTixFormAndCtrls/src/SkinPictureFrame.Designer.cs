@@ -29,6 +29,7 @@ namespace BriraTix.FormAndCtrls
             g.SmoothingMode = SmoothingMode.AntiAlias;
             Pen pen = new Pen(deflineColor, deflineWidth);
             g.DrawPath(pen, _framePath);
+            pen.Dispose();
         }
 
         private void initFramePath()

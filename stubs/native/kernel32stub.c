@@ -166,11 +166,12 @@ static size_t section_end(const LineList *list, size_t start)
 }
 
 /* Copies n bytes of src into dst of the given size, cutting at a UTF-8 character boundary
- * and terminating; returns the bytes copied. */
+ * and terminating; returns the bytes copied, or size - 1 when src was cut (as Windows does). */
 static size_t copy_out(char *dst, size_t size, const char *src, size_t n)
 {
     if (size == 0)
         return 0;
+    size_t full = n;
     if (n > size - 1) {
         n = size - 1;
         while (n > 0 && ((unsigned char)src[n] & 0xC0) == 0x80)
@@ -178,7 +179,7 @@ static size_t copy_out(char *dst, size_t size, const char *src, size_t n)
     }
     memcpy(dst, src, n);
     dst[n] = '\0';
-    return n;
+    return n < full ? size - 1 : n;
 }
 
 /* Appends a name list entry ("a\0b\0...\0\0") while it fits; returns 0 when it did not fit. */

@@ -39,7 +39,10 @@ namespace Business.DbManager
                     {
                         mg.DataBase = new SQLiteConnection(_path, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
                     }
-                    catch { }
+                    catch (Exception openEx)
+                    {
+                        Console.WriteLine(openEx.ToString());
+                    }
                     // CreateTable creates a table only when it does not yet exist, so these calls
                     // can run on every start.
                     mg.DataBase.CreateTable<Entity.FileTable>();
