@@ -381,6 +381,13 @@ namespace Tests
                 Until(() => Stored(DatabaseType.Normal, space.identifier) == uploaded, () => "the download: " + Stored(DatabaseType.Normal, space.identifier));
                 Until(() => Tree(DralaTorMgr.GetInstance().SpaceModels.Find(s => s.identifier == space.identifier)?.rootFileModel) == uploaded
                     && w.MgrForTreeView.GetTreeNode(space.rootFileIdentifier) != null, "the project from the cloud panel");
+
+                // An upload whose image file is missing fails, rather than passing for a success.
+                NodeTableDal rows = new NodeTableDal(DatabaseType.Normal);
+                Entity.NodeTable image = rows.GetModel(new MapRepository(DatabaseType.Normal).GetAllChildrenMapModels(space).First(m => m.name == "B").rootNodeIdentifier);
+                image.nodeType = (int)MMNodeType.Image;
+                rows.Save(image);
+                Assert.ThrowsAny<IOException>(() => new Business.ICloud.ServerHelp().UploadSelectProjectData(new[] { space }.ToList(), ref state, null));
             }
             finally { Close(w, space); }
         }

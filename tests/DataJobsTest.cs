@@ -145,6 +145,16 @@ namespace Tests
         }
 
         [Fact]
+        public void MapsOfferedAsContentOfANodeLeaveOutItsOwnMap()
+        {
+            WorkSpaceModel space = NewSpace(out MapModel a);
+            List<MapModel> offered = new MapRepository(N).SearchFitContentMapForNodeModel(a.RootNodeModel.SubNodeModels[0], space.rootFileModel);
+
+            Assert.DoesNotContain(a, offered);
+            Assert.Contains(offered, m => m.name == "B");
+        }
+
+        [Fact]
         public void RecycledMapAndWorkspaceAreInTheRecycleDatabase()
         {
             WorkSpaceModel space = NewSpace(out MapModel a);
@@ -199,6 +209,30 @@ namespace Tests
             space = Download(Reply).SaveData(ClientType.Cloud).Single();
             Assert.Equal(expected, Settle(expected, () => StoredSpace(DatabaseType.Temp, space.identifier)));
             Assert.Equal("null", StoredSpace(N, space.identifier));
+        }
+
+        [Fact]
+        public void RowIsDeletedByItsModel()
+        {
+            WorkSpaceTableDal spaces = new WorkSpaceTableDal(N);
+            WorkSpaceTable row = new WorkSpaceTable { identifier = Guid.NewGuid().ToString(), name = "gone" };
+            spaces.Save(row);
+            Assert.True(spaces.Delete(row));
+            Assert.False(spaces.Exist(row.identifier));
+        }
+
+        [Fact]
+        public void NodeRowMovesUnderAChildlessNodeAndWithinItsOwnParent()
+        {
+            NodeTableDal dal = new NodeTableDal(N);
+            string p = Guid.NewGuid().ToString(), a = Guid.NewGuid().ToString(), b = Guid.NewGuid().ToString();
+            dal.Save(new NodeTable { identifier = p, subNodeIdentifiers = a + "," + b });
+            dal.Save(new NodeTable { identifier = a, parentIdentifier = p, subNodeIdentifiers = "" });
+            dal.Save(new NodeTable { identifier = b, parentIdentifier = p, subNodeIdentifiers = "" });
+            dal.MoveNode(a, p);
+            Assert.Equal(b + "," + a, dal.GetModel(p).subNodeIdentifiers);
+            dal.MoveNode(b, a);
+            Assert.Equal(new[] { a, b, a }, new[] { dal.GetModel(p).subNodeIdentifiers, dal.GetModel(a).subNodeIdentifiers, dal.GetModel(b).parentIdentifier });
         }
 
         [Fact]

@@ -662,11 +662,12 @@ namespace Business.ICloud
         private byte[] SaveImage(System.IO.Stream stream, string path)
         {
             // The image is written to disk before its bytes are taken, so the returned bytes are
-            // read back from the saved file.
-            System.Drawing.Image.FromStream(stream).Save(path);//以路径存储
-            // The image loaded from the file is not disposed here, so the file may stay locked
-            // until it is finalized.
-            return BitmapToBytes(System.Drawing.Image.FromFile(path));
+            // read back from the saved file. Both images are disposed, so the file is not left
+            // locked.
+            using (System.Drawing.Image image = System.Drawing.Image.FromStream(stream))
+                image.Save(path);//以路径存储
+            using (System.Drawing.Image saved = System.Drawing.Image.FromFile(path))
+                return BitmapToBytes(saved);
 
         }
 
@@ -769,9 +770,8 @@ namespace Business.ICloud
                     }
                     else
                     {
-                        // A response without "state" aborts the remaining workspaces. The catch
-                        // below does not rethrow, so the caller learns of failure only through
-                        // state.
+                        // A response without "state" aborts the remaining workspaces; the catch
+                        // below passes it on to the caller.
                         throw new Exception("服务器数据异常");
                     }
                     if (dicRes.ContainsKey("token"))
@@ -794,10 +794,10 @@ namespace Business.ICloud
                 EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<SendExceptionEvent>().Publish(e);
                 if (!string.IsNullOrEmpty(e.Message) && e.Message.Equals("500"))
                 {
-                    // Errors other than "500" are published but not passed on, and state keeps its
-                    // last value.
                     state = "500";
+                    return;
                 }
+                throw e;
             }
         }
 

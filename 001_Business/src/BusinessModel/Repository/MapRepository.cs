@@ -174,10 +174,13 @@ namespace Business.BusinessModel.Repository
                                 {
                                     foreach (MapModel mm in obj.GetAllMapModel())
                                     {
-                                        // Delete is async void and starts its own Task.Run, so
-                                        // each delete runs on a separate thread and returns before
-                                        // its work is done.
-                                        this.Delete(mm);
+                                        // The rows are deleted here on this thread, not through
+                                        // the async void Delete, so they belong to the transaction.
+                                        new FileTableDal(_databaseType).Delete(mm.identifier);
+                                        if (mm.RootNodeModel != null)
+                                        {
+                                            new NodeRepository(this._databaseType).DeleteNodeByMap(mm);
+                                        }
                                     }
                                 });
                         });
@@ -409,12 +412,20 @@ namespace Business.BusinessModel.Repository
         {
             await Task.Run(() =>
                 {
-                    FileTableDal mapDal = new FileTableDal(_databaseType);
-                    mapDal.Delete(mapModel.identifier);
-                    if (mapModel.RootNodeModel != null)
+                    try
                     {
-                        NodeRepository rp = new NodeRepository(this._databaseType);
-                        rp.DeleteNodeByMap(mapModel);
+                        FileTableDal mapDal = new FileTableDal(_databaseType);
+                        mapDal.Delete(mapModel.identifier);
+                        if (mapModel.RootNodeModel != null)
+                        {
+                            NodeRepository rp = new NodeRepository(this._databaseType);
+                            rp.DeleteNodeByMap(mapModel);
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        EventAggregatorRepository.GetInstance().eventAggregator
+                            .GetEvent<SendExceptionEvent>().Publish(ex);
                     }
                 });
         }
@@ -697,9 +708,8 @@ namespace Business.BusinessModel.Repository
 
         public List<MapModel> SearchFitContentMapForNodeModel(NodeModel nodeModel, MapModel source)
         {
-            // Compares a MapModel with the repository itself, so this check never returns true for
-            // a real map.
-            if (nodeModel.MapModel.Equals(this))
+            // The node's own map, and the maps below it, are not offered.
+            if (nodeModel.MapModel.Equals(source))
             {
                 return null;
             }
@@ -717,8 +727,7 @@ namespace Business.BusinessModel.Repository
                         }
                     }
                 }
-                // An Item map qualifies unless it is an ancestor of the node's own map. The node's
-                // own map is not an ancestor and can therefore be listed.
+                // An Item map qualifies unless it is an ancestor of the node's own map.
                 if (source.fileType == MMMapType.Item)
                 {
                     MapModel pm = nodeModel.MapModel.ParentFileModel;

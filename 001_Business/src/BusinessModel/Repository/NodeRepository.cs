@@ -34,8 +34,7 @@ namespace Business.BusinessModel.Repository
                 await Task.Run(() =>
                 {
                     // The parent's identifier list is edited and the rows are deleted inside one
-                    // transaction scope. Each per-node delete, though, runs on its own task and is
-                    // not awaited.
+                    // transaction scope.
                     new TransactionManager(_databaseType).ExecuteTransaction(() =>
                     {
                         if (obj.ParentNodeModel != null)
@@ -53,8 +52,7 @@ namespace Business.BusinessModel.Repository
         }
 
         /// <summary>
-        /// Deletes this node first, then its children depth-first. Each Delete is async void, so
-        /// the rows may still exist when this returns.
+        /// Deletes this node first, then its children depth-first.
         /// </summary>
         private void RemoveData(NodeModel obj)
         {
@@ -162,16 +160,22 @@ namespace Business.BusinessModel.Repository
         }
 
         /// <summary>
-        /// The row is deleted before the image file. The image delete runs only after the
-        /// background delete finishes.
+        /// The row is deleted before the image file, on the caller's thread, so the delete belongs
+        /// to the caller's transaction. A failure is published and passed on, so the transaction
+        /// rolls back.
         /// </summary>
-        private async void Delete(NodeModel nodeModel)
+        private void Delete(NodeModel nodeModel)
         {
-            await Task.Run(() =>
+            try
             {
                 NodeTableDal nodeTableDal = new NodeTableDal(_databaseType);
                 nodeTableDal.Delete(nodeModel.identifier);
-            });
+            }
+            catch (Exception ex)
+            {
+                EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<SendExceptionEvent>().Publish(ex);
+                throw;
+            }
             DeleteImage(nodeModel);
         }
         #region 通过图片

@@ -58,6 +58,7 @@ namespace Business.BusinessModel.Repository
             }
             catch (System.Exception ex)
             {
+                Infrastucture.EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<Infrastucture.EventNames.SendExceptionEvent>().Publish(ex);
             }
         }
 

@@ -188,10 +188,17 @@ namespace Business.BusinessModel.Repository
 
         public override async void SaveToDatabase(List<WorkSpaceModel> list)
         {
-            await Task.Run<bool>(() =>
+            try
             {
-                return new WorkSpaceTableDal(_databaseType).Save(list.ToTableList());
-            } );
+                await Task.Run<bool>(() =>
+                {
+                    return new WorkSpaceTableDal(_databaseType).Save(list.ToTableList());
+                } );
+            }
+            catch (Exception ex)
+            {
+                Infrastucture.EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<Infrastucture.EventNames.SendExceptionEvent>().Publish(ex);
+            }
         }
 
         /// <summary>
