@@ -172,6 +172,68 @@ namespace Tests
         }
 
         [Fact]
+        public void NodeReorderedAmongSiblingsKeepsTheOrderOnItsSide()
+        {
+            Run(w =>
+            {
+                MMNormalNode a = Add(w, w.Page.RootNode, "a"), b = Add(w, w.Page.RootNode, "b");
+                b.MoveToParentNode(w.Page.RootNode, new NodeIndex(-1, 0, 0));
+                Assert.Equal("b,a", string.Join(",", w.Page.RootNode.RightChilds.Select(n => ((MMNormalNode)n).GetContent())));
+            });
+        }
+
+        [Fact]
+        public void ChildsMovedToAChildMapTakeTheirSubMapsAlong()
+        {
+            Run(w =>
+            {
+                MMNormalNode a = Add(w, w.Page.RootNode, "a"), a1 = Add(w, a, "a1");
+                Add(w, a1, "a2");
+                MethodInfo move = typeof(MMBaseNode).GetMethod("Item_MoveAllChildsToChildMap_Click", BindingFlags.Instance | BindingFlags.NonPublic);
+                move.Invoke(a1, new object[] { null, EventArgs.Empty });
+                MapModel sub = a1.NodeModel.ContentMapModels.Single();
+                move.Invoke(a, new object[] { null, EventArgs.Empty });
+                string child = a.NodeModel.ContentMapModels.Single().identifier;
+                Assert.Equal(child, Settle(child, () => new MapRepository(N).GetModel(sub.identifier)?.parentIdentifier));
+            });
+        }
+
+        [Fact]
+        public void NodeWithoutTextOrFormulaListIsBuilt()
+        {
+            Run(w =>
+            {
+                NodeModel model = new NodeModel { nodeType = MMNodeType.Main, nodeString = "", FormulaModels = null, MapModel = w.Map, mapIdentifier = w.Map.identifier };
+                Assert.Equal("子节点", new MMNormalNode(model, w.Page, w.Page.RootNode).GetContent());
+            });
+        }
+
+        [Fact]
+        public void MapOpenedForAnotherClientTypeShowsThatCanvas()
+        {
+            Run(w =>
+            {
+                w.Mgr.CreatePageAndPageTab(w.Map, ClientType.Mobile);
+                Assert.Equal(ClientType.Mobile, w.Mgr.GetCurrPage()?.ClientType);
+            });
+        }
+
+        [Fact]
+        public void MobileCanvasZoomReloadsItsTree()
+        {
+            Run(w =>
+            {
+                Control container = w.Page.Parent;
+                w.Mgr.CreatePageAndPageTab(w.Map, ClientType.Mobile);
+                GraphCanvas mobile = container.Controls.OfType<GraphCanvas>().Single(p => p.ClientType == ClientType.Mobile);
+                MMNormalNode old = mobile.RootNode;
+                mobile.RotateRatio = 1.2f;
+                Assert.NotSame(old, mobile.RootNode);
+                Assert.Same(mobile, mobile.RootNode.Parent);
+            });
+        }
+
+        [Fact]
         public void CollapseAndExpandAreStored()
         {
             Run(w =>
@@ -215,6 +277,11 @@ namespace Tests
                 w.Page.ChangeSkin(1, 0);
                 Assert.Equal("VertiLayout/Poly/0", Settle("VertiLayout/Poly/0", map));
                 Assert.Equal("11/11", Settle("11/11", () => Row(w.Page.RootNode).fontsize + "/" + Row(a).fontsize));
+
+                // A skin change on a page whose root is gone leaves layout on for every canvas.
+                w.Page.RemoveNode(w.Page.RootNode.Id);
+                w.Page.ChangeSkin(0, 0);
+                Assert.True(GraphCanvas.EnbaleReflushLayout);
             });
         }
 
@@ -298,6 +365,20 @@ namespace Tests
                 Holds(w, "中心节点(a())");
                 w.Page.UndoMG.Redo();
                 Holds(w, "中心节点(a(img()))");
+
+                // A top corner dragged: the height follows the width and the bottom edge stays put.
+                Control back = image.BackCtrl;
+                foreach (int dx in new[] { -30, 30 })
+                {
+                    int bottom = image.Top + back.Bottom, x = dx < 0 ? 2 : back.Width - 3;
+                    Raise(back, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, x, 2, 0));
+                    Cursor.Position = new Point(300, 300);
+                    Raise(back, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, 2, 0));
+                    Cursor.Position = new Point(300 + dx, 295);
+                    Raise(back, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, x, 2, 0));
+                    Assert.Equal(bottom, image.Top + back.Bottom);
+                    Raise(back, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x, 2, 0));
+                }
             });
         }
 

@@ -843,6 +843,7 @@ namespace GraphicsLayoutHelper
         private void Reload(Control container)
         {
             Controls.Clear();
+            RootNode = null;
             CreateGraphics().Clear(BackColor);
             LoadData(NodeModels, MapModel);
             container.BackColor = this.BackColor;
@@ -1429,6 +1430,7 @@ namespace GraphicsLayoutHelper
                 DrawConnectPaths();
                 Refresh();
             }
+            EnbaleReflushLayout = true;
             var nodeRepository = new NodeRepository(DatabaseType);
             // The map is always saved to Sqlite, whatever the client type.
             var mapRepository = new MapRepository(DatabaseType.Normal);

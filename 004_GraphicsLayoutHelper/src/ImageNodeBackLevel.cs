@@ -213,25 +213,29 @@ namespace GraphicsLayoutHelper
 
                 if (IsMouseClick && MouseHoverBorderPath != null)
                 {
-                    // The pen is recreated on each paint. Paint exceptions are caught and only
-                    // logged, so a drawing failure never takes down the UI thread.
-                    var pen = new Pen(MouseClickBorderColor, MouseHoverBorderWidth)
+                    // The pen is recreated on each paint and disposed after it. Paint exceptions are
+                    // caught and only logged, so a drawing failure never takes down the UI thread.
+                    using (var pen = new Pen(MouseClickBorderColor, MouseHoverBorderWidth)
                     {
                         LineJoin = LineJoin.Round,
                         StartCap = LineCap.Round
-                    };
-                    e.Graphics.DrawPath(pen, MouseHoverBorderPath);
+                    })
+                    {
+                        e.Graphics.DrawPath(pen, MouseHoverBorderPath);
+                    }
                 }
                 else
                 {
                     if (IsMouseHover && MouseHoverBorderPath != null)
                     {
-                        var pen = new Pen(MouseHoverBorderColor, MouseHoverBorderWidth)
+                        using (var pen = new Pen(MouseHoverBorderColor, MouseHoverBorderWidth)
                         {
                             LineJoin = LineJoin.Round,
                             StartCap = LineCap.Round
-                        };
-                        e.Graphics.DrawPath(pen, MouseHoverBorderPath);
+                        })
+                        {
+                            e.Graphics.DrawPath(pen, MouseHoverBorderPath);
+                        }
                     }
                 }
             }
@@ -421,9 +425,11 @@ namespace GraphicsLayoutHelper
                         Parent.Left = _nodeOrgPos.X + xMove;
                     }
 
-                    if (topLeftHeight > MinHeight)
+                    // The height follows the width, so the top moves by the change from the height
+                    // at press and the bottom edge stays where it was.
+                    if (topLeftWidth > MinWidth)
                     {
-                        Parent.Top = _nodeOrgPos.Y + yMove;
+                        Parent.Top = _nodeOrgPos.Y + (int)Math.Round(_nodeOrgSize.Width * _xyRatio) - Height;
                     }
 
                     w = Width;
@@ -451,9 +457,9 @@ namespace GraphicsLayoutHelper
 
                     Width = (topRightWidth > MinWidth) ? topRightWidth : MinWidth;
                     Height = (int)(Width * _xyRatio);
-                    if (topRightHeight > MinHeight)
+                    if (topRightWidth > MinWidth)
                     {
-                        Parent.Top = _nodeOrgPos.Y + yMove;
+                        Parent.Top = _nodeOrgPos.Y + (int)Math.Round(_nodeOrgSize.Width * _xyRatio) - Height;
                     }
 
                     w = Width;

@@ -456,11 +456,11 @@ namespace GraphicsLayoutHelper
             if (!targetParentNode.Id.Equals(ParentNode.Id))
                 return;
             // The node is only reordered among its current siblings; a different parent returns
-            // above without any change.
-            ParentNode.InsertChildNodeAtIndex(this, nodeIndex);
-
+            // above without any change. The model is moved first, because the controls' side
+            // lists are rebuilt from it.
             NodeRepository nodeRepository = new NodeRepository(ParentPage.DatabaseType);
             nodeRepository.MoveToParentModel(targetParentNode.NodeModel, nodeIndex, false, NodeModel);
+            ParentNode.InsertChildNodeAtIndex(this, nodeIndex);
             // Marks that the sibling order has changed.
             HasChangeIndex = true;
         }
@@ -1386,7 +1386,7 @@ namespace GraphicsLayoutHelper
             List<MapModel> addChildMaps = new List<MapModel>();
             foreach (MMBaseNode node in this.Childs)
             {
-                nodeRepository.GetAllChildMapModels(node.NodeModel);
+                addChildMaps.AddRange(nodeRepository.GetAllChildMapModels(node.NodeModel));
             }
             foreach (var map in addChildMaps)
             {

@@ -83,8 +83,12 @@ namespace GraphicsLayoutHelper
                         var imgBytes = new Business.ICloud.ServerHelp().DownloadImage(nodeModel.contentImageUrl, Util.CreateImageResPath(nodeModel.identifier)); //从图片地址下载图片
                         if (imgBytes != null && imgBytes.Length > 0) //下载图片
                         {
-                            LoadImageFromImage(Util.ByteToImage(imgBytes));
-                            ImageCtrl.Size = new Size(nodeModel.imageSize.Key, nodeModel.imageSize.Value);
+                            // The controls are changed on the canvas's UI thread.
+                            ParentPage.Invoke(new MethodInvoker(() =>
+                            {
+                                LoadImageFromImage(Util.ByteToImage(imgBytes));
+                                ImageCtrl.Size = new Size(nodeModel.imageSize.Key, nodeModel.imageSize.Value);
+                            }));
                         }
                     }
                 }

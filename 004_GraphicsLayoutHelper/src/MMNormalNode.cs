@@ -669,9 +669,8 @@ namespace GraphicsLayoutHelper
                 _textBoxSizeChangeEnable = true;
             }
 
-            // The comparison is with 1, not 0, even though GetLineFromCharIndex numbers lines from
-            // zero.
-            if (TextBox.GetLineFromCharIndex(TextBox.TextLength) != 1)
+            // GetLineFromCharIndex numbers lines from zero, so 0 is the first line.
+            if (TextBox.GetLineFromCharIndex(TextBox.TextLength) != 0)
             {
                 _textBoxSizeChangeEnable = true;
             }
@@ -734,8 +733,7 @@ namespace GraphicsLayoutHelper
             {
                 return;
             }
-            // Assumes FormulaModels is not null once nodeString is empty.
-            if (string.IsNullOrEmpty(NodeModel.nodeString) && NodeModel.FormulaModels.Count == 0)
+            if (string.IsNullOrEmpty(NodeModel.nodeString) && (NodeModel.FormulaModels == null || NodeModel.FormulaModels.Count == 0))
             {
                 return;
             }
@@ -822,7 +820,11 @@ namespace GraphicsLayoutHelper
                         string id = Util.GetIDForImageRtf(TextBox.SelectedRtf);
                         _selectLocation = this.TextBox.SelectionStart;
                         string tempLatex = GetLatex(id);
-                        FormulaWebForm.GetInstance(this).ShowOut(tempLatex, id);
+                        // An image that is not a recorded formula opens no editor.
+                        if (tempLatex != null)
+                        {
+                            FormulaWebForm.GetInstance(this).ShowOut(tempLatex, id);
+                        }
                     }
                 }
                 else
@@ -876,13 +878,12 @@ namespace GraphicsLayoutHelper
         }
 
         /// <summary>
-        /// Assumes the id is present in FormulaModels. A missing id makes Find return null and the
-        /// property read throw.
+        /// Null when the id is not in FormulaModels.
         /// </summary>
         private string GetLatex(String formulaId)
         {
-            FormulaModel dic = NodeModel.FormulaModels.Find(p => p.formulaId.Equals(formulaId));
-            return dic.formulaLatex;
+            FormulaModel dic = NodeModel.FormulaModels?.Find(p => p.formulaId.Equals(formulaId));
+            return dic?.formulaLatex;
         }
 
         /// <summary>
@@ -1609,6 +1610,7 @@ namespace GraphicsLayoutHelper
             this._selectedFormulaModels = this.GetSelectedFormulaModels(textBox2);
             textBox2.Rtf = selectedRtf;
             string copyText = richTextBox.SelectedText;
+            this._selectedFormulaText = copyText;
 
 
             try
@@ -1656,9 +1658,10 @@ namespace GraphicsLayoutHelper
                 return;
             }
 
-            // With no remembered formulas the clipboard goes in as it is. Otherwise the text is
-            // pasted first and each formula's image is rebuilt at its offset.
-            if (this._selectedFormulaModels == null || this._selectedFormulaModels.Count == 0)
+            // With no remembered formulas, or a clipboard text other than the one copied with them,
+            // the clipboard goes in as it is. Otherwise the text is pasted first and each
+            // formula's image is rebuilt at its offset.
+            if (this._selectedFormulaModels == null || this._selectedFormulaModels.Count == 0 || pasteText != this._selectedFormulaText)
             {
                 richTextBox.Paste();
                 return;
@@ -1688,6 +1691,7 @@ namespace GraphicsLayoutHelper
         }
 
         private List<Business.Model.FormulaModel> _selectedFormulaModels = null;
+        private string _selectedFormulaText = null; //复制公式时的文本
         /// <summary>
         /// Scans the selection one character at a time for embedded objects and reads each object's
         /// id from its RTF. The id is then matched against NodeModel.FormulaModels. For example, a

@@ -100,8 +100,7 @@ namespace GraphicsLayoutHelper
                 }
                 CreatePage(mapModel, nodeList, clientType);
             }
-            // ShowPage finds the canvas by map alone, so it may show a canvas of a different
-            // client type than the one just checked.
+            // ShowPage finds the canvas by map, the one of this client type first.
             ShowPage(mapModel);
             if(clientType == ClientType.Student)
             {
@@ -293,7 +292,7 @@ namespace GraphicsLayoutHelper
             }
             //当点击时目标页面和当前显示页面有一样就退出。
             GraphCanvas currPage = GetCurrPage();
-            if (currPage != null && currPage.MapModel == mapModel)
+            if (currPage != null && currPage == GetPage(mapModel))
             {
                 return;
             }
@@ -390,7 +389,8 @@ namespace GraphicsLayoutHelper
 
         public GraphCanvas GetPage(MapModel mapModel)
         {
-            return _pages.FirstOrDefault(s => s.MapModel == mapModel);
+            // A map can have a canvas per client type; the current client type's comes first.
+            return _pages.FirstOrDefault(s => s.MapModel == mapModel && s.ClientType == CurrClientType) ?? _pages.FirstOrDefault(s => s.MapModel == mapModel);
         }
 
         /// <summary>
