@@ -393,6 +393,11 @@ namespace Tests
                 Assert.True(Wait(() => new MapRepository(N).GetModel(folder.identifier) != null));
 
                 Func<WorkSpaceModel, string> stored = p => Maps(new WorkSpaceRepository(N).GetWorkSpaceModel(p.identifier).rootFileModel);
+                // Dragged up onto a sibling map, the folder goes before it, in the tree and the store.
+                Assert.True(Wait(() => stored(project) == "新建文件夹(新建文件(),新建文件夹())"), stored(project));
+                Drag(w, folder, map);
+                Assert.Equal("新建文件夹(新建文件夹(),新建文件())", Tree(w.MgrForTreeView.GetTreeNode(project.rootFileIdentifier)));
+                Assert.True(Wait(() => stored(project) == "新建文件夹(新建文件夹(),新建文件())"), stored(project));
                 Drag(w, map, folder);
                 Assert.Equal("新建文件夹(新建文件夹(新建文件()))", Tree(w.MgrForTreeView.GetTreeNode(project.rootFileIdentifier)));
                 // Saves run on pool threads; like a user, the next drag comes once this one is stored.
@@ -401,6 +406,20 @@ namespace Tests
                 Assert.Equal("新建文件夹()", Tree(w.MgrForTreeView.GetTreeNode(project.rootFileIdentifier)));
                 Assert.Equal("新建文件夹(新建文件(),新建文件夹(新建文件()))", Tree(w.MgrForTreeView.GetTreeNode(other.rootFileIdentifier)));
                 Assert.True(Wait(() => stored(other) == "新建文件夹(新建文件(),新建文件夹(新建文件()))" && stored(project) == "新建文件夹()"), stored(other) + " / " + stored(project));
+                // The moved folder's map is found under the folder's new node, also after a move by the tree manager, which keeps the folder listed.
+                Assert.Same(w.MgrForTreeView.GetTreeNode(folder.identifier), w.MgrForTreeView.GetTreeNode(map.identifier).Parent);
+                w.MgrForTreeView.DragChildMapsToParent(other.rootFileModel, new List<MapModel> { folder });
+                Assert.Same(w.MgrForTreeView.GetTreeNode(folder.identifier), w.MgrForTreeView.GetTreeNode(map.identifier).Parent);
+                Assert.Same(folder, w.MgrForTreeView.GetMapModel(folder.identifier));
+
+                // Text dragged in from outside is refused, not taken for a tree entry.
+                TreeNode onto = w.MgrForTreeView.GetTreeNode(map.identifier);
+                onto.EnsureVisible();
+                Point at = Tv(w).PointToScreen(new Point(onto.Bounds.X + 5, onto.Bounds.Y + onto.Bounds.Height / 2));
+                DragEventArgs text = new DragEventArgs(new DataObject("text"), 0, at.X, at.Y, DragDropEffects.Copy, DragDropEffects.None);
+                ((IDropTarget)Tv(w)).OnDragEnter(text);
+                ((IDropTarget)Tv(w)).OnDragOver(text);
+                Assert.Equal(DragDropEffects.None, text.Effect);
             });
         }
 
@@ -468,6 +487,12 @@ namespace Tests
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".dralator");
             Run(w =>
             {
+                // With no project in the tree, sharing does nothing.
+                TreeNode[] projects = Tv(w).Nodes.Cast<TreeNode>().ToArray();
+                Tv(w).Nodes.Clear();
+                try { Click(w, "pictureBtn_Share"); }
+                finally { Tv(w).Nodes.AddRange(projects); }
+
                 MapModel first = (MapModel)Tv(w).Nodes[0].Tag;
                 Answer(FileName(file));
                 Click(w, "pictureBtn_Share");

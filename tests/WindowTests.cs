@@ -331,7 +331,7 @@ namespace Tests
         {
             Start(NewHome(), () =>
             {
-                Workspace("A", "B");
+                Workspace("A", "B", "C");
                 Main(w =>
                 {
                     Click(w, Node(w, "B"));
@@ -349,6 +349,14 @@ namespace Tests
                     Assert.Equal(Page(w).Id, zoom.Name);
                     Raise(zoom.Controls.OfType<Control>().Single(c => c.Text == "+"), "OnClick", EventArgs.Empty);
                     Assert.Equal(1.1f, Page(w).RotateRatio, 3);
+                    // A shown map deleted, Back goes on from the page shown before it, in the order they were shown.
+                    Click(w, Node(w, "B"));
+                    Click(w, Node(w, "C"));
+                    Answer<DeleteMapTipForm>("btn_OK");
+                    Menu(w, "删除");
+                    Assert.Equal("B", Page(w).MapModel.name);
+                    Press(w, "pictureBtn_Pre");
+                    Assert.Equal("A", Page(w).MapModel.name);
                 });
             });
         }

@@ -15,6 +15,7 @@ using Infrastucture.EventNames;
 using Business.BusinessModel.Repository;
 using Business.ICloud;
 using System.Drawing.Drawing2D;
+using System.Drawing.Imaging;
 using Business.Enum;
 using BriraTix.FormAndCtrls;
 using DralaTorAPP.Inner;
@@ -253,7 +254,7 @@ namespace DralaTorAPP
             if (User.Instance != null && User.Instance.isOnline == true)
             {
                 var form = new CloudProjectListForm();
-                form.LoadProject(DralaTorMgr.GetInstance().SpaceModels, this.CurrSpaceModel.identifier);
+                form.LoadProject(DralaTorMgr.GetInstance().SpaceModels, this.CurrSpaceModel?.identifier);
                 form.SetState(CloudState.Upload);
 
                 if (form.ShowDialog() == DialogResult.OK)
@@ -660,7 +661,9 @@ namespace DralaTorAPP
             if (saveAs.ShowDialog() == DialogResult.OK)
             {
                 Bitmap img = getPageImage(true);
-                img.Save(saveAs.FileName);
+                // The format follows the chosen name's extension; Save without one writes PNG whatever the name.
+                string extension = Path.GetExtension(saveAs.FileName).ToLowerInvariant();
+                img.Save(saveAs.FileName, extension == ".jpg" || extension == ".jpeg" ? ImageFormat.Jpeg : extension == ".bmp" ? ImageFormat.Bmp : ImageFormat.Png);
                 string dir = Directory.GetParent(saveAs.FileName).FullName;
                 // Explorer's /select argument opens the folder with the saved file highlighted.
                 // Explorer is Windows's own; elsewhere the file is only saved.
@@ -889,7 +892,7 @@ namespace DralaTorAPP
             var saveAs = new SaveFileDialog();
             // Sharing always exports the project at the first tree node, not the page currently
             // shown.
-            var rootTreeNode = FileTreeView.Nodes[0];
+            var rootTreeNode = FileTreeView.Nodes.Count > 0 ? FileTreeView.Nodes[0] : null;
 
             var model = this.MgrForTreeView.GetMapModel(rootTreeNode);
             if (model == null)

@@ -102,10 +102,9 @@ namespace DralaTorAPP
                         MapModel prentModel = this.MgrForTreeView.GetMapModel(prentNode);
                         if (prentModel != null)
                         {
-                            // This is read after the insert, so if the clone went in ahead of the
-                            // target, the target's index has moved up by one. Dragging 4 onto 2:
-                            // the clone is at 2, the target at 3, and 4 is passed.
-                            _mapDAL.InsertSubModel(MD_mapModel, dropTargetNode.Index + 1, true, prentModel);
+                            // The clone's own place after the insert is stored, whether it went in
+                            // ahead of the target or after it. Dragging 4 onto 2: the clone is at 2.
+                            _mapDAL.InsertSubModel(MD_mapModel, TD_cloneNode.Index, true, prentModel);
                         }
                     }
                 }
@@ -151,8 +150,9 @@ namespace DralaTorAPP
         /// </summary>
         private void nodeTreeView_DragEnter(System.Object sender, System.Windows.Forms.DragEventArgs e)
         {
-            // Every offered effect is accepted on entry. DragOver narrows it for each target.
-            e.Effect = e.AllowedEffect;
+            // Every offered effect is accepted on entry for a tree entry, none for other data.
+            // DragOver narrows it for each target.
+            e.Effect = e.Data.GetDataPresent(typeof(TreeNode)) ? e.AllowedEffect : DragDropEffects.None;
         }
 
         /// <summary>
@@ -180,7 +180,7 @@ namespace DralaTorAPP
                 dropTargetNode.BackColor = _dragOverNodeBackColor;
             }
 
-            if (dropTargetNode != null && dragNode != dropTargetNode)
+            if (dropTargetNode != null && dragNode != null && dragNode != dropTargetNode)
             {
                 MapModel dragMap = dragNode.Tag as MapModel;
                 MapModel targetMap = dropTargetNode.Tag as MapModel;

@@ -411,8 +411,9 @@ namespace DralaTorAPP
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Infrastucture.EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<Infrastucture.EventNames.SendExceptionEvent>().Publish(ex);
             }
         }
 
@@ -619,8 +620,11 @@ namespace DralaTorAPP
         {
             // Both history stacks are rebuilt without the deleted ids, so Back and Forward cannot
             // lead to a page that no longer exists.
+            // ToArray lists a stack from its top; reversed, the pushes below rebuild the same order.
             string[] preids = _preShowPageids.ToArray();
             string[] nextids = _nextShowPageids.ToArray();
+            Array.Reverse(preids);
+            Array.Reverse(nextids);
             List<string> newPreids = new List<string>();
             List<string> newNextids = new List<string>();
             foreach (string s in preids)

@@ -190,7 +190,9 @@ namespace DralaTorAPP.Inner
                     var pId = map.workSpaceIdentifier;
                     var pnode = GetTreeNode(pId);
                     if (pnode == null) return;
-                    _treeView.Nodes.Add(pnode);
+                    // The workspace node enters the view with its first top-level map only.
+                    if (pnode.TreeView == null)
+                        _treeView.Nodes.Add(pnode);
                     pnode.Nodes.Add(node);
                 }
                 else

@@ -55,7 +55,10 @@ namespace DralaTorAPP.Inner
             DralaTorModelForm modelForm = new DralaTorModelForm();
             // Cancelling the dialog returns without creating anything. A failed creation shows a
             // message and reopens the dialog, repeating until it succeeds or is cancelled.
-            if (modelForm.ShowDialog() == DialogResult.OK)
+            DialogResult result = modelForm.ShowDialog();
+            // Its choices stay readable once the form is disposed.
+            modelForm.Dispose();
+            if (result == DialogResult.OK)
             {
                 EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<TrackMessageEvent>().Publish(EventType.Event_ChooseModel_ClickBtn);
                 WorkSpaceRepository _spaceRepository = new WorkSpaceRepository(DatabaseType.Normal);

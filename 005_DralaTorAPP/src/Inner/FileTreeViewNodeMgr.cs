@@ -109,6 +109,10 @@ namespace DralaTorAPP.Inner
             return node;
         }
 
+        /// <summary>
+        /// The node's descendants are registered too, so a cloned subtree replaces the nodes it was
+        /// cloned from.
+        /// </summary>
         public void AddNodeToTable(string mapId, TreeNode node)
         {
             if (node == null) return;
@@ -116,6 +120,8 @@ namespace DralaTorAPP.Inner
                 _nodesTable.Add(mapId, node);
             else
                 _nodesTable[mapId] = node;
+            foreach (TreeNode child in node.Nodes)
+                if (child.Tag is MapModel childMap) AddNodeToTable(childMap.identifier, child);
         }
 
         private void AddMap(MapModel map)
@@ -248,7 +254,7 @@ namespace DralaTorAPP.Inner
             var pageId = dragMapModel.identifier;
 
             // The node leaves the view first, then its identifier is taken out of both tables, and
-            // then the clone is registered under the same id.
+            // then the clone and its map are registered under the same id.
             dragNode.Remove();
 
             RemoveNode(dragNode);
@@ -256,9 +262,9 @@ namespace DralaTorAPP.Inner
             targetNode.Nodes.Add(cloneNode);
             targetNode.Expand();
 
-            // Add throws if pageId is still present. That happens when the earlier removal found
-            // no table entry equal to dragNode.
-            _nodesTable.Add(pageId, cloneNode);
+            // The clone's descendants replace the detached originals in the table too.
+            AddNodeToTable(pageId, cloneNode);
+            AddMap(dragMapModel);
 
             // The page with the same id is measured and laid out again so the canvas matches the
             // new nesting. Pages that are not open are skipped.
