@@ -351,6 +351,12 @@ namespace Tests
                 OpenCloudTool(second);
                 Loaded(second);
                 On(() => { DralaTorMgr.GetInstance().DeleteSapceModel(other); second.Dispose(); });
+                // With no project open, the upload button still lists the projects.
+                WorkSpaceModel open = On(() => w.CurrSpaceModel);
+                On(() => w.CurrSpaceModel = null);
+                Post(() => Call(w, "uploadBtn_Click", Field<PictureBox>(w, "uploadBtn"), EventArgs.Empty));
+                Answer<CloudProjectListForm>("btn_Cancel");
+                On(() => w.CurrSpaceModel = open);
                 Upload(w);
                 string state = "";
                 Assert.Contains(ServerSessionUtil.RequestProjectList(ref state), p => p.identifier == space.identifier);
@@ -469,6 +475,16 @@ namespace Tests
             finally { Close(w, space); }
         }
 
+        [Fact]
+        public void AProjectWithTwoTopMapsShowsOnceInTheCloudRecycleBin()
+        {
+            WorkSpaceModel space = new WorkSpaceModel { identifier = "p", name = "P" };
+            space.MapModels = new[] { "A", "B" }.Select(n => new MapModel { identifier = n, name = n, workSpaceIdentifier = "p", WorkSpaceModel = space }).ToList();
+            TreeView tree = new TreeView();
+            new CloudRecycleTreeManager(null, tree).AddNewNode(space, false);
+            Assert.Equal("P,A,B", string.Join(",", All(tree.Nodes).Select(n => n.Text)));
+        }
+
         /// <summary>The signed-in user's cloud recycle bin as the server lists it.</summary>
         string Recycled()
         {
@@ -496,6 +512,40 @@ namespace Tests
                 Assert.Contains(text, _server.Get("/feedback/list"));
             }
             finally { Close(w, space); }
+        }
+
+        [Fact]
+        public void UploadFileSendsItsOwnProjectAndNoFailureShowsAsSuccess()
+        {
+            (DralaTor w, WorkSpaceModel space) = NewWindow();
+            WorkSpaceModel other = new WorkSpaceRepository(DatabaseType.Normal).CreateWorkSpaceModel(0, PageLayoutType.VertiLayout, MMLineType.Curve);
+            Func<string> title = () => On(() => Field<Label>(Field<WaitingForm>(w, "_cloudWaitingForm"), "_title").Text);
+            try
+            {
+                Register(w, Email(), "pw");
+                // The new maps go up, those of the project given as the upload starts, though another becomes current.
+                On(() => { Call(w, "UploadFile"); w.CurrSpaceModel = other; });
+                Until(() => Field<WaitingForm>(w, "_cloudWaitingForm").IsDisposed, "the upload");
+                string state = "";
+                Assert.Equal(space.MapModels.Select(m => m.identifier).OrderBy(i => i), ServerSessionUtil.RequestDataInfoList(User.Instance, new[] { space.identifier }.ToList(), ref state).tfiles.Select(f => f.identifier).OrderBy(i => i));
+
+                // A download whose login expires after the choice, then an upload: each shows its failure, not success.
+                On(() => w.CurrSpaceModel = space);
+                Post(() => Call(w, "DownloadBtn_MouseClick", Field<PictureBox>(w, "DownloadBtn"), Left));
+                Until(() => Application.OpenForms.OfType<CloudProjectListForm>().Any(f => f.Visible), "the project list");
+                On(() => User.Instance.token = "expired");
+                Answer<CloudProjectListForm>("btn_OK");
+                CloseMessageBox();
+                Until(() => Field<WaitingForm>(w, "_cloudWaitingForm").IsDisposed, "the download's end");
+                Thread.Sleep(500);
+                Assert.NotEqual("下载完成！", title());
+                On(() => Call(w, "UploadFile"));
+                CloseMessageBox();
+                Until(() => Field<WaitingForm>(w, "_cloudWaitingForm").IsDisposed, "the upload's end");
+                Thread.Sleep(500);
+                Assert.NotEqual("上传成功！", title());
+            }
+            finally { new WorkSpaceRepository(DatabaseType.Normal).DeleteByRecursion(other); Close(w, space); }
         }
 
         [Fact]

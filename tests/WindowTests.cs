@@ -362,6 +362,32 @@ namespace Tests
         }
 
         [Fact]
+        public void ForwardAndZoomWithNoPageShownChangeNothing()
+        {
+            Start(NewHome(), () =>
+            {
+                Workspace("A");
+                Workspace("C");
+                Main(w =>
+                {
+                    // Back to the first page shown, then its project deleted: no page is shown, Forward still holds the other.
+                    MapModel shown = Page(w).MapModel;
+                    Click(w, Node(w, shown.name == "A" ? "C" : "A"));
+                    Press(w, "pictureBtn_Pre");
+                    Click(w, w.MgrForTreeView.GetTreeNode(shown.WorkSpaceModel.rootFileIdentifier));
+                    Answer<DeleteMapTipForm>("btn_OK");
+                    Menu(w, "删除");
+                    Assert.Null(Page(w));
+                    Press(w, "pictureBtn_Next");
+                    Press(w, "pictureBtn_Enlarge");
+                    Assert.True(GraphCanvas.EnbaleReflushLayout);
+                    Press(w, "pictureBtn_Narrow");
+                    Assert.True(GraphCanvas.EnbaleReflushLayout);
+                });
+            });
+        }
+
+        [Fact]
         public void UndoRedoAndZoomButtonsActOnThePage()
         {
             Start(NewHome(), () =>

@@ -80,8 +80,7 @@ namespace DralaTorAPP
                     if (code.Equals("204") || code.Equals("205") || code.Equals("206"))
                     {
                         MessageBox.Show("登录信息已过期，请重新登录后在试");
-                        _cloudWaitingForm.StopAnimation();
-                        _cloudWaitingForm.Close();
+                        this.Invoke(new MethodInvoker(() => { _cloudWaitingForm.StopAnimation(); _cloudWaitingForm.Close(); }));
 
                         EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<LoginNotify>().Publish(false);
 
@@ -89,15 +88,13 @@ namespace DralaTorAPP
                     else if (code.Equals("500"))
                     {
                         MessageBox.Show("网络异常，请检查网络");
-                        _cloudWaitingForm.StopAnimation();
-                        _cloudWaitingForm.Close();
+                        this.Invoke(new MethodInvoker(() => { _cloudWaitingForm.StopAnimation(); _cloudWaitingForm.Close(); }));
 
                     }
                     else
                     {
                         MessageBox.Show("系统异常");
-                        _cloudWaitingForm.StopAnimation();
-                        _cloudWaitingForm.Close();
+                        this.Invoke(new MethodInvoker(() => { _cloudWaitingForm.StopAnimation(); _cloudWaitingForm.Close(); }));
                     }
 
                 }
@@ -107,30 +104,32 @@ namespace DralaTorAPP
             {
                 Infrastucture.EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<Infrastucture.EventNames.SendExceptionEvent>().Publish(ex);
 
-                _cloudWaitingForm.StopAnimation();
-                _cloudWaitingForm.SetTitle("下载失败！");
+                this.Invoke(new MethodInvoker(() => { _cloudWaitingForm.StopAnimation(); _cloudWaitingForm.SetTitle("下载失败！"); }));
 
                 // Holds the failure title for one second on the calling thread before closing.
                 System.Threading.Thread.Sleep(1000);
-                _cloudWaitingForm.Close();
+                this.Invoke(new MethodInvoker(() => _cloudWaitingForm.Close()));
             }
         }
 
 
         /// <summary>
-        /// Completion callback for the download delegate. It runs on the background thread, and
-        /// IsCompleted is true whenever the callback fires, so the success path is taken even after
-        /// DownloadDataFromServer has caught an exception and shown its failure title.
+        /// Completion callback for the download delegate. It runs on the background thread, so the
+        /// waiting form is reached through Invoke. Every failure path of DownloadDataFromServer has
+        /// already closed the waiting form, so a closed form means the download failed.
         /// </summary>
         private void DownloadDataCallBack(IAsyncResult result)
         {
-            if (result.IsCompleted)
+            if (result.IsCompleted && !_cloudWaitingForm.IsDisposed)
             {
-                _cloudWaitingForm.StopAnimation();
-                _cloudWaitingForm.SetTitle("下载完成！");
+                this.Invoke(new MethodInvoker(() =>
+                {
+                    _cloudWaitingForm.StopAnimation();
+                    _cloudWaitingForm.SetTitle("下载完成！");
 
-                EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<Infrastucture.EventNames.TrackMessageEvent>().Publish(LANVOTRA.Business.Enum.EventType.Event_DownLoad_Successed);
-                _cloudWaitingForm.Close();
+                    EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<Infrastucture.EventNames.TrackMessageEvent>().Publish(LANVOTRA.Business.Enum.EventType.Event_DownLoad_Successed);
+                    _cloudWaitingForm.Close();
+                }));
             }
             else
             {
@@ -148,18 +147,17 @@ namespace DralaTorAPP
             User user = User.Instance;
             if (user != null)
             {
-                // The lambda captures CurrSpaceModel.MapModels when it runs, not when it is
-                // created, while the project argument is the CurrSpaceModel value passed to
-                // BeginInvoke. The two refer to the same space only if the current space does not
-                // change before the thread starts.
+                // The lambda compares and uploads the maps of the project argument, the
+                // CurrSpaceModel value passed to BeginInvoke, so a change of the current space
+                // before the thread starts does not change what is sent.
                 this._uploadData = new UploadData((User currentUser, WorkSpaceModel project) =>
                 {
+                    string code = "";
                     try
                     {
 
                         List<string> projectIds = new List<string>();
                         projectIds.Add(project.identifier);
-                        string code = "";
 
                         List<MapModel> needUploadMaps = new List<MapModel>();
                         List<WorkSpaceModel> workSpaceModels = new List<WorkSpaceModel>();
@@ -174,52 +172,39 @@ namespace DralaTorAPP
                         List<NodeModel> needUploadNodes = new List<NodeModel>();
             
 
-                        // A map is queued for upload only if its identifier already exists in the
-                        // cloud list and its uploadTime differs from the cloud copy. Maps with no
-                        // cloud entry never match the inner loop, so they are not added here.
-                        foreach (MapModel model in CurrSpaceModel.MapModels)
+                        // A map is queued for upload if the cloud list has no entry with its
+                        // identifier (a new map) or its uploadTime differs from the cloud copy.
+                        foreach (MapModel model in project.MapModels)
                         {
-                            foreach (var item in cloudDataInfo.tfiles)
+                            // Identifiers are treated as unique in the cloud list: the first match
+                            // decides the map.
+                            ServerMapModel item = cloudDataInfo.tfiles.Find(i => i.identifier.Equals(model.identifier));
+                            if (item == null || !item.uploadTime.Equals(model.uploadTime))
                             {
-                                if (item.identifier.Equals(model.identifier))
+                                needUploadMaps.Add(model);
+                                // All nodes of a changed map are sent, not just the edited
+                                // ones. Image nodes also contribute their local resource
+                                // file so the server receives the picture along with the
+                                // node.
+                                needUploadNodes.AddRange(model.NodeModels);
+                               
+                                foreach (NodeModel node in model.NodeModels)
                                 {
-                                    if (item.uploadTime.Equals(model.uploadTime))
+                                    if (node.nodeType == Business.Enum.MMNodeType.Image)
                                     {
-                                        // Identifiers are treated as unique in the cloud list: the
-                                        // first match decides the map, and the scan stops there.
-                                        break;
-                                    }
-                                    else
-                                    {
-                                        needUploadMaps.Add(model);
-                                        // All nodes of a changed map are sent, not just the edited
-                                        // ones. Image nodes also contribute their local resource
-                                        // file so the server receives the picture along with the
-                                        // node.
-                                        needUploadNodes.AddRange(model.NodeModels);
-                                       
-                                        foreach (NodeModel node in model.NodeModels)
-                                        {
-                                            if (node.nodeType == Business.Enum.MMNodeType.Image)
-                                            {
-                                                ImageRecord record = new ImageRecord();
-                                                record.identifier = node.identifier;
-                                                record.imagePath = LocalConfigHelper.GetImageNodeResFile(node.identifier);
-                                                imageData.Add(record);
-                                            }
-                                        }
-
-                                        break;
-
+                                        ImageRecord record = new ImageRecord();
+                                        record.identifier = node.identifier;
+                                        record.imagePath = LocalConfigHelper.GetImageNodeResFile(node.identifier);
+                                        imageData.Add(record);
                                     }
                                 }
                             }
                         }
 
-                        // Skips the network call entirely when nothing changed. For example, 3
-                        // local maps whose uploadTime values all equal the cloud ones give an
-                        // empty list and no request.
-                        if (needUploadMaps.Count > 0)
+                        // Skips the network call entirely when nothing changed or the cloud list
+                        // could not be read. For example, 3 local maps whose uploadTime values all
+                        // equal the cloud ones give an empty list and no request.
+                        if (needUploadMaps.Count > 0 && code.Equals("200"))
                         {
                             string response;
                             BriraTix.ServerSessionUtil.UploadFileData(currentUser, workSpaceModels, needUploadMaps, needUploadNodes, imageData, out response);
@@ -230,37 +215,54 @@ namespace DralaTorAPP
                     {
 
                         Console.WriteLine(e.StackTrace);
+                        code = "500";
+                    }
+
+                    // As in the download, a failure is shown here and closes the waiting form:
+                    // "204", "205" and "206" mean an expired login, "500" a network failure.
+                    if (!code.Equals("200"))
+                    {
+                        if (code.Equals("204") || code.Equals("205") || code.Equals("206"))
+                        {
+                            MessageBox.Show("登录信息已过期，请重新登录后在试");
+                            EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<LoginNotify>().Publish(false);
+                        }
+                        else
+                        {
+                            MessageBox.Show(code.Equals("500") ? "网络异常，请检查网络" : "系统异常");
+                        }
+                        this.Invoke(new MethodInvoker(() => { _cloudWaitingForm.StopAnimation(); _cloudWaitingForm.Close(); }));
                     }
                 });
                 // The upload runs on a thread-pool thread through the delegate's BeginInvoke;
                 // UploadDateCallBack runs on that same background thread once the delegate
-                // returns, and it runs even when the body caught an exception, because exceptions
-                // are swallowed inside the lambda.
+                // returns, also after a failure, which has closed the waiting form by then.
                 this._uploadData.BeginInvoke(user, CurrSpaceModel, UploadDateCallBack, null);
             }
             else
             {
-                // With no signed-in user, opening the login form takes the place of the upload.
-                // The waiting form shown above stays open on this path.
+                // With no signed-in user, opening the login form takes the place of the upload,
+                // and the waiting form shown above is closed.
+                _cloudWaitingForm.StopAnimation();
+                _cloudWaitingForm.Close();
                 UserIconBox_MouseClick(null, null);
             }
         }
 
         /// <summary>
-        /// Runs on the background thread that executed the upload delegate, not on the UI thread.
-        /// IsCompleted is already true by the time the callback fires, so the success title is
-        /// shown whether or not the upload itself succeeded.
+        /// Runs on the background thread that executed the upload delegate, not on the UI thread,
+        /// so the waiting form is reached through Invoke. A failed upload has already closed the
+        /// waiting form, and then no success is shown.
         /// </summary>
         private void UploadDateCallBack(IAsyncResult result)
         {
-            if (result.IsCompleted)
+            if (result.IsCompleted && !_cloudWaitingForm.IsDisposed)
             {
-                _cloudWaitingForm.StopAnimation();
-                _cloudWaitingForm.SetTitle("上传成功！");
+                this.Invoke(new MethodInvoker(() => { _cloudWaitingForm.StopAnimation(); _cloudWaitingForm.SetTitle("上传成功！"); }));
                 // Keeps the success title visible for one second before the waiting form closes;
                 // this blocks only the background thread, not the UI.
                 System.Threading.Thread.Sleep(1000);
-                _cloudWaitingForm.Close();
+                this.Invoke(new MethodInvoker(() => _cloudWaitingForm.Close()));
             }
         }
         private void Autoupload()
@@ -350,7 +352,7 @@ namespace DralaTorAPP
         {
             // Layout refresh is switched off while the ratio is changed and the rotate manager
             // applies it. It is switched back on before RefreshLayout so that only one layout pass
-            // runs. If the page is null or already at the limit, the flag is left false.
+            // runs, and at the end when the page is null or already at the limit.
             GraphCanvas.EnbaleReflushLayout = false;
 
             GraphicsLayoutHelper.GraphCanvas page = MgrForPage.GetCurrPage();
@@ -396,6 +398,7 @@ namespace DralaTorAPP
                 this.pictureBtn_Enlarge.Enabled = false;
                 updateViewMenuEnlargeBtnState(false);
             }
+            GraphCanvas.EnbaleReflushLayout = true;
         }
 
         /// <summary>
@@ -406,7 +409,7 @@ namespace DralaTorAPP
         private void pictureBtn_Narrow_Click(object sender, EventArgs e)
         {
             // Mirrors Enlarge: refresh is suspended during the rotate and re-enabled just before
-            // the single layout pass.
+            // the single layout pass, and at the end when nothing was rotated.
             GraphCanvas.EnbaleReflushLayout = false;
 
             GraphicsLayoutHelper.GraphCanvas page = MgrForPage.GetCurrPage();
@@ -450,6 +453,7 @@ namespace DralaTorAPP
                 this.pictureBtn_Narrow.Enabled = false;
                 updateViewMenuNarrowBtnState(false);
             }
+            GraphCanvas.EnbaleReflushLayout = true;
         }
 
         /// <summary>
@@ -529,13 +533,12 @@ namespace DralaTorAPP
         /// <param name="e"></param>
         private void pictureBtn_Next_Click(object sender, EventArgs e)
         {
-            if (_nextShowPageids.Count == 0)
+            // As in Pre, nothing happens when no page is shown.
+            if (_nextShowPageids.Count == 0 || MgrForPage.GetCurrPage() == null)
             {
                 return;
             }
 
-            // Unlike Pre, this assumes a current page exists whenever the forward stack is
-            // non-empty.
             string id = MgrForPage.GetCurrPage().Id;
 
             _preShowPageids.Push(id);
@@ -876,8 +879,8 @@ namespace DralaTorAPP
             if (this.FileTreeView.SelectedNode != null)
             {
                 // Pastes into the nearest folder map of the selection. If the selection has no
-                // folder, nothing is added to the tree, but the page load below still runs.
-                MapModel map = this.MgrForTreeView.GetMapModel(FileTreeView.SelectedNode).GetFirstFolderMap();
+                // map or no folder, nothing is added to the tree and no page is loaded.
+                MapModel map = this.MgrForTreeView.GetMapModel(FileTreeView.SelectedNode)?.GetFirstFolderMap();
 
                 if (map != null)
                 {
@@ -886,6 +889,10 @@ namespace DralaTorAPP
                     mapRepository.SaveToDatabase(map);
 
                     mapRepository.SaveData(copyMap);
+                }
+                else
+                {
+                    return;
                 }
             }
             else
