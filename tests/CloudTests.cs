@@ -166,7 +166,8 @@ namespace Tests
             Wait(space, t => t == "新建文件夹/Group{}[新建文件/Item{中心节点()}[]]");
             MapModel b = maps.AddNewMapModelFromMap(folder, 0, PageLayoutType.VertiLayout, MMLineType.Curve, MMMapType.Item, false);
             maps.SaveToDatabase(folder);
-            maps.SaveData(b);
+            // The map's row alone: its root node was saved as it was made, and a second save of it could land after the rename.
+            maps.SaveToDatabase(b);
             // Renamed once both maps and their root nodes are stored, so no earlier save lands later.
             Wait(space, t => t.Contains("/Item{") && t.Split(new[] { "/Item{" }, 0).Skip(1).All(m => !m.StartsWith("}")) && t.Split(new[] { "/Item{" }, 0).Length == 3);
             first.name = first.RootNodeModel.nodeString = "Map";
