@@ -143,7 +143,10 @@ namespace Tests
         {
             Form box = null;
             Until(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm")) != null, "a message box");
+            // Shown from a worker thread, a box would leave that thread with the window's context.
+            bool offThread = On(() => box.InvokeRequired);
             On(() => box.Close());
+            Assert.False(offThread, "a message box off the window's thread");
         }
 
         static string Tree(MapModel m) => m == null ? "-" : m.name + "/" + m.fileType + "{" + Nodes(m.RootNodeModel) + "}[" + string.Join(",", m.ChildFileModels.Select(Tree)) + "]";
@@ -481,9 +484,14 @@ namespace Tests
         {
             WorkSpaceModel space = new WorkSpaceModel { identifier = "p", name = "P" };
             space.MapModels = new[] { "A", "B" }.Select(n => new MapModel { identifier = n, name = n, workSpaceIdentifier = "p", WorkSpaceModel = space }).ToList();
-            TreeView tree = new TreeView();
-            new CloudRecycleTreeManager(null, tree).AddNewNode(space, false);
-            Assert.Equal("P,A,B", string.Join(",", All(tree.Nodes).Select(n => n.Text)));
+            // Made on the UI thread: a control made on a test's pool thread gives that thread the window's
+            // context, and Mono's HTTP client would then wait for the window's thread.
+            Assert.Equal("P,A,B", On(() =>
+            {
+                TreeView tree = new TreeView();
+                new CloudRecycleTreeManager(null, tree).AddNewNode(space, false);
+                return string.Join(",", All(tree.Nodes).Select(n => n.Text));
+            }));
         }
 
         /// <summary>The signed-in user's cloud recycle bin as the server lists it.</summary>

@@ -79,22 +79,19 @@ namespace DralaTorAPP
                     // LoginNotify lets listeners switch to the signed-out state.
                     if (code.Equals("204") || code.Equals("205") || code.Equals("206"))
                     {
-                        MessageBox.Show("登录信息已过期，请重新登录后在试");
-                        this.Invoke(new MethodInvoker(() => { _cloudWaitingForm.StopAnimation(); _cloudWaitingForm.Close(); }));
+                        this.Invoke(new MethodInvoker(() => { MessageBox.Show("登录信息已过期，请重新登录后在试"); _cloudWaitingForm.StopAnimation(); _cloudWaitingForm.Close(); }));
 
                         EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<LoginNotify>().Publish(false);
 
                     }
                     else if (code.Equals("500"))
                     {
-                        MessageBox.Show("网络异常，请检查网络");
-                        this.Invoke(new MethodInvoker(() => { _cloudWaitingForm.StopAnimation(); _cloudWaitingForm.Close(); }));
+                        this.Invoke(new MethodInvoker(() => { MessageBox.Show("网络异常，请检查网络"); _cloudWaitingForm.StopAnimation(); _cloudWaitingForm.Close(); }));
 
                     }
                     else
                     {
-                        MessageBox.Show("系统异常");
-                        this.Invoke(new MethodInvoker(() => { _cloudWaitingForm.StopAnimation(); _cloudWaitingForm.Close(); }));
+                        this.Invoke(new MethodInvoker(() => { MessageBox.Show("系统异常"); _cloudWaitingForm.StopAnimation(); _cloudWaitingForm.Close(); }));
                     }
 
                 }
@@ -218,20 +215,16 @@ namespace DralaTorAPP
                         code = "500";
                     }
 
-                    // As in the download, a failure is shown here and closes the waiting form:
+                    // As in the download, a failure is shown on the form's thread and closes the waiting form:
                     // "204", "205" and "206" mean an expired login, "500" a network failure.
                     if (!code.Equals("200"))
                     {
-                        if (code.Equals("204") || code.Equals("205") || code.Equals("206"))
+                        bool expired = code.Equals("204") || code.Equals("205") || code.Equals("206");
+                        this.Invoke(new MethodInvoker(() => { MessageBox.Show(expired ? "登录信息已过期，请重新登录后在试" : code.Equals("500") ? "网络异常，请检查网络" : "系统异常"); _cloudWaitingForm.StopAnimation(); _cloudWaitingForm.Close(); }));
+                        if (expired)
                         {
-                            MessageBox.Show("登录信息已过期，请重新登录后在试");
                             EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<LoginNotify>().Publish(false);
                         }
-                        else
-                        {
-                            MessageBox.Show(code.Equals("500") ? "网络异常，请检查网络" : "系统异常");
-                        }
-                        this.Invoke(new MethodInvoker(() => { _cloudWaitingForm.StopAnimation(); _cloudWaitingForm.Close(); }));
                     }
                 });
                 // The upload runs on a thread-pool thread through the delegate's BeginInvoke;
