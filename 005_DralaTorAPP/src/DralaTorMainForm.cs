@@ -220,7 +220,8 @@ namespace DralaTorAPP
                     if (!code.Equals("200"))
                     {
                         bool expired = code.Equals("204") || code.Equals("205") || code.Equals("206");
-                        this.Invoke(new MethodInvoker(() => { MessageBox.Show(expired ? "登录信息已过期，请重新登录后在试" : code.Equals("500") ? "网络异常，请检查网络" : "系统异常"); _cloudWaitingForm.StopAnimation(); _cloudWaitingForm.Close(); }));
+                        string message = expired ? "登录信息已过期，请重新登录后在试" : code.Equals("500") ? "网络异常，请检查网络" : "系统异常";
+                        this.Invoke(new MethodInvoker(() => { MessageBox.Show(message); _cloudWaitingForm.StopAnimation(); _cloudWaitingForm.Close(); }));
                         if (expired)
                         {
                             EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<LoginNotify>().Publish(false);
