@@ -66,15 +66,15 @@ namespace Business.BusinessModel.Extension
 
         }
 
-        public static List<WorkSpaceTable> ToTableList(this List<WorkSpaceModel> workSpaceTables)
+        public static List<WorkSpaceTable> ToTableList(this List<WorkSpaceModel> workSpaceModels)
         {
-            List<WorkSpaceTable> workSpaceModelList = new List<WorkSpaceTable>();
-            foreach (WorkSpaceModel workSpaceModel in workSpaceTables)
+            List<WorkSpaceTable> workSpaceTableList = new List<WorkSpaceTable>();
+            foreach (WorkSpaceModel workSpaceModel in workSpaceModels)
             {
-                workSpaceModelList.Add(workSpaceModel.ToTable());
+                workSpaceTableList.Add(workSpaceModel.ToTable());
 
             }
-            return workSpaceModelList;
+            return workSpaceTableList;
 
         }
 
@@ -374,10 +374,10 @@ namespace Business.BusinessModel.Extension
         public static List<RecycleRecord> ToRecycleRecordList(this List<RecycleTable> sourceList)
         {
             List<RecycleRecord> recycleRecordList = new List<RecycleRecord>();
-            foreach (RecycleTable model in sourceList)
+            foreach (RecycleTable table in sourceList)
             {
-                RecycleRecord table = model.ToRecycleRecord();
-                recycleRecordList.Add(table);
+                RecycleRecord record = table.ToRecycleRecord();
+                recycleRecordList.Add(record);
             }
             return recycleRecordList;
         }
