@@ -245,7 +245,7 @@ namespace Business.BusinessModel.Repository
                 if (source.SubNodeModels.Count > 0 || (source.subNodeIdentifiers != null && source.subNodeIdentifiers.Any()))
                 {
                     List<NodeModel> subNodeModels = new List<NodeModel>();
-                    List<string> subNodeThreadIdentifiers = new List<string>();
+                    List<string> subNodeIdentifiers = new List<string>();
                     foreach (var item in source.SubNodeModels)
                     {
                         // Children are copied, and saved when requested, before this copy is
@@ -254,7 +254,7 @@ namespace Business.BusinessModel.Repository
                         temp.parentIdentifier = copyNode.identifier;
                         temp.ParentNodeModel = copyNode;
                         subNodeModels.Add(temp);
-                        subNodeThreadIdentifiers.Add(temp.identifier);
+                        subNodeIdentifiers.Add(temp.identifier);
                     }
                     if (source.leftNodeIDs != null && source.leftNodeIDs.Count > 0)
                     {
@@ -285,30 +285,29 @@ namespace Business.BusinessModel.Repository
                         copyNode.LeftNodeModels = leftModels;
                     }
 
-                    // Same positional mapping as the left side. The variable names are reused from
-                    // that block.
+                    // Same positional mapping as the left side.
                     if (source.rightNodeIDs != null && source.rightNodeIDs.Count > 0)
                     {
-                        List<string> newLefts = new List<string>();
-                        List<NodeModel> leftModels = new List<NodeModel>();
+                        List<string> newRights = new List<string>();
+                        List<NodeModel> rightModels = new List<NodeModel>();
                         foreach (string identifier in source.rightNodeIDs)
                         {
                             int index = source.SubNodeModels.FindIndex(p => p.identifier.Equals(identifier));
                             string newIdentifier = index >= 0 && index < subNodeModels.Count ? subNodeModels[index].identifier : Guid.NewGuid().ToString();
-                            newLefts.Add(newIdentifier);
+                            newRights.Add(newIdentifier);
                             foreach (var item in subNodeModels)
                             {
                                 if (item.identifier.Equals(newIdentifier))
                                 {
-                                    leftModels.Add(item);
+                                    rightModels.Add(item);
                                     break;
                                 }
                             }
                         }
-                        copyNode.rightNodeIDs = newLefts;
-                        copyNode.RightNodeModels = leftModels;
+                        copyNode.rightNodeIDs = newRights;
+                        copyNode.RightNodeModels = rightModels;
                     }
-                    copyNode.subNodeIdentifiers = subNodeThreadIdentifiers;
+                    copyNode.subNodeIdentifiers = subNodeIdentifiers;
                     copyNode.SubNodeModels = subNodeModels;
                 }
                 // Each attached map is copied through MapRepository, and the copy points back to
@@ -423,40 +422,40 @@ namespace Business.BusinessModel.Repository
         /// </summary>
         private void GetListByIdList(List<string> idlist, List<NodeModel> list, NodeModel parentModel, MapModel mapModel)
         {
-            var subNodeIdentifiersList = GetListByIdList(idlist);
-            foreach (var subNodeIdentifier in subNodeIdentifiersList)
+            var subNodeModels = GetListByIdList(idlist);
+            foreach (var subNodeModel in subNodeModels)
             {
-                subNodeIdentifier.ParentNodeModel = parentModel;
+                subNodeModel.ParentNodeModel = parentModel;
                 // Children take the map from the parent model, not from the mapModel argument.
-                subNodeIdentifier.MapModel = parentModel.MapModel;
-                if (subNodeIdentifier.subNodeIdentifiers.Any())
+                subNodeModel.MapModel = parentModel.MapModel;
+                if (subNodeModel.subNodeIdentifiers.Any())
                 {
-                    GetListByIdList(subNodeIdentifier.subNodeIdentifiers, list, subNodeIdentifier, mapModel);
+                    GetListByIdList(subNodeModel.subNodeIdentifiers, list, subNodeModel, mapModel);
                 }
-                if (subNodeIdentifier.leftNodeIDs.Any())
+                if (subNodeModel.leftNodeIDs.Any())
                 {
                     // Side models come from a separate query, so these objects are not the
                     // instances placed in SubNodeModels.
-                    var llist = GetListByIdList(subNodeIdentifier.leftNodeIDs);
-                    subNodeIdentifier.LeftNodeModels.AddRange(llist);
+                    var llist = GetListByIdList(subNodeModel.leftNodeIDs);
+                    subNodeModel.LeftNodeModels.AddRange(llist);
                 }
-                if (subNodeIdentifier.rightNodeIDs.Any())
+                if (subNodeModel.rightNodeIDs.Any())
                 {
-                    var rlist = GetListByIdList(subNodeIdentifier.rightNodeIDs);
-                    subNodeIdentifier.RightNodeModels.AddRange(rlist);
+                    var rlist = GetListByIdList(subNodeModel.rightNodeIDs);
+                    subNodeModel.RightNodeModels.AddRange(rlist);
                 }
-                if (subNodeIdentifier.contentMapIdentifiers != null && subNodeIdentifier.contentMapIdentifiers.Count > 0)
+                if (subNodeModel.contentMapIdentifiers != null && subNodeModel.contentMapIdentifiers.Count > 0)
                 {
                     // Attached maps are matched only against mapModel.ChildFileModels. Identifiers
                     // with no match there are skipped.
-                    foreach (var item in subNodeIdentifier.contentMapIdentifiers)
+                    foreach (var item in subNodeModel.contentMapIdentifiers)
                     {
                         //匹配当前节点映射内容映射
                         foreach (var mapm in mapModel.ChildFileModels)
                         {
                             if (mapm.identifier.Equals(item))
                             {
-                                subNodeIdentifier.ContentMapModels.Add(mapm);
+                                subNodeModel.ContentMapModels.Add(mapm);
                                 break;
                             }
                         }
@@ -464,8 +463,8 @@ namespace Business.BusinessModel.Repository
                 }
             }
 
-            parentModel.SubNodeModels.AddRange(subNodeIdentifiersList);
-            list.AddRange(subNodeIdentifiersList);
+            parentModel.SubNodeModels.AddRange(subNodeModels);
+            list.AddRange(subNodeModels);
         }
 
         /// <summary>
@@ -981,7 +980,7 @@ namespace Business.BusinessModel.Repository
                     {
                         nodeModel.rightNodeIDs = new List<string>();
                     }
-                    List<string> otherThreadIdentifiers = new List<string>();
+                    List<string> unplacedIdentifiers = new List<string>();
                     foreach (var item in nodeModel.subNodeIdentifiers)
                     {
                         bool hasReady = nodeModel.leftNodeIDs.Contains(item);
@@ -993,9 +992,9 @@ namespace Business.BusinessModel.Repository
                             {
                                 //移除右边
                                 nodeModel.rightNodeIDs.Remove(item);
-                                List<NodeModel> thread = new List<NodeModel>();
-                                thread.AddRange(nodeModel.RightNodeModels);
-                                foreach (var temp in thread)
+                                List<NodeModel> rightModels = new List<NodeModel>();
+                                rightModels.AddRange(nodeModel.RightNodeModels);
+                                foreach (var temp in rightModels)
                                 {
                                     if (temp.identifier.Equals(item))
                                     {
@@ -1010,14 +1009,14 @@ namespace Business.BusinessModel.Repository
                         }
                         if (!hasReady)
                         {
-                            otherThreadIdentifiers.Add(item);
+                            unplacedIdentifiers.Add(item);
                         }
                     }
 
                     // Children on neither side are placed in order by the balance rule, recounted
                     // after each one. For example, three unplaced children with empty sides go
                     // right, right, then left.
-                    foreach (var item in otherThreadIdentifiers)
+                    foreach (var item in unplacedIdentifiers)
                     {
                         if (nodeModel.rightNodeIDs.Count >= 2 && nodeModel.rightNodeIDs.Count > nodeModel.leftNodeIDs.Count)
                         {
