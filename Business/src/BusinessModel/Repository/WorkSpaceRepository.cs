@@ -308,13 +308,13 @@ namespace Business.BusinessModel.Repository
         /// </summary>
         public List<WorkSpaceModel> GetAllWorkspaceModel()
         {
-            List<WorkSpaceModel> myList = this.GetAll();
-            List<WorkSpaceModel> myList2 = new List<WorkSpaceModel>();
+            List<WorkSpaceModel> workSpaceModels = this.GetAll();
+            List<WorkSpaceModel> loadedModels = new List<WorkSpaceModel>();
             try
             {
-                foreach (var workSpaceModel in myList.ToArray())
+                foreach (var workSpaceModel in workSpaceModels.ToArray())
                 {
-                    myList2.Add(this.GetSpaceModel(workSpaceModel));
+                    loadedModels.Add(this.GetSpaceModel(workSpaceModel));
                 }
             }
             catch (System.Exception ex)
@@ -322,7 +322,7 @@ namespace Business.BusinessModel.Repository
                 Infrastucture.EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<Infrastucture.EventNames.SendExceptionEvent>().Publish(ex);
             }
         
-            return myList2;
+            return loadedModels;
         }
 
         public WorkSpaceModel GetSpaceModel(WorkSpaceModel workSpaceModel)
