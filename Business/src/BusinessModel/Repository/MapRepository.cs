@@ -804,12 +804,12 @@ namespace Business.BusinessModel.Repository
             {
                 try
                 {
-                    WorkSpaceRepository dal = new WorkSpaceRepository(this._databaseType);
-                    WorkSpaceModel ws = dal.GetModel(map.workSpaceIdentifier);
+                    WorkSpaceRepository workSpaceRepository = new WorkSpaceRepository(this._databaseType);
+                    WorkSpaceModel ws = workSpaceRepository.GetModel(map.workSpaceIdentifier);
                     if (ws != null)
                     {
                         ws.lastOpenFileID = id;
-                        dal.SaveToDatabase(ws);
+                        workSpaceRepository.SaveToDatabase(ws);
                     }
                     return ws;
                 }
