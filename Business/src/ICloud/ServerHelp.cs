@@ -1248,10 +1248,10 @@ namespace Business.ICloud
             string responseStr = wc.Get(Url);
             if (!string.IsNullOrEmpty(responseStr))
             {
-                SoftInformation d = JsonConvert.DeserializeObject<SoftInformation>(responseStr);
-                if (d != null)
+                SoftInformation softInformation = JsonConvert.DeserializeObject<SoftInformation>(responseStr);
+                if (softInformation != null)
                 {
-                    string downloadCommand = d.download_url;
+                    string downloadCommand = softInformation.download_url;
                     if (!string.IsNullOrEmpty(downloadCommand))
                     {
                         // This second request returns the raw file text without parsing it.
