@@ -22,7 +22,7 @@ namespace Business.ICloud
         public ServerHelp()
         {
             // The sync server's address is the appSettings key ServerBaseURL (the stand-in in
-            // stubs/syncserver); it replaces the two fixed addresses ServerMode chose between.
+            // stubs/syncserver), without its trailing slash.
             _baseUrlStr = (ConfigurationManager.AppSettings["ServerBaseURL"] ?? "").TrimEnd('/');
         }
 
