@@ -73,8 +73,7 @@ namespace Business.BusinessModel.Repository
         {
             try
             {
-                var list = new NodeTableDal(_databaseType).GetAll().ToList().ToModelList();
-                return list;
+                return new NodeTableDal(_databaseType).GetAll().ToList().ToModelList();
             }
             catch (Exception ex)
             {
