@@ -23,9 +23,8 @@ namespace DAL
         /// </summary>
         public IEnumerable<WorkSpaceTable> GetAllRelationSpaceTables()
         {
-            var result = dataManager.DataBase
+            return dataManager.DataBase
                 .DeferredQuery<WorkSpaceTable>("SELECT * FROM WORKSPACETABLE WHERE ROOTFILEIDENTIFIER IN (SELECT IDENTIFIER  FROM FILETABLE)");
-            return result;
         }
         
     }

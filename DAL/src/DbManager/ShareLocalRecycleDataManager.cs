@@ -28,8 +28,7 @@ namespace DAL.DbManager
                     // outer catch, which causes null to be returned.
                     try
                     {
-                        var conn = new SQLiteConnection(_path, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
-                        mg.DataBase = conn;
+                        mg.DataBase = new SQLiteConnection(_path, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
                     }
                     catch { }
                     mg.DataBase.CreateTable<Entity.FileTable>();
