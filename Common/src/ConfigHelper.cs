@@ -150,16 +150,14 @@ namespace Common
 
         public static void UpdateIsShowDeleteTipForm(bool show)
         {
-            var key = IsShowDeleteTipForm;
-            IniWriteValue(UserInfo, key, show.ToString(), CheckUserFile());
+            IniWriteValue(UserInfo, IsShowDeleteTipForm, show.ToString(), CheckUserFile());
         }
 
         private const string IsShowDeleteTipForm = "IsShowDeleteTipForm";
 
         public static void UpdateLastDralaTorId(string spaceModelId)
         {
-            var key = LastSpaceModelId;
-            IniWriteValue(UserInfo, key, spaceModelId.ToString(), CheckUserFile());
+            IniWriteValue(UserInfo, LastSpaceModelId, spaceModelId.ToString(), CheckUserFile());
         }
 
         public static void UpdateUserLog()
@@ -175,15 +173,12 @@ namespace Common
         public static void UpdateSchool()
         {
             var value = JsonConvert.SerializeObject(User.Instance.schoolInfo);
-            var key = School;
-            IniWriteValue(UserInfo, key, value.ToString(), CheckUserFile());
+            IniWriteValue(UserInfo, School, value.ToString(), CheckUserFile());
         }
 
         public static void UpdateTrackModel(string trackModel)
         {
-            var value = JsonConvert.SerializeObject(trackModel);
-            var key = TrackInfo;
-            IniWriteValue(UserInfo, key, trackModel.ToString(), CheckUserFile());
+            IniWriteValue(UserInfo, TrackInfo, trackModel.ToString(), CheckUserFile());
         }
 
         public static void UpdateLANVOTRAIdModel(string model)
