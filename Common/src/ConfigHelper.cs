@@ -234,12 +234,12 @@ namespace Common
             var result = new System.Collections.Generic.List<string>();
             var key = "SortedProjectIdList";
             var path = CheckUserFile();
-            var pathlist = IniReadValue(UserInfo, key, path).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-            if (pathlist == null)
+            var idlist = IniReadValue(UserInfo, key, path).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            if (idlist == null)
             {
                 return result;
             }
-            foreach (var item in pathlist)
+            foreach (var item in idlist)
             {
                 result.Add(item.Trim());
             }
@@ -384,8 +384,8 @@ namespace Common
         public static string GetIsUpdate()
         {
             var path = CheckVersionFile();
-            var DownloadName = IniReadValue(Version, IsNotUpdate, path);
-            return DownloadName;
+            var isNotUpdate = IniReadValue(Version, IsNotUpdate, path);
+            return isNotUpdate;
         }
 
         public static void SetIsUpdate(string value)
