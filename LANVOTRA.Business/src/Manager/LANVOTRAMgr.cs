@@ -111,7 +111,7 @@ namespace LANVOTRA.Business.Manager
                 Post(BaseURL, json);
             });
         }
-        private void LogException(string eventvalue1, string eventvalue2)
+        private void LogException(string message, string source)
         {
             if (Open == false)
             {
@@ -169,10 +169,10 @@ namespace LANVOTRA.Business.Manager
         /// </summary>
         public long GetTimeStamp()
         {
-            var d1 = new DateTime(1970, 1, 1);
-            var d2 = DateTime.Now;
-            var ts = TimeZone.CurrentTimeZone.ToLocalTime(d1);
-            var dd = (long)(d2 - ts).TotalMilliseconds;
+            var epoch = new DateTime(1970, 1, 1);
+            var now = DateTime.Now;
+            var localEpoch = TimeZone.CurrentTimeZone.ToLocalTime(epoch);
+            var dd = (long)(now - localEpoch).TotalMilliseconds;
             return dd;
         }
         private string Post(string url, string postText)
