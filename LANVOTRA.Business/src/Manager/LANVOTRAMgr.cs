@@ -172,8 +172,7 @@ namespace LANVOTRA.Business.Manager
             var epoch = new DateTime(1970, 1, 1);
             var now = DateTime.Now;
             var localEpoch = TimeZone.CurrentTimeZone.ToLocalTime(epoch);
-            var dd = (long)(now - localEpoch).TotalMilliseconds;
-            return dd;
+            return (long)(now - localEpoch).TotalMilliseconds;
         }
         private string Post(string url, string postText)
         {
