@@ -692,7 +692,7 @@ namespace GraphicsLayoutHelper
 
 
                 if (this is MMNormalNode)
-                    (this as MMNormalNode)?.ShowExpendBtn();
+                    this.ShowExpendBtn();
 
                 // The side lists are rebuilt from the node model, so the model must already list
                 // this child on a side before this call for it to appear in LeftChilds or
@@ -1613,11 +1613,11 @@ namespace GraphicsLayoutHelper
                 // CanSaveImage is true only while the image node is being added.
                 CanSaveImage = true;
                 // Unfolding first makes the new image node visible.
-                if ((this as MMBaseNode).IsFold)
-                    (this as MMBaseNode).IsFold = false;
-                ParentPage.AddImageNodeControl((this as MMBaseNode), openFileDialog.FileName);
+                if (this.IsFold)
+                    this.IsFold = false;
+                ParentPage.AddImageNodeControl(this, openFileDialog.FileName);
                 //隐藏子节点长虚线框
-                (this as MMBaseNode).HideAllNodeClickBorder();
+                this.HideAllNodeClickBorder();
                 CanSaveImage = false;
                 this.ParentPage.Refresh();
             }

@@ -516,7 +516,7 @@ namespace GraphicsLayoutHelper
             {
                 Bitmap backImg = new Bitmap(BackCtrl.Width, BackCtrl.Height);
 
-                Bitmap img1 = (Bitmap)BackCtrl.GetImage(); //生成该控件的图像
+                Bitmap img1 = BackCtrl.GetImage(); //生成该控件的图像
                 Bitmap img2 = new Bitmap(ImageCtrl.Width, ImageCtrl.Height); //首先绘制NodeCtrl本身
                 ImageCtrl.DrawToBitmap(img2, ImageCtrl.ClientRectangle);
 

@@ -765,7 +765,7 @@ namespace GraphicsLayoutHelper
 
             int Spare = 4;  //测试得到！
 
-            int TBTWidth = (int)(GetRichTextBoxRtfWidth() + Spare);
+            int TBTWidth = GetRichTextBoxRtfWidth() + Spare;
 
             if (_hasDragedNodeWidth)
             {

@@ -69,7 +69,7 @@ namespace GraphicsLayoutHelper
                         }
                         for (int i = 0; i < posIndex; i++)
                         {
-                            var tempNode = tempLists[i] as MMBaseNode;
+                            var tempNode = tempLists[i];
                             //插入的节点比当前节点小
                             if (tempNode.Location.X - mousePosition.X > 0)
                             {
@@ -109,7 +109,7 @@ namespace GraphicsLayoutHelper
                         // sibling the mouse has passed wins.
                         for (int i = tempLists.Count - 1; i >= posIndex; i--)
                         {
-                            var tempNode = tempLists[i] as MMBaseNode;
+                            var tempNode = tempLists[i];
                             //插入的节点比当前节点大
                             if (tempNode.Location.X + tempNode.Width - mousePosition.X < 0)
                             {
@@ -187,7 +187,7 @@ namespace GraphicsLayoutHelper
                     {
                         // Recursion measures every descendant first, so each child's
                         // LayoutPosiUtil is filled before LayoutNodeAndSubnodes reads it.
-                        Size childnodeSize = this.GetTotalNeedsSizeForNode(childNode as MMBaseNode);
+                        Size childnodeSize = this.GetTotalNeedsSizeForNode(childNode);
                         maxWidth += childnodeSize.Width;
                         tempMaxHeight = Math.Max(tempMaxHeight, childnodeSize.Height);
                     }
