@@ -1080,7 +1080,7 @@ namespace GraphicsLayoutHelper
                         item_AddImageNode.Enabled = false;
                     }
                 }
-                else if ((int)Type < 3)
+                else if (Type < MMNodeType.Label)
                 {
 
                     try

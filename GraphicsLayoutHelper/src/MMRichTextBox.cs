@@ -129,9 +129,9 @@ namespace GraphicsLayoutHelper {
                             //rect表示打印到Graphics的指定区域。
                             Top = 0,
                             //(int)System.Math.Ceiling   函数返回大于或等于兼容64位平台双精度浮点数的最小整数
-                            Bottom = (int)System.Math.Ceiling(g.VisibleClipBounds.Height * 14.99),
+                            Bottom = (int)System.Math.Ceiling(g.VisibleClipBounds.Height * anInchY),
                             Left = 0,
-                            Right = (int)System.Math.Ceiling(g.VisibleClipBounds.Width * 14.91)
+                            Right = (int)System.Math.Ceiling(g.VisibleClipBounds.Width * anInchX)
                         };
 
                         MMRichTextBox.FORMATRANGE fmtRange;//FORMATRANGE结构包含描述将格式化哪部分文本的信息。
