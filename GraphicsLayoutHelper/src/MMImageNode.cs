@@ -21,7 +21,7 @@ namespace GraphicsLayoutHelper
 
         #region 变量定义
         int count = 1;
-        private bool _flag;
+        private bool _isFirstDragMove;
         private bool _isMouseDown = false; //表示是否按下鼠标左键
         private Point _moveHelperorPosition = new Point(); //存放鼠标按下时，MoveHelper的初始位置
         private Point _mouseDownScreenPos = new Point(); //存放鼠标按下时，在屏幕上的坐标
@@ -319,7 +319,7 @@ namespace GraphicsLayoutHelper
 
                 ShowMouseClickBorder();
 
-                _flag = true;
+                _isFirstDragMove = true;
             }
         }
 
@@ -354,15 +354,15 @@ namespace GraphicsLayoutHelper
 
                         IsOnMove = true;//表示正在移动
                         ParentPage.IsOnMoveNode = true; //只做向右的移动
-                        // _flag is armed on mouse down, so children are hidden and paths redrawn
+                        // _isFirstDragMove is armed on mouse down, so children are hidden and paths redrawn
                         // once per drag, not on every move.
-                        if (_flag)
+                        if (_isFirstDragMove)
                         {
                             //禁止子节点的显示
                             SetChildNodesVisible(false);
                             ParentPage.DrawConnectPaths();
 
-                            _flag = false;
+                            _isFirstDragMove = false;
                         }
                     }
 

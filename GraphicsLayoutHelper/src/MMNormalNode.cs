@@ -511,12 +511,12 @@ namespace GraphicsLayoutHelper
                         IsOnMove = true;
                         ParentPage.IsOnMoveNode = true;
 
-                        if (_flag)
+                        if (_isFirstDragMove)
                         {
                             SetChildNodesVisible(false);
                             ParentPage.RefreshLayout();
                             ParentPage.DrawConnectPaths();
-                            _flag = false;
+                            _isFirstDragMove = false;
                         }
                     }
                     // The hit point is where the original press point now sits on the helper, in
@@ -596,11 +596,11 @@ namespace GraphicsLayoutHelper
                 _orgFold = IsFold;
                 _srcNodeIndex = this.GetOrIndex();
                 ShowMouseClickBorder();
-                _flag = true;
+                _isFirstDragMove = true;
             }
         }
 
-        private bool _flag = false;
+        private bool _isFirstDragMove = false;
         private bool _isMouseDown = false;
 
         private bool _orgFold = false;

@@ -240,7 +240,7 @@ namespace GraphicsLayoutHelper
             else
             {
                 this._isMouseDown = true;
-                _flag = true;
+                _isFirstDragMove = true;
                 if (this.TargetNode.Level != 0)
                 {
                     this.TargetNode.ParentPage.InitNodeMoveHelper(this.TargetNode);
@@ -255,7 +255,7 @@ namespace GraphicsLayoutHelper
         }
 
         Point _currMouseScreenPos;
-        bool _flag;
+        bool _isFirstDragMove;
         MMBaseNode _currMoveTargetNode;
         private void BackControl_MouseMove(object sender, MouseEventArgs e)
         {
@@ -321,15 +321,15 @@ namespace GraphicsLayoutHelper
                         this.TargetNode.IsOnMove = true;
                         this.TargetNode.ParentPage.IsOnMoveNode = true;
 
-                        // _flag, set on mouse down, makes the child hiding and relayout run once
+                        // _isFirstDragMove, set on mouse down, makes the child hiding and relayout run once
                         // per drag.
-                        if (_flag)
+                        if (_isFirstDragMove)
                         {
                             //如果此时拖动节点下面有子节点，就把node的子节点隐藏
                             this.TargetNode.SetChildNodesVisible(false);
                             this.TargetNode.ParentPage.RefreshLayout();
                             this.TargetNode.ParentPage.DrawConnectPaths();
-                            _flag = false;
+                            _isFirstDragMove = false;
                         }
                     }
 
