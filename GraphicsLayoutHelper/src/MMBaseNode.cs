@@ -330,11 +330,11 @@ namespace GraphicsLayoutHelper
             this.Level = parentNode == null ? 0 : parentNode.Level + 1;
             this.Type = nodeModel.nodeType;
             this.BackColor = Color.Transparent;
-            this.KeyDown += GraphCanvas_KeyDown;
-            this.KeyUp += GraphCanvas_KeyUp;
+            this.KeyDown += MMBaseNode_KeyDown;
+            this.KeyUp += MMBaseNode_KeyUp;
         }
 
-        private void GraphCanvas_KeyUp(object sender, KeyEventArgs e)
+        private void MMBaseNode_KeyUp(object sender, KeyEventArgs e)
         {
             // When Ctrl is released the Control modifier is already cleared, so KeyData is plain
             // ControlKey here.
@@ -342,7 +342,7 @@ namespace GraphicsLayoutHelper
                 ParentPage.IsMultySelect = false;
         }
 
-        private void GraphCanvas_KeyDown(object sender, KeyEventArgs e)
+        private void MMBaseNode_KeyDown(object sender, KeyEventArgs e)
         {
             // Keys.ControlKey is LButton | ShiftKey, so this value equals ControlKey | Control,
             // which is the KeyData raised when Ctrl is pressed on its own. Ctrl together with any
@@ -1102,9 +1102,9 @@ namespace GraphicsLayoutHelper
                             {
                                 // Each submenu entry carries its map in AttachItem, which
                                 // Item_AddContentMap_click reads back.
-                                var et = Util.CreateMMMenuItem(item.name, Item_AddContentMap_click);
-                                et.AttachItem = item;
-                                item_AddContentMap.MenuItems.Add(et);
+                                var menuItem = Util.CreateMMMenuItem(item.name, Item_AddContentMap_click);
+                                menuItem.AttachItem = item;
+                                item_AddContentMap.MenuItems.Add(menuItem);
                             }
                         }
                         else
@@ -2064,14 +2064,14 @@ namespace GraphicsLayoutHelper
         /// <returns></returns>
         public System.Collections.Generic.List<MMBaseNode> GetAllChildNodes()
         {
-            var nodeIds = new List<MMBaseNode>();
+            var nodes = new List<MMBaseNode>();
             // This node comes first, then its descendants in pre-order, regardless of fold state.
-            nodeIds.Add(this);
+            nodes.Add(this);
             foreach (var child in Childs)
             {
-                nodeIds.AddRange(child.GetAllChildNodes());
+                nodes.AddRange(child.GetAllChildNodes());
             }
-            return nodeIds;
+            return nodes;
         }
         #endregion
 
