@@ -537,7 +537,7 @@ namespace GraphicsLayoutHelper
                     {
                         ParentPage.HideNodeMoveTipLable();
                     }
-                    NodeIndex nColorator = GetOrIndex();
+                    NodeIndex orgIndex = GetOrIndex();
                     NodeIndex curIndex = ParentPage.LayoutHelper.GetNodeInsertIndexWithMousePosition(this, mPos, _nodeOrPos);
                     // A null index means no valid slot under the cursor, and a negative TotalIndex
                     // means the same. The order is then left as it is.
@@ -547,7 +547,7 @@ namespace GraphicsLayoutHelper
                     }
                     if (curIndex.TotalIndex >= 0)
                     {
-                        if (curIndex.TotalIndex != nColorator.TotalIndex || curIndex.LeftIndex != nColorator.LeftIndex || curIndex.RightIndex != nColorator.RightIndex)
+                        if (curIndex.TotalIndex != orgIndex.TotalIndex || curIndex.LeftIndex != orgIndex.LeftIndex || curIndex.RightIndex != orgIndex.RightIndex)
                         {
                             MoveToParentNode(ParentNode, curIndex);
                             ParentPage.RefreshPartLayout(ParentNode);
@@ -882,8 +882,8 @@ namespace GraphicsLayoutHelper
         /// </summary>
         private string GetLatex(String formulaId)
         {
-            FormulaModel dic = NodeModel.FormulaModels?.Find(p => p.formulaId.Equals(formulaId));
-            return dic?.formulaLatex;
+            FormulaModel formulaModel = NodeModel.FormulaModels?.Find(p => p.formulaId.Equals(formulaId));
+            return formulaModel?.formulaLatex;
         }
 
         /// <summary>
@@ -1593,10 +1593,10 @@ namespace GraphicsLayoutHelper
             int Length = richTextBox.SelectionLength;
 
 
-            RichTextBox textBox2 = new RichTextBox();
-            textBox2.Rtf = TextBox.Rtf;
-            textBox2.SelectionStart = Start;
-            textBox2.SelectionLength = Length;
+            RichTextBox copyBox = new RichTextBox();
+            copyBox.Rtf = TextBox.Rtf;
+            copyBox.SelectionStart = Start;
+            copyBox.SelectionLength = Length;
             // With an empty selection this returns before _selectedFormulaModels is updated, so an
             // earlier copy's formulas stay remembered.
             if (Length < 1)
@@ -1604,11 +1604,11 @@ namespace GraphicsLayoutHelper
                 return;
             }
 
-            string selectedRtf = textBox2.SelectedRtf;
-            string selectRtfText = textBox2.SelectedText;
+            string selectedRtf = copyBox.SelectedRtf;
+            string selectRtfText = copyBox.SelectedText;
             //保存选中文本的公式
-            this._selectedFormulaModels = this.GetSelectedFormulaModels(textBox2);
-            textBox2.Rtf = selectedRtf;
+            this._selectedFormulaModels = this.GetSelectedFormulaModels(copyBox);
+            copyBox.Rtf = selectedRtf;
             string copyText = richTextBox.SelectedText;
             this._selectedFormulaText = copyText;
 
@@ -1758,18 +1758,18 @@ namespace GraphicsLayoutHelper
             {
                 foreach(FormulaModel fm in this.NodeModel.FormulaModels)
                 {
-                    bool temp = false;
+                    bool found = false;
                     foreach(FormulaImageItem item in tempItems)
                     {
                         if(item.imageID.Equals(fm.formulaId))
                         {
                             fm.formulaLocation = item.location;
                             conutItems.Remove(item);
-                            temp = true;
+                            found = true;
                             break;
                         }
                     }
-                    if(temp)
+                    if(found)
                     {
                         tempFormulaModels.Add(fm);
                     }
