@@ -117,19 +117,19 @@ namespace GraphicsLayoutHelper
             BackCtrl.Controls.Add(ImageCtrl);
 
             ExpendButton = new PictureBox();
-            var img = Properties.Resources.shrink;
-            ExpendButton.BackgroundImage = img;
+            var img_expend = Properties.Resources.shrink;
+            ExpendButton.BackgroundImage = img_expend;
             ExpendButton.BackgroundImageLayout = ImageLayout.Stretch;
-            ExpendButton.Size = img.Size;
+            ExpendButton.Size = img_expend.Size;
             ExpendButton.MouseClick += ExpendButton_MouseClick;
             ExpendButton.Hide();
 
             AddNormalNodeBtn = new CCWin.SkinControl.SkinPictureBox();
             AddNormalNodeBtn.AutoSize = true;
-            var img2 = Properties.Resources.add;
-            AddNormalNodeBtn.BackgroundImage = img2;
+            var img_add = Properties.Resources.add;
+            AddNormalNodeBtn.BackgroundImage = img_add;
             AddNormalNodeBtn.BackgroundImageLayout = ImageLayout.Stretch;
-            AddNormalNodeBtn.Size = img2.Size;
+            AddNormalNodeBtn.Size = img_add.Size;
             Util.AddToolTip(AddNormalNodeBtn, "新建子节点");
             AddNormalNodeBtn.Hide();
             Controls.Add(AddNormalNodeBtn);
@@ -148,9 +148,9 @@ namespace GraphicsLayoutHelper
 
             AddNoteNodeBtn = new CCWin.SkinControl.SkinPictureBox();
             AddNoteNodeBtn.AutoSize = true;
-            var img3 = Properties.Resources.node_note_icon;
-            AddNoteNodeBtn.BackgroundImage = img3;
-            AddNoteNodeBtn.Size = img3.Size;
+            var img_note = Properties.Resources.node_note_icon;
+            AddNoteNodeBtn.BackgroundImage = img_note;
+            AddNoteNodeBtn.Size = img_note.Size;
             AddNoteNodeBtn.BackgroundImageLayout = ImageLayout.Stretch;
             AddNoteNodeBtn.Hide();
             Util.AddToolTip(AddNoteNodeBtn, "新建标注子节点");
@@ -184,9 +184,9 @@ namespace GraphicsLayoutHelper
         private void ImageCtrl_MouseDoubleClick(object sender, MouseEventArgs e)
         {
             // A shared preview window is reused and shown with the current picture.
-            ImagePreViewForm img = ImagePreViewForm.GetInstance();
-            img.SetPreImage(ImageCtrl.BackgroundImage);
-            img.Show();
+            ImagePreViewForm previewForm = ImagePreViewForm.GetInstance();
+            previewForm.SetPreImage(ImageCtrl.BackgroundImage);
+            previewForm.Show();
         }
         #endregion
 
@@ -200,9 +200,9 @@ namespace GraphicsLayoutHelper
                 {
                     return;
                 }
-                Bitmap img2 = new Bitmap(filePath);//默认图片
-                LoadImageFromImage(img2);
-                NodeModel.contentImage = Util.ImageToByte(img2);
+                Bitmap bitmap = new Bitmap(filePath);//默认图片
+                LoadImageFromImage(bitmap);
+                NodeModel.contentImage = Util.ImageToByte(bitmap);
             }
             catch (Exception ex)
             {
@@ -215,10 +215,10 @@ namespace GraphicsLayoutHelper
             {
                 // ImageOrgSize must be set before the resize call, which reads it for the ratio.
                 // MeasureNodeSize comes last because it reads the final ImageCtrl size.
-                Image img2 = (Image)(img.Clone());
+                Image imgCopy = (Image)(img.Clone());
                 NodeModel.contentImage = Util.ImageToByte(img);
-                ImageOrgSize = img2.Size;
-                ImageCtrl.BackgroundImage = (Image)(img2.Clone());
+                ImageOrgSize = imgCopy.Size;
+                ImageCtrl.BackgroundImage = (Image)(imgCopy.Clone());
                 AdjustImageCtrlSizeWithSameXyRatio(DefImageMaxWidth);
                 // The capped size is written back and saved, so later loads use it without
                 // rescaling.
@@ -226,7 +226,7 @@ namespace GraphicsLayoutHelper
                 new NodeRepository(ParentPage.DatabaseType).SaveToDatabase(NodeModel);
                 if (CanSaveImage)
                 {
-                    Util.SaveImageNodeRes(img2, Id);
+                    Util.SaveImageNodeRes(imgCopy, Id);
                 }
 
                 MeasureNodeSize();
@@ -516,16 +516,16 @@ namespace GraphicsLayoutHelper
             {
                 Bitmap backImg = new Bitmap(BackCtrl.Width, BackCtrl.Height);
 
-                Bitmap img1 = BackCtrl.GetImage(); //生成该控件的图像
-                Bitmap img2 = new Bitmap(ImageCtrl.Width, ImageCtrl.Height); //首先绘制NodeCtrl本身
-                ImageCtrl.DrawToBitmap(img2, ImageCtrl.ClientRectangle);
+                Bitmap backCtrlImg = BackCtrl.GetImage(); //生成该控件的图像
+                Bitmap imageCtrlImg = new Bitmap(ImageCtrl.Width, ImageCtrl.Height); //首先绘制NodeCtrl本身
+                ImageCtrl.DrawToBitmap(imageCtrlImg, ImageCtrl.ClientRectangle);
 
                 using (Graphics g = Graphics.FromImage(backImg))
                 {
-                    g.DrawImage(img1, new Point(0, 0));
+                    g.DrawImage(backCtrlImg, new Point(0, 0));
                     int x = ImageCtrl.Left;
                     int y = ImageCtrl.Top;
-                    g.DrawImage(img2, new Point(x, y));
+                    g.DrawImage(imageCtrlImg, new Point(x, y));
                 }
                 return backImg;
             }
