@@ -236,9 +236,9 @@ namespace GraphicsLayoutHelper
             }
             // The corner radius scales with the page zoom, for example a ratio of 1.5 gives 6. The
             // result is truncated, so ratios below 0.5 would give zero without the clamp below.
-            int wkey = (int)(4 * TargetNode.ParentPage.RotateRatio);
-            wkey = wkey < 1 ? 1 : wkey;
-            return wkey;
+            int radius = (int)(4 * TargetNode.ParentPage.RotateRatio);
+            radius = radius < 1 ? 1 : radius;
+            return radius;
         }
 
         protected override void Dispose(bool disposing)

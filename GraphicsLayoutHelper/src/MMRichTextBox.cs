@@ -136,7 +136,7 @@ namespace GraphicsLayoutHelper {
 
                         MMRichTextBox.FORMATRANGE fmtRange;//FORMATRANGE结构包含描述将格式化哪部分文本的信息。
                         fmtRange = new MMRichTextBox.FORMATRANGE();
-                        IntPtr color = IntPtr.Zero;
+                        IntPtr hdc = IntPtr.Zero;
                         IntPtr render = IntPtr.Zero;
                         IntPtr lpRtf = IntPtr.Zero;
 
@@ -145,14 +145,14 @@ namespace GraphicsLayoutHelper {
 
                         //进行绘图之前，先将RichTextBox使用Graphics类接口中的GetHdc()方法返回的一个句柄绑定在GDI设备环境中。
 
-                        color = g.GetHdc();
+                        hdc = g.GetHdc();
 
                         //文本打印结果的显示区域
                         fmtRange.rc = rect;
                         //输出显示DC
-                        fmtRange.hdc = color;
+                        fmtRange.hdc = hdc;
                         //对指定设备绘制文本
-                        fmtRange.hdcTarget = color;
+                        fmtRange.hdcTarget = hdc;
 
                         //range,用于指定被EM_FORMATRANGE消息打印的字符范围
                         fmtRange.chrg.cpMin = nbeginIndex;
@@ -169,7 +169,7 @@ namespace GraphicsLayoutHelper {
                         //释放内存空间
                         Marshal.FreeCoTaskMem(lpRtf);
                         // The HDC must be released before the Graphics is used again or disposed.
-                        g.ReleaseHdc(color);
+                        g.ReleaseHdc(hdc);
                     }
                     // Mono has no Win32 rich edit: its user32 stand-in formats nothing (0), so the
                     // control paints its text into the bitmap itself.

@@ -484,10 +484,10 @@ namespace GraphicsLayoutHelper
         {
             this._sideRects = new List<Rectangle>();
             // With defSideWidth 3 and Width 200, the right edge region covers x 197 to 199.
-            Rectangle rect = new Rectangle(this.Width - defSideWidth, 0, defSideWidth, this.Height);
-            Rectangle rect1 = new Rectangle(0, 0, defSideWidth, this.Height);
-            this._sideRects.Add(rect);
-            this._sideRects.Add(rect1);
+            Rectangle rightRect = new Rectangle(this.Width - defSideWidth, 0, defSideWidth, this.Height);
+            Rectangle leftRect = new Rectangle(0, 0, defSideWidth, this.Height);
+            this._sideRects.Add(rightRect);
+            this._sideRects.Add(leftRect);
         }
         #region back
 
