@@ -222,9 +222,9 @@ namespace GraphicsLayoutHelper
             Point point1 = new Point(0, 0);
             if (node.ParentNode == null)
             {
-                var parentNode = parent.Size;
+                var pageSize = parent.Size;
                 // The root ignores origin and is always centred on the canvas.
-                point1 = new Point((parentNode.Width - node.Width) / 2, (parentNode.Height - node.Height) / 2);//if node is root node,then set the location on the midle of the page.
+                point1 = new Point((pageSize.Width - node.Width) / 2, (pageSize.Height - node.Height) / 2);//if node is root node,then set the location on the midle of the page.
             }
             else
             {
@@ -242,22 +242,22 @@ namespace GraphicsLayoutHelper
             if ((Childs.Count > 0) && (!node.IsFold))
             {
                 Point point = centerOfRect(node.Bounds);
-                int num = 0;
-                int num2 = 0;
+                int childX = 0;
+                int childY = 0;
                 if (node.ParentNode == null)
                 {
                     int nodeBigGap = (int)(NodeBigGap * node.ParentPage.RotateRatio);
-                    num = node.Location.X + node.Width + nodeBigGap;
-                    num2 = point.Y - node.LayoutPosiUtil.RightNeedsSize.Height / 2;
+                    childX = node.Location.X + node.Width + nodeBigGap;
+                    childY = point.Y - node.LayoutPosiUtil.RightNeedsSize.Height / 2;
 
                     // Right-branch X is the root's right edge plus NodeBigGap, scaled as in the
                     // measure pass; left-branch X is the root's left edge minus the gap, and the
                     // left helper subtracts each child's width from it.
-                    LayoutRightSubnodes(node, node.RightChilds, new Point(num, num2), animated);
-                    num = node.Location.X - nodeBigGap;
-                    num2 = point.Y - node.LayoutPosiUtil.LeftNeedsSize.Height / 2;
+                    LayoutRightSubnodes(node, node.RightChilds, new Point(childX, childY), animated);
+                    childX = node.Location.X - nodeBigGap;
+                    childY = point.Y - node.LayoutPosiUtil.LeftNeedsSize.Height / 2;
 
-                    LayoutLeftSubnodes(node, node.LeftChilds, new Point(num, num2), animated);
+                    LayoutLeftSubnodes(node, node.LeftChilds, new Point(childX, childY), animated);
                     // The root's children are already handled, so the side test below applies only
                     // to non-root nodes.
                     return;
@@ -268,15 +268,15 @@ namespace GraphicsLayoutHelper
                 // is always placed before its descendants.
                 if (node.Location.X > parent.RootNode.Location.X)//如果此节点在右边
                 {
-                    num = node.Location.X + node.Width + nodeXGap;
-                    num2 = point.Y - node.LayoutPosiUtil.SubNeedsSize.Height / 2;
-                    LayoutRightSubnodes(node, node.Childs, new Point(num, num2), animated);
+                    childX = node.Location.X + node.Width + nodeXGap;
+                    childY = point.Y - node.LayoutPosiUtil.SubNeedsSize.Height / 2;
+                    LayoutRightSubnodes(node, node.Childs, new Point(childX, childY), animated);
                 }
                 else//如果此节点在左边
                 {
-                    num = node.Location.X - nodeXGap;
-                    num2 = point.Y - node.LayoutPosiUtil.SubNeedsSize.Height / 2;
-                    LayoutLeftSubnodes(node, node.Childs, new Point(num, num2), animated);
+                    childX = node.Location.X - nodeXGap;
+                    childY = point.Y - node.LayoutPosiUtil.SubNeedsSize.Height / 2;
+                    LayoutLeftSubnodes(node, node.Childs, new Point(childX, childY), animated);
                 }
             }
         }

@@ -230,13 +230,13 @@ namespace GraphicsLayoutHelper
             if ((Childs.Count > 0) && !node.IsFold)
             {
                 Point point = centerOfRect(new Rectangle(node.Location.X, node.Location.Y, node.Width, node.Height));
-                int num = 0;
-                int num2 = 0;
+                int childX = 0;
+                int childY = 0;
 
                 // Children start one stored Gap to the right of this node and are stacked from the
                 // top of the children's measured height, centred on the node.
-                num = node.Location.X + node.Width + node.LayoutPosiUtil.Gap;
-                num2 = point.Y - node.LayoutPosiUtil.SubNeedsSize.Height / 2;
+                childX = node.Location.X + node.Width + node.LayoutPosiUtil.Gap;
+                childY = point.Y - node.LayoutPosiUtil.SubNeedsSize.Height / 2;
 
                 if (Childs.Count == 1)
                 {
@@ -244,8 +244,8 @@ namespace GraphicsLayoutHelper
                     if (childrenNode != null)
                     {
                         // A single child is centred on the parent's centre line.
-                        num2 = point.Y - childrenNode.Height / 2;
-                        LayoutNodeAndSubnodes(childrenNode, new Point(num, num2), animated);
+                        childY = point.Y - childrenNode.Height / 2;
+                        LayoutNodeAndSubnodes(childrenNode, new Point(childX, childY), animated);
                     }
                 }
                 else
@@ -256,8 +256,8 @@ namespace GraphicsLayoutHelper
                         {
                             // Each child is centred in its band, and the next band starts where
                             // this one ends.
-                            LayoutNodeAndSubnodes(childNode, new Point(num, num2 + (childNode.LayoutPosiUtil.TotalNeedsSize.Height - childNode.Height) / 2), animated);
-                            num2 = num2 + childNode.LayoutPosiUtil.TotalNeedsSize.Height;
+                            LayoutNodeAndSubnodes(childNode, new Point(childX, childY + (childNode.LayoutPosiUtil.TotalNeedsSize.Height - childNode.Height) / 2), animated);
+                            childY = childY + childNode.LayoutPosiUtil.TotalNeedsSize.Height;
                         }
                     }
 

@@ -293,14 +293,14 @@ namespace GraphicsLayoutHelper
                     // button.
                     y -= node.AddNormalNodeBtn.Height;
                 }
-                foreach (MMBaseNode node2 in node.Childs)
+                foreach (MMBaseNode childNode in node.Childs)
                 {
-                    if (node2 != null)
+                    if (childNode != null)
                     {
                         // Each child is centred inside its own subtree width, and x then advances
                         // by that full width.
-                        this.LayoutNodeAndSubnodes(node2, new Point((x + ((node2.LayoutPosiUtil.TotalNeedsSize.Width - node2.Width) / 2)), y), animated);
-                        x += node2.LayoutPosiUtil.TotalNeedsSize.Width;
+                        this.LayoutNodeAndSubnodes(childNode, new Point((x + ((childNode.LayoutPosiUtil.TotalNeedsSize.Width - childNode.Width) / 2)), y), animated);
+                        x += childNode.LayoutPosiUtil.TotalNeedsSize.Width;
                     }
                 }
             }
