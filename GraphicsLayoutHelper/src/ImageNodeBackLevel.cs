@@ -296,22 +296,14 @@ namespace GraphicsLayoutHelper
             var tcRoundWidth = 6; // 矩形框偏移量
             var ew = this.Width - tcRoundWidth * 2;
             var eh = this.Height - tcRoundWidth * 2;
-            var r1 = new Rectangle(0, 0, tcRoundWidth, tcRoundWidth);
-            _bounds[0] = r1;
-            var r2 = new Rectangle(tcRoundWidth, 0, ew, tcRoundWidth);
-            _bounds[1] = r2;
-            var r3 = new Rectangle(Width - tcRoundWidth, 0, tcRoundWidth, tcRoundWidth);
-            _bounds[2] = r3;
-            var r5 = new Rectangle(Width - tcRoundWidth, tcRoundWidth, tcRoundWidth, eh);
-            _bounds[3] = r5;
-            var r6 = new Rectangle(Width - tcRoundWidth, Height - tcRoundWidth, tcRoundWidth, tcRoundWidth);
-            _bounds[4] = r6;
-            var r7 = new Rectangle(tcRoundWidth, Height - tcRoundWidth, ew, tcRoundWidth);
-            _bounds[5] = r7;
-            var r8 = new Rectangle(0, Height - tcRoundWidth, tcRoundWidth, tcRoundWidth);
-            _bounds[6] = r8;
-            var r9 = new Rectangle(0, tcRoundWidth, tcRoundWidth, eh);
-            _bounds[7] = r9;
+            _bounds[0] = new Rectangle(0, 0, tcRoundWidth, tcRoundWidth);
+            _bounds[1] = new Rectangle(tcRoundWidth, 0, ew, tcRoundWidth);
+            _bounds[2] = new Rectangle(Width - tcRoundWidth, 0, tcRoundWidth, tcRoundWidth);
+            _bounds[3] = new Rectangle(Width - tcRoundWidth, tcRoundWidth, tcRoundWidth, eh);
+            _bounds[4] = new Rectangle(Width - tcRoundWidth, Height - tcRoundWidth, tcRoundWidth, tcRoundWidth);
+            _bounds[5] = new Rectangle(tcRoundWidth, Height - tcRoundWidth, ew, tcRoundWidth);
+            _bounds[6] = new Rectangle(0, Height - tcRoundWidth, tcRoundWidth, tcRoundWidth);
+            _bounds[7] = new Rectangle(0, tcRoundWidth, tcRoundWidth, eh);
         }
 
         /// <summary>

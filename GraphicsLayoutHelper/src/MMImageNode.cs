@@ -241,8 +241,7 @@ namespace GraphicsLayoutHelper
         {
             try
             {
-                var img3 = Util.ByteToImage(bytes);
-                LoadImageFromImage(img3);
+                LoadImageFromImage(Util.ByteToImage(bytes));
             }
             catch (Exception ex)
             {
@@ -661,9 +660,7 @@ namespace GraphicsLayoutHelper
             int offsetX = DefBorderSpace;
             int offsetY = DefBorderSpace;
 
-            int imageCtrlLocationX = offsetX;
-            int imageCtrlLocationY = offsetY;
-            ImageCtrl.Location = new Point(imageCtrlLocationX, imageCtrlLocationY);
+            ImageCtrl.Location = new Point(offsetX, offsetY);
 
             int pasteTagSizeCtrlLocation_X = BackCtrl.Left;
             int pasteTagSizeCtrlLocation_Y = BackCtrl.Bottom - 2;

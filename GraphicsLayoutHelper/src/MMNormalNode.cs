@@ -640,9 +640,7 @@ namespace GraphicsLayoutHelper
                 NodeView.BackgroundImage = image;
                 NodeView.Size = NodeView.BackgroundImage.Size;
 
-                int tempX = TextBox.Left;
-                int tempY = TextBox.Top;
-                NodeView.Location = new System.Drawing.Point(tempX, tempY);
+                NodeView.Location = new System.Drawing.Point(TextBox.Left, TextBox.Top);
                 NodeView.BackColor = TextBox.BackColor;
             }
         }
