@@ -647,13 +647,13 @@ namespace GraphicsLayoutHelper
         //刷新节点内部布局                   
         public override void RefreshInnerLayout()
         {
-            int PaddingLeft = 0;
-            Point backCtrlLoacation = new Point(0, PaddingLeft);
+            int PaddingTop = 0;
+            Point backCtrlLoacation = new Point(0, PaddingTop);
             // A Venation node left of its parent shifts the back control right. The expand button
             // then fits at x = 0 on its left.
             if (ParentPage.LayoutType == Business.Enum.PageLayoutType.Classical && Level != 0 && ParentNode.Left > this.Left)
             {
-                backCtrlLoacation = new Point(ExpendButton.Width, PaddingLeft);
+                backCtrlLoacation = new Point(ExpendButton.Width, PaddingTop);
             }
             BackCtrl.Location = backCtrlLoacation;
 
