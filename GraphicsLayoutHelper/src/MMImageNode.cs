@@ -706,7 +706,7 @@ namespace GraphicsLayoutHelper
                     ExpendButton.Show();
                     // In other layouts the button is centred under the back control. Back-to-back
                     // trees put it to the right instead.
-                    subTreeCtrlLocation_X = (BackCtrl.Width - ExpendButton.Width) / 2; ;
+                    subTreeCtrlLocation_X = (BackCtrl.Width - ExpendButton.Width) / 2;
                     subTreeCtrlLocation_Y = BackCtrl.Bottom;
                     if (ParentPage.LayoutType == Business.Enum.PageLayoutType.HoriLayout) //背对树
                     {

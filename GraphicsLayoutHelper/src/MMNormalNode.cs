@@ -1289,7 +1289,7 @@ namespace GraphicsLayoutHelper
         {
             
 
-            string latex = data.latex; ;
+            string latex = data.latex;
             System.Drawing.Image insertImage = Util.Base64StringToImage(data.image);
             if (insertImage == null)
             {
