@@ -45,13 +45,11 @@ namespace GraphicsLayoutHelper
         /// </summary>
         private void reSizeForm()
         {
-            // These names are swapped relative to their values: screenH holds the width, and
-            // screenW holds the height.
-            int screenH = Screen.PrimaryScreen.WorkingArea.Width;
-            int screenW = Screen.PrimaryScreen.WorkingArea.Height;
+            int screenW = Screen.PrimaryScreen.WorkingArea.Width;
+            int screenH = Screen.PrimaryScreen.WorkingArea.Height;
             // The window is sized to 60% of the primary screen's working area. For example,
             // 1920x1040 gives 1152x624.
-            this.Size = new Size((int)(screenH * 0.6), (int)(screenW * 0.6));
+            this.Size = new Size((int)(screenW * 0.6), (int)(screenH * 0.6));
         }
 
 
