@@ -209,7 +209,7 @@ namespace GraphicsLayoutHelper
             // stays 0.
             int toggle = 0;
             int height = 0;
-            int max_X = 0;
+            int max_Y = 0;
 
             foreach (PreViewTokenCtrl token in _tokens)
             {
@@ -236,13 +236,12 @@ namespace GraphicsLayoutHelper
                 }
                 token.Location = new Point(x, y);
                 int cal_y = token.Location.Y + token.Height;
-                // max_X holds the lowest token bottom (a y value), despite its name.
-                max_X = max_X > cal_y ? max_X : cal_y;
+                max_Y = max_Y > cal_y ? max_Y : cal_y;
             }
 
             // panel_Main auto-scrolls, so this control placed under the last row stretches the
             // scroll area below it.
-            pictureBox_Helper.Location = new Point(50, max_X);
+            pictureBox_Helper.Location = new Point(50, max_Y);
         }
 
         public int TokenCount
