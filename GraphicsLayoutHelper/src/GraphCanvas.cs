@@ -1453,7 +1453,7 @@ namespace GraphicsLayoutHelper
         /// </summary>
         private bool SetLayoutTypeAndLineType(int tabID)
         {
-            var bolayout = LayoutType;
+            var oldLayout = LayoutType;
             switch (tabID)
             {
                 case 0:
@@ -1474,7 +1474,7 @@ namespace GraphicsLayoutHelper
                     LayoutType = PageLayoutType.HoriLayout;
                     break;
             }
-            return bolayout != LayoutType;
+            return oldLayout != LayoutType;
         }
 
         /// <summary>
