@@ -679,7 +679,7 @@ namespace GraphicsLayoutHelper
         /// are skipped until loading ends. On PC, a root model not already held by the map is built
         /// from the database off the UI thread.
         /// </summary>
-        public async void LoadData(List<NodeModel> codingNodes, MapModel mapModel)
+        public async void LoadData(List<NodeModel> nodeList, MapModel mapModel)
         {
             EnbaleReflushLayout = false;
             MapModel = mapModel;
@@ -689,7 +689,7 @@ namespace GraphicsLayoutHelper
             {
                 BackColor = ColorTranslator.FromHtml(MapModel.backColor);
             }
-            NodeModels = codingNodes;
+            NodeModels = nodeList;
             InitLayoutHelper();
 
             var mapRepository = new MapRepository(DatabaseType);
@@ -713,7 +713,7 @@ namespace GraphicsLayoutHelper
                 // On non-PC clients the root is the model with an empty parent identifier.
                 // Children are later found by identifier in NodeModels, which is switched to the
                 // map's list here.
-                rootNodeModel = codingNodes.FirstOrDefault(p => string.IsNullOrEmpty(p.parentIdentifier));
+                rootNodeModel = nodeList.FirstOrDefault(p => string.IsNullOrEmpty(p.parentIdentifier));
                 NodeModels = MapModel.NodeModels;
             }
             // The root model is configured, validated and saved before any control is built from
