@@ -198,7 +198,7 @@ namespace GraphicsLayoutHelper
 
                 InitCanvasEvent();
                 InitContextMenu();
-                GetDatabaseByClientType();
+                SetDatabaseByClientType();
                 InitScrollToViewHelpCtrl();
                 Hide();
                 _container.Controls.Add(this);
@@ -530,7 +530,7 @@ namespace GraphicsLayoutHelper
         /// <summary>
         /// Other client types leave DatabaseType at its default value.
         /// </summary>
-        private void GetDatabaseByClientType()
+        private void SetDatabaseByClientType()
         {
             switch (ClientType)
             {
