@@ -936,7 +936,7 @@ namespace GraphicsLayoutHelper
             }
             RootNode = RootNode ?? (RootNode = (MMNormalNode)newNode);
             AddNodeControlToTree(newNode);
-            AddNodeControlToPictureBox(newNode);
+            AddNodeControlToCanvas(newNode);
             if (nodeModel.SubNodeModels.Count != 0)
             {
                 foreach (var subModel in nodeModel.SubNodeModels)
@@ -976,7 +976,7 @@ namespace GraphicsLayoutHelper
             AddNodeControlToTree(node, nodeIndex);
             node.ValidateSubNodes();
             RefreshLayout();
-            AddNodeControlToPictureBox(node);
+            AddNodeControlToCanvas(node);
 
             if (node is MMNormalNode normalNode)
             {
@@ -995,7 +995,7 @@ namespace GraphicsLayoutHelper
         /// Only Controls.Add is marshalled to the UI thread. The node's current children are added
         /// recursively with it.
         /// </summary>
-        private void AddNodeControlToPictureBox(MMBaseNode node)
+        private void AddNodeControlToCanvas(MMBaseNode node)
         {
             if (InvokeRequired)
             {
@@ -1009,7 +1009,7 @@ namespace GraphicsLayoutHelper
             {
                 foreach (MMBaseNode childNode in node.Childs)
                 {
-                    AddNodeControlToPictureBox(childNode);
+                    AddNodeControlToCanvas(childNode);
                 }
             }
         }
@@ -1121,7 +1121,7 @@ namespace GraphicsLayoutHelper
             foreach (string nodeId in nodeIds)
             {
                 List<string> deletedIds = RootNode.GetAllDeleteChildIds(nodeId);
-                RemoveNodesFormPictureBox(deletedIds);
+                RemoveNodesFormCanvas(deletedIds);
                 if (deletedIds.Contains(RootNode.Id))
                 {
                     RootNode = null;
@@ -1144,7 +1144,7 @@ namespace GraphicsLayoutHelper
             // When the deleted set includes the root, RootNode becomes null and the tree is not
             // pruned. Every control in the set has already been removed from the canvas.
             List<string> deletedIds = RootNode.GetAllDeleteChildIds(id);
-            RemoveNodesFormPictureBox(deletedIds);
+            RemoveNodesFormCanvas(deletedIds);
             if (deletedIds.Contains(RootNode.Id))
             {
                 RootNode = null;
@@ -1156,11 +1156,11 @@ namespace GraphicsLayoutHelper
             RefreshLayout();
         }
 
-        private void RemoveNodesFormPictureBox(List<string> ids)
+        private void RemoveNodesFormCanvas(List<string> ids)
         {
             foreach (string id in ids)
             {
-                RemoveNodeFormPictureBox(id);
+                RemoveNodeFormCanvas(id);
             }
         }
 
@@ -1168,7 +1168,7 @@ namespace GraphicsLayoutHelper
         /// The loop stops at the first match, which also avoids changing Controls while enumerating
         /// it.
         /// </summary>
-        private void RemoveNodeFormPictureBox(String id)
+        private void RemoveNodeFormCanvas(String id)
         {
             foreach (Control c in Controls)
             {
