@@ -131,14 +131,14 @@ namespace GraphicsLayoutHelper
                 // The zoom control is named after the map identifier. SelectScaleControl finds it
                 // by that name later.
                 UserScaleControl scaleControl = new UserScaleControl(page);
-                Form formtest = _pageContainer.FindForm();
-                if (formtest != null)
+                Form form = _pageContainer.FindForm();
+                if (form != null)
                 {
                     scaleControl.Name = mapModel.identifier;
                     Control container = _pageContainer.Parent;
                     // The control is added to the form rather than the page container, so it stays
                     // in place when the page container is cleared on page switch.
-                    formtest.Controls.Add(scaleControl);
+                    form.Controls.Add(scaleControl);
                     scaleControl.BringToFront();
                     // The control is placed 10 px right and 50 px down from the container's
                     // top-left corner, in form coordinates.
@@ -146,7 +146,7 @@ namespace GraphicsLayoutHelper
                     scaleControl.Top = container.Location.Y + 50;
                     // The handler keeps the control at the same offset after a resize. It is added
                     // once per canvas and never removed.
-                    formtest.SizeChanged += (sender, args) =>
+                    form.SizeChanged += (sender, args) =>
                         {
                             scaleControl.Left = container.Location.X + 10;
                             scaleControl.Top = container.Location.Y + 50;
