@@ -732,12 +732,12 @@ namespace GraphicsLayoutHelper
         #region 添加Label的事件 MouseDown、MouseMove、MouseUp、MouseClick
 
         /// <summary>
-        /// Drag state. _taborPos is the slot the dragged tab will snap back to. _preX is the tab's
+        /// Drag state. _tabSlotPos is the slot the dragged tab will snap back to. _preX is the tab's
         /// left edge before the current move step.
         /// </summary>
         private bool _isMouseDown = false;
         private Point _mouseDownPos;
-        private Point _taborPos;
+        private Point _tabSlotPos;
         private int _preX;
 
         /// <summary>
@@ -754,7 +754,7 @@ namespace GraphicsLayoutHelper
             {
                 _isMouseDown = true;
                 _mouseDownPos = e.Location;
-                _taborPos = tab.Location;
+                _tabSlotPos = tab.Location;
             }
         }
 
@@ -796,7 +796,7 @@ namespace GraphicsLayoutHelper
                 }
                 else if(isLastTab(sendTab.PageIndex))
                 {
-                    left = left > _taborPos.X ? _taborPos.X : left;
+                    left = left > _tabSlotPos.X ? _tabSlotPos.X : left;
                 }
                 sendTab.Location = new Point(left, top);
                 // Cursor position in strip coordinates, used to tell when it crosses a neighbour's
@@ -817,9 +817,9 @@ namespace GraphicsLayoutHelper
                         {
                             Point temp = nextTab.Location;
                             changeTabPos(sendTab, nextTab);
-                            nextTab.Location = _taborPos;
+                            nextTab.Location = _tabSlotPos;
 
-                            _taborPos = temp;
+                            _tabSlotPos = temp;
                         }
                     }
                 }
@@ -836,9 +836,9 @@ namespace GraphicsLayoutHelper
                         {
                             Point temp = preTab.Location;
                             changeTabPos(sendTab, preTab);
-                            preTab.Location = _taborPos;
+                            preTab.Location = _tabSlotPos;
 
-                            _taborPos = temp;
+                            _tabSlotPos = temp;
                         }
                     }
                 }
