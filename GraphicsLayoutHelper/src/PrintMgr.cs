@@ -522,12 +522,12 @@ namespace GraphicsLayoutHelper {
         private void drawPageNumber(Graphics g, Point nodePosition, Size nodeSize, int pageNumber) {
             string str = "页码 " + pageNumber;
             Font font = new Font("微软雅黑", 9, FontStyle.Regular);
-            Color color = Color.White;
-            Color color2 = Color.FromArgb(102, 102, 102);
+            Color textColor = Color.White;
+            Color bgColor = Color.FromArgb(102, 102, 102);
             Image image = Resources.arrow_print;
             SizeF strSize = g.MeasureString(str, font);
             Size imgSize = image.Size;
-            int d = 100;
+            int radius = 100;
             int pgSpace = 6; //左右压框边框的宽度
             int pgIconRight = 2; //箭头右边距离
             int iconRight = 2;
@@ -546,8 +546,8 @@ namespace GraphicsLayoutHelper {
 
             g.SmoothingMode = SmoothingMode.AntiAlias;
             // A radius of 100 exceeds the badge height, so the ends come out fully rounded.
-            GraphicsPath roundRect = GraphicsHelp.GetRoundRectanglePath(new Rectangle(originPosX, originPosY, width, height), d);
-            using (SolidBrush bgBrush = new SolidBrush(color2))
+            GraphicsPath roundRect = GraphicsHelp.GetRoundRectanglePath(new Rectangle(originPosX, originPosY, width, height), radius);
+            using (SolidBrush bgBrush = new SolidBrush(bgColor))
                 g.FillPath(bgBrush, roundRect);
 
             int iconPosX = originPosX + pgSpace + 2;
@@ -556,7 +556,7 @@ namespace GraphicsLayoutHelper {
 
             int strPosX = originPosX + pgSpace + imgSize.Width + iconRight;
             int strPosY = originPosY + pgIconRight;
-            using (SolidBrush textBrush = new SolidBrush(color))
+            using (SolidBrush textBrush = new SolidBrush(textColor))
                 g.DrawString(str, font, textBrush, new PointF(strPosX, strPosY));
             roundRect.Dispose();
             font.Dispose();
@@ -629,12 +629,12 @@ namespace GraphicsLayoutHelper {
         private Image createPageNumberLableImg(bool drawIcon, bool isRound, int pageNumber) {
             string str = "页码 " + pageNumber;
             Font font = new Font("微软雅黑", 9, FontStyle.Regular);
-            Color color = Color.White;
-            Color color2 = Color.FromArgb(102, 102, 102);
+            Color textColor = Color.White;
+            Color bgColor = Color.FromArgb(102, 102, 102);
             Image image = Resources.arrow_print;
-            int d = 100;
+            int radius = 100;
             if (!isRound) {
-                d = 0;
+                radius = 0;
             }
             // A 1x1 bitmap supplies a Graphics just for measuring text before the real size is
             // known.
@@ -654,11 +654,11 @@ namespace GraphicsLayoutHelper {
                     height = (int)strSize.Height + pgIconRBottom * 2;
                 }
                 Bitmap img = new Bitmap(width, height);
-                GraphicsPath roundRect = GraphicsHelp.GetRoundRectanglePath(new Rectangle(0, 0, width, height), d);
+                GraphicsPath roundRect = GraphicsHelp.GetRoundRectanglePath(new Rectangle(0, 0, width, height), radius);
 
                 using (Graphics g = Graphics.FromImage(img)) {
                     g.SmoothingMode = SmoothingMode.AntiAlias;
-                    using (SolidBrush bgBrush = new SolidBrush(color2))
+                    using (SolidBrush bgBrush = new SolidBrush(bgColor))
                         g.FillPath(bgBrush, roundRect);
 
                     if (drawIcon) {
@@ -673,7 +673,7 @@ namespace GraphicsLayoutHelper {
                     }
 
                     int strPosY = pgIconRBottom;
-                    using (SolidBrush textBrush = new SolidBrush(color))
+                    using (SolidBrush textBrush = new SolidBrush(textColor))
                         g.DrawString(str, font, textBrush, new PointF(strPosX, strPosY));
                 }
                 roundRect.Dispose();
