@@ -462,10 +462,10 @@ namespace GraphicsLayoutHelper {
                 }
 
                 levels.Sort();
-                foreach (int en in levels) {
+                foreach (int level in levels) {
                     List<PrintImage> pgs = new List<PrintImage>();
                     foreach (var pg in childPrintImgs) {
-                        if (pg.Level == en) {
+                        if (pg.Level == level) {
                             pgs.Add(pg);
                         }
                     }
