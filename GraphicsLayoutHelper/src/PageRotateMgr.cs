@@ -128,7 +128,7 @@ namespace GraphicsLayoutHelper
                 int textFieldH = (int)(vTextField[3] * ratio);
                 // With no stored entry this is 0, and the Font constructor throws for a size <= 0,
                 // ending the whole Rotate loop.
-                float fontSize = (float)(vTextField[4] * ratio);
+                float fontSize = vTextField[4] * ratio;
                 normalNode.TextBox.Font = new Font(normalNode.TextBox.Font.FontFamily, fontSize, normalNode.TextBox.Font.Style);
                 normalNode.TextBox.Size = new Size(textFieldW, textFieldH);
 
