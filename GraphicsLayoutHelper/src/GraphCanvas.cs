@@ -429,8 +429,7 @@ namespace GraphicsLayoutHelper
                     {
                         y = _pageMoveMaxy;
                     }
-                    var panelPoint = new Point(x, y);
-                    Location = panelPoint;
+                    Location = new Point(x, y);
                     Refresh();
                     if (!PrintMgr.IsOnPrint)
                     {

@@ -70,8 +70,7 @@ namespace GraphicsLayoutHelper
                     }
                     // This save runs on every mouse down during editing, whether or not editing
                     // ended.
-                    NodeRepository nodeRepository = new NodeRepository(_nodeControl.ParentPage.DatabaseType);
-                    nodeRepository.SaveToDatabase(_nodeControl.NodeModel);
+                    new NodeRepository(_nodeControl.ParentPage.DatabaseType).SaveToDatabase(_nodeControl.NodeModel);
 
                 }
             }

@@ -180,8 +180,7 @@ namespace GraphicsLayoutHelper
 
         private void setPageCount(int count)
         {
-            string str = string.Format("共打印{0}页", count);
-            label_PageCount.Text = str;
+            label_PageCount.Text = string.Format("共打印{0}页", count);
         }
 
         /// <summary>

@@ -29,8 +29,7 @@ namespace GraphicsLayoutHelper
         /// </summary>
         public void SetText(int pageNumber)
         {
-            string text = "页码" + pageNumber;
-            this.Text = text;
+            this.Text = "页码" + pageNumber;
         }
     }
 }

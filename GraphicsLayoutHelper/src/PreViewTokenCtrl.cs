@@ -87,8 +87,7 @@ namespace GraphicsLayoutHelper
             base.OnDoubleClick(e);
             // A double-click opens the preview obtained through PrintPreViewForm.GetInstance for
             // this token.
-            PrintPreViewForm f = PrintPreViewForm.GetInstance(this);
-            f.Show();
+            PrintPreViewForm.GetInstance(this).Show();
         }
 
         public int PageNumber { get; set; }
