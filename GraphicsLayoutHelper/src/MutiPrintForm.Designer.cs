@@ -26,12 +26,12 @@ namespace GraphicsLayoutHelper
         {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MutiPrintForm));
-            this.label1 = new System.Windows.Forms.Label();
+            this.label_Title = new System.Windows.Forms.Label();
             this.pictureBox_Q = new System.Windows.Forms.PictureBox();
             this.panel_Main = new System.Windows.Forms.Panel();
             this.Lable_Wait = new MMLable();
             this.pictureBox_Helper = new System.Windows.Forms.PictureBox();
-            this.panel1 = new System.Windows.Forms.Panel();
+            this.panel_Bottom = new System.Windows.Forms.Panel();
             this.Button_Print = new CCWin.SkinControl.SkinButton();
             this.label_PageCount = new System.Windows.Forms.Label();
             this.Border_bottom = new System.Windows.Forms.Panel();
@@ -40,18 +40,18 @@ namespace GraphicsLayoutHelper
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox_Q)).BeginInit();
             this.panel_Main.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox_Helper)).BeginInit();
-            this.panel1.SuspendLayout();
+            this.panel_Bottom.SuspendLayout();
             this.SuspendLayout();
             // 
-            // label1
+            // label_Title
             // 
-            this.label1.AutoSize = true;
-            this.label1.Font = new System.Drawing.Font("微软雅黑", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
-            this.label1.Location = new System.Drawing.Point(20, 16);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(106, 21);
-            this.label1.TabIndex = 0;
-            this.label1.Text = "智能打印预览";
+            this.label_Title.AutoSize = true;
+            this.label_Title.Font = new System.Drawing.Font("微软雅黑", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
+            this.label_Title.Location = new System.Drawing.Point(20, 16);
+            this.label_Title.Name = "label_Title";
+            this.label_Title.Size = new System.Drawing.Size(106, 21);
+            this.label_Title.TabIndex = 0;
+            this.label_Title.Text = "智能打印预览";
             // 
             // pictureBox_Q
             // 
@@ -93,18 +93,18 @@ namespace GraphicsLayoutHelper
             this.pictureBox_Helper.TabIndex = 4;
             this.pictureBox_Helper.TabStop = false;
             // 
-            // panel1
+            // panel_Bottom
             // 
-            this.panel1.BackColor = System.Drawing.Color.White;
-            this.panel1.Controls.Add(this.button_PrintSetting);
-            this.panel1.Controls.Add(this.Button_Print);
-            this.panel1.Controls.Add(this.label_PageCount);
-            this.panel1.Dock = System.Windows.Forms.DockStyle.Bottom;
-            this.panel1.Location = new System.Drawing.Point(4, 508);
-            this.panel1.Name = "panel1";
-            this.panel1.Size = new System.Drawing.Size(692, 48);
-            this.panel1.TabIndex = 4;
-            this.panel1.MouseClick += new System.Windows.Forms.MouseEventHandler(this.panel1_MouseClick);
+            this.panel_Bottom.BackColor = System.Drawing.Color.White;
+            this.panel_Bottom.Controls.Add(this.button_PrintSetting);
+            this.panel_Bottom.Controls.Add(this.Button_Print);
+            this.panel_Bottom.Controls.Add(this.label_PageCount);
+            this.panel_Bottom.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.panel_Bottom.Location = new System.Drawing.Point(4, 508);
+            this.panel_Bottom.Name = "panel_Bottom";
+            this.panel_Bottom.Size = new System.Drawing.Size(692, 48);
+            this.panel_Bottom.TabIndex = 4;
+            this.panel_Bottom.MouseClick += new System.Windows.Forms.MouseEventHandler(this.panel_Bottom_MouseClick);
             // 
             // Button_Print
             // 
@@ -181,10 +181,10 @@ namespace GraphicsLayoutHelper
             this.CloseNormlBack = global::GraphicsLayoutHelper.Properties.Resources.software_quit;
             this.Controls.Add(this.Border_top);
             this.Controls.Add(this.Border_bottom);
-            this.Controls.Add(this.panel1);
+            this.Controls.Add(this.panel_Bottom);
             this.Controls.Add(this.panel_Main);
             this.Controls.Add(this.pictureBox_Q);
-            this.Controls.Add(this.label1);
+            this.Controls.Add(this.label_Title);
             this.Font = new System.Drawing.Font("微软雅黑", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Margin = new System.Windows.Forms.Padding(3, 4, 3, 4);
@@ -202,8 +202,8 @@ namespace GraphicsLayoutHelper
             this.panel_Main.ResumeLayout(false);
             this.panel_Main.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox_Helper)).EndInit();
-            this.panel1.ResumeLayout(false);
-            this.panel1.PerformLayout();
+            this.panel_Bottom.ResumeLayout(false);
+            this.panel_Bottom.PerformLayout();
             this.ResumeLayout(false);
             this.PerformLayout();
 
@@ -211,11 +211,11 @@ namespace GraphicsLayoutHelper
 
         #endregion
 
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label label_Title;
         private System.Windows.Forms.PictureBox pictureBox_Q;
         private System.Windows.Forms.Panel panel_Main;
         private System.Windows.Forms.PictureBox pictureBox_Helper;
-        private System.Windows.Forms.Panel panel1;
+        private System.Windows.Forms.Panel panel_Bottom;
         private CCWin.SkinControl.SkinButton Button_Print;
         private System.Windows.Forms.Label label_PageCount;
         private System.Windows.Forms.Panel Border_bottom;

@@ -536,7 +536,7 @@ namespace GraphicsLayoutHelper
             }
         }
 
-        private void panel1_MouseClick(object sender, MouseEventArgs e)
+        private void panel_Bottom_MouseClick(object sender, MouseEventArgs e)
         {
             if (_tipShow)
             {
