@@ -11,7 +11,7 @@ namespace GraphicsLayoutHelper
         private System.Windows.Forms.Panel panel_BottomBorder;
         public System.Windows.Forms.Label ContentLable;
         public System.Windows.Forms.PictureBox PictureBox_DeleteBtn;
-        private System.Windows.Forms.Panel panel2;
+        private System.Windows.Forms.Panel panel_LeftBorder;
 
         /// <summary> 
         /// 清理所有正在使用的资源。
@@ -39,7 +39,7 @@ namespace GraphicsLayoutHelper
             this.panel_BottomBorder = new System.Windows.Forms.Panel();
             this.ContentLable = new System.Windows.Forms.Label();
             this.PictureBox_DeleteBtn = new System.Windows.Forms.PictureBox();
-            this.panel2 = new System.Windows.Forms.Panel();
+            this.panel_LeftBorder = new System.Windows.Forms.Panel();
             this.panel_RightBorder.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.PictureBox_DeleteBtn)).BeginInit();
             this.SuspendLayout();
@@ -100,22 +100,22 @@ namespace GraphicsLayoutHelper
             this.PictureBox_DeleteBtn.MouseLeave += new System.EventHandler(this.pictureBox_DeleteBtn_MouseLeave);
             this.PictureBox_DeleteBtn.MouseMove += new System.Windows.Forms.MouseEventHandler(this.pictureBox_DeleteBtn_MouseMove);
             // 
-            // panel2
+            // panel_LeftBorder
             // 
-            this.panel2.BackColor = System.Drawing.Color.LightGray;
-            this.panel2.Dock = System.Windows.Forms.DockStyle.Left;
-            this.panel2.Location = new System.Drawing.Point(0, 0);
-            this.panel2.Margin = new System.Windows.Forms.Padding(3, 4, 3, 4);
-            this.panel2.Name = "panel2";
-            this.panel2.Size = new System.Drawing.Size(1, 28);
-            this.panel2.TabIndex = 4;
+            this.panel_LeftBorder.BackColor = System.Drawing.Color.LightGray;
+            this.panel_LeftBorder.Dock = System.Windows.Forms.DockStyle.Left;
+            this.panel_LeftBorder.Location = new System.Drawing.Point(0, 0);
+            this.panel_LeftBorder.Margin = new System.Windows.Forms.Padding(3, 4, 3, 4);
+            this.panel_LeftBorder.Name = "panel_LeftBorder";
+            this.panel_LeftBorder.Size = new System.Drawing.Size(1, 28);
+            this.panel_LeftBorder.TabIndex = 4;
             // 
             // PageTabControl
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(7F, 17F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(228)))), ((int)(((byte)(226)))), ((int)(((byte)(229)))));
-            this.Controls.Add(this.panel2);
+            this.Controls.Add(this.panel_LeftBorder);
             this.Controls.Add(this.PictureBox_DeleteBtn);
             this.Controls.Add(this.panel_BottomBorder);
             this.Controls.Add(this.panel_RightBorder);
