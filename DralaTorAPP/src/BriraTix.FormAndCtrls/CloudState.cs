@@ -2,7 +2,7 @@ namespace BriraTix.FormAndCtrls
 {
     /// <summary>
     /// Which way the cloud dialogs (CloudProjectListForm, WaitingForm) move projects.
-    /// DralaTorMainForm.cs names the upload state Uploading: the same value as Upload.
+    /// DralaTor.TreeAndCloud.cs names the upload state Uploading: the same value as Upload.
     /// </summary>
     public enum CloudState
     {

@@ -6,7 +6,7 @@ namespace BriraTix.FormAndCtrls
     /// <summary>
     /// What the user chose in LoadFileTipForm. The dialog offers two choices; the import code
     /// in the main window names them in two ways (DralaTor.FilesAndRecycle.cs: CreateNew/LoadCurrent,
-    /// DralaTorMainForm.cs: Continue/ShowOldDralaTor), so each second name is the same value.
+    /// DralaTor.TreeAndCloud.cs: Continue/ShowOldDralaTor), so each second name is the same value.
     /// </summary>
     public enum ActionResult
     {
