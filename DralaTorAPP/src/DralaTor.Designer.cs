@@ -1222,8 +1222,7 @@ namespace DralaTorAPP
         private BriraTix.FormAndCtrls.SkinTool SkinTool;
         private BriraTix.FormAndCtrls.SearchTool SearchTool;
         /// <summary>
-        /// The cloud pane shown before login; a plain panel with a login button until the cloud
-        /// issue gives it its own control.
+        /// The cloud pane shown before login: a plain panel with a login button.
         /// </summary>
         private System.Windows.Forms.Panel CloudToolBeforeLogin;
         private System.Windows.Forms.Button button_CloudLogin;
