@@ -106,7 +106,7 @@ namespace DralaTorAPP
         /// Flipped by the fold button: true makes _timer2 shrink the project pane, false grows it
         /// back to recordWidth.
         /// </summary>
-        private bool isVisible;
+        private bool isProjectPaneFolded;
         private int recordWidth = 220;
 
         /// <summary>

@@ -153,9 +153,9 @@ namespace DralaTorAPP
         /// <param name="e"></param>
         private void picLeftFold_Click(object sender, EventArgs e)
         {
-            // A true isVisible makes the timer shrink the tree panel to zero; false grows it back
+            // A true isProjectPaneFolded makes the timer shrink the tree panel to zero; false grows it back
             // to recordWidth.
-            isVisible = !isVisible;//布尔值取反
+            isProjectPaneFolded = !isProjectPaneFolded;//布尔值取反
             _timer2.Start();//启动滴答器
         }
 
@@ -166,7 +166,7 @@ namespace DralaTorAPP
         /// <param name="e"></param>
         private void _timer2_Tick(object sender, System.EventArgs e)
         {
-            if (isVisible)//如果可见
+            if (isProjectPaneFolded)//如果收起
             {
                 if (this.Panel_Treeview.Width > 0) //侧边栏慢慢缩小
                 {
@@ -177,12 +177,12 @@ namespace DralaTorAPP
                 {
                     // The splitter stays hidden while the panel is collapsed, so it cannot be
                     // dragged to a zero-width panel.
-                    splitter1.Visible = !isVisible;
+                    splitter1.Visible = !isProjectPaneFolded;
                     _timer2.Stop();
                     picLeftFold.Image = global::DralaTorAPP.Properties.Resources.left_expand;
                 }
             }
-            else//如果不可见
+            else//如果展开
             {
                 if (Panel_Treeview.Width < this.recordWidth)
                 {
@@ -191,7 +191,7 @@ namespace DralaTorAPP
                 }
                 else
                 {
-                    splitter1.Visible = !isVisible;
+                    splitter1.Visible = !isProjectPaneFolded;
                     _timer2.Stop();
                     picLeftFold.Image = global::DralaTorAPP.Properties.Resources.left_collapse;
                 }
