@@ -110,8 +110,8 @@ namespace DralaTorAPP
             this.panel_ManPanelCaption = new System.Windows.Forms.Panel();
             this.label5 = new System.Windows.Forms.Label();
             this.pictureBox_Expend = new System.Windows.Forms.PictureBox();
-            this._timer = new System.Windows.Forms.Timer(this.components);
-            this._timer2 = new System.Windows.Forms.Timer(this.components);
+            this._toolPaneTimer = new System.Windows.Forms.Timer(this.components);
+            this._projectPaneTimer = new System.Windows.Forms.Timer(this.components);
             this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
             this.toolStrip_Menu.SuspendLayout();
             this.panel_shortcut.SuspendLayout();
@@ -1070,15 +1070,15 @@ namespace DralaTorAPP
             this.toolTip1.SetToolTip(this.pictureBox_Expend, "展开/收起工具栏");
             this.pictureBox_Expend.Click += new System.EventHandler(this.pictureBox_Expend_Click);
             // 
-            // _timer
+            // _toolPaneTimer
             // 
-            this._timer.Interval = 15;
-            this._timer.Tick += new System.EventHandler(this._timer_Tick);
+            this._toolPaneTimer.Interval = 15;
+            this._toolPaneTimer.Tick += new System.EventHandler(this._toolPaneTimer_Tick);
             // 
-            // _timer2
+            // _projectPaneTimer
             // 
-            this._timer2.Interval = 10;
-            this._timer2.Tick += new System.EventHandler(this._timer2_Tick);
+            this._projectPaneTimer.Interval = 10;
+            this._projectPaneTimer.Tick += new System.EventHandler(this._projectPaneTimer_Tick);
             // 
             // DralaTor
             // 
@@ -1233,8 +1233,8 @@ namespace DralaTorAPP
         private System.Windows.Forms.Panel panel_ManPanelCaption;
         private System.Windows.Forms.Label label5;
         private System.Windows.Forms.PictureBox pictureBox_Expend;
-        private System.Windows.Forms.Timer _timer;
-        private System.Windows.Forms.Timer _timer2;
+        private System.Windows.Forms.Timer _toolPaneTimer;
+        private System.Windows.Forms.Timer _projectPaneTimer;
         private System.Windows.Forms.ToolTip toolTip1;
     }
 }

@@ -266,7 +266,7 @@ namespace DralaTorAPP
             {
                 _toolPaneClosed = false;
             }
-            _timer.Start();
+            _toolPaneTimer.Start();
         }
 
         private void closeToolPanel()
@@ -275,7 +275,7 @@ namespace DralaTorAPP
             {
                 _toolPaneClosed = true;
             }
-            _timer.Start();
+            _toolPaneTimer.Start();
         }
 
         private void refFlushCloseButtonLocation()
@@ -295,7 +295,7 @@ namespace DralaTorAPP
         /// <summary>
         /// 缩放右边工具栏
         /// </summary>
-        private void _timer_Tick(object sender, EventArgs e)
+        private void _toolPaneTimer_Tick(object sender, EventArgs e)
         {
             // The flag is read on every tick, so flipping it mid-slide turns the same timer around
             // from the current width.
@@ -317,7 +317,7 @@ namespace DralaTorAPP
                 refFlushCloseButtonLocation();
                 if (width <= 0)
                 {
-                    _timer.Stop();
+                    _toolPaneTimer.Stop();
                 }
             }
             else
@@ -338,7 +338,7 @@ namespace DralaTorAPP
                 refFlushCloseButtonLocation();
                 if (panel_Right.Width >= 201)
                 {
-                    _timer.Stop();
+                    _toolPaneTimer.Stop();
                 }
             }
         }
@@ -353,7 +353,7 @@ namespace DralaTorAPP
             // Toggling only flips the direction. The timer tick does the sliding and stops itself
             // at either limit.
             _toolPaneClosed = !_toolPaneClosed;
-            _timer.Start();
+            _toolPaneTimer.Start();
         }
 
         /// <summary>

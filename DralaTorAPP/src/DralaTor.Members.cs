@@ -103,7 +103,7 @@ namespace DralaTorAPP
         private bool _toolPaneClosed = true;
 
         /// <summary>
-        /// Flipped by the fold button: true makes _timer2 shrink the project pane, false grows it
+        /// Flipped by the fold button: true makes _projectPaneTimer shrink the project pane, false grows it
         /// back to recordWidth.
         /// </summary>
         private bool isProjectPaneFolded;

@@ -156,7 +156,7 @@ namespace DralaTorAPP
             // A true isProjectPaneFolded makes the timer shrink the tree panel to zero; false grows it back
             // to recordWidth.
             isProjectPaneFolded = !isProjectPaneFolded;//布尔值取反
-            _timer2.Start();//启动滴答器
+            _projectPaneTimer.Start();//启动滴答器
         }
 
         /// <summary>
@@ -164,7 +164,7 @@ namespace DralaTorAPP
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void _timer2_Tick(object sender, System.EventArgs e)
+        private void _projectPaneTimer_Tick(object sender, System.EventArgs e)
         {
             if (isProjectPaneFolded)//如果收起
             {
@@ -178,7 +178,7 @@ namespace DralaTorAPP
                     // The splitter stays hidden while the panel is collapsed, so it cannot be
                     // dragged to a zero-width panel.
                     splitter1.Visible = !isProjectPaneFolded;
-                    _timer2.Stop();
+                    _projectPaneTimer.Stop();
                     picLeftFold.Image = global::DralaTorAPP.Properties.Resources.left_expand;
                 }
             }
@@ -192,7 +192,7 @@ namespace DralaTorAPP
                 else
                 {
                     splitter1.Visible = !isProjectPaneFolded;
-                    _timer2.Stop();
+                    _projectPaneTimer.Stop();
                     picLeftFold.Image = global::DralaTorAPP.Properties.Resources.left_collapse;
                 }
             }
