@@ -83,7 +83,7 @@ namespace DralaTorAPP
             this.imageList_FileTree = new System.Windows.Forms.ImageList(this.components);
             this.panel_ProjectTitle = new System.Windows.Forms.Panel();
             this.lbl_projectCount = new System.Windows.Forms.Label();
-            this.label2 = new System.Windows.Forms.Label();
+            this.label_project = new System.Windows.Forms.Label();
             this.pictureBox_ProjectMenu = new System.Windows.Forms.PictureBox();
             this.panel_LoadingContainer = new System.Windows.Forms.Panel();
             this.panel_loading = new System.Windows.Forms.Panel();
@@ -742,7 +742,7 @@ namespace DralaTorAPP
             // 
             this.panel_ProjectTitle.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(232)))), ((int)(((byte)(232)))), ((int)(((byte)(232)))));
             this.panel_ProjectTitle.Controls.Add(this.lbl_projectCount);
-            this.panel_ProjectTitle.Controls.Add(this.label2);
+            this.panel_ProjectTitle.Controls.Add(this.label_project);
             this.panel_ProjectTitle.Controls.Add(this.pictureBox_ProjectMenu);
             this.panel_ProjectTitle.Dock = System.Windows.Forms.DockStyle.Top;
             this.panel_ProjectTitle.Location = new System.Drawing.Point(0, 0);
@@ -760,18 +760,18 @@ namespace DralaTorAPP
             this.lbl_projectCount.TabIndex = 1;
             this.lbl_projectCount.Text = "(0)";
             // 
-            // label2
+            // label_project
             // 
-            this.label2.AutoSize = true;
-            this.label2.Cursor = System.Windows.Forms.Cursors.Hand;
-            this.label2.Font = new System.Drawing.Font("微软雅黑", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
-            this.label2.Location = new System.Drawing.Point(8, 10);
-            this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(56, 17);
-            this.label2.TabIndex = 0;
-            this.label2.Text = "我的项目";
-            this.toolTip1.SetToolTip(this.label2, "重新加载项目");
-            this.label2.Click += new System.EventHandler(this.label2_Click);
+            this.label_project.AutoSize = true;
+            this.label_project.Cursor = System.Windows.Forms.Cursors.Hand;
+            this.label_project.Font = new System.Drawing.Font("微软雅黑", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
+            this.label_project.Location = new System.Drawing.Point(8, 10);
+            this.label_project.Name = "label_project";
+            this.label_project.Size = new System.Drawing.Size(56, 17);
+            this.label_project.TabIndex = 0;
+            this.label_project.Text = "我的项目";
+            this.toolTip1.SetToolTip(this.label_project, "重新加载项目");
+            this.label_project.Click += new System.EventHandler(this.label_project_Click);
             // 
             // pictureBox_ProjectMenu
             // 
@@ -1203,7 +1203,7 @@ namespace DralaTorAPP
         private System.Windows.Forms.ImageList imageList_FileTree;
         private System.Windows.Forms.Panel panel_ProjectTitle;
         private System.Windows.Forms.Label lbl_projectCount;
-        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.Label label_project;
         private System.Windows.Forms.PictureBox pictureBox_ProjectMenu;
         private System.Windows.Forms.Panel panel_LoadingContainer;
         private System.Windows.Forms.Panel panel_loading;

@@ -222,7 +222,7 @@ namespace DralaTorAPP
                 this.MgrForPage.DeletePage(canvas.Id);
             }
 
-            label2_Click(null, null);
+            label_project_Click(null, null);
         }
         #endregion
 
@@ -231,7 +231,7 @@ namespace DralaTorAPP
         /// Replaces the in-memory workspace list with the database contents and rebuilds the tree
         /// from scratch.
         /// </summary>
-        private void label2_Click(object sender, EventArgs e)
+        private void label_project_Click(object sender, EventArgs e)
         {
             var repository = new WorkSpaceRepository(DatabaseType.Normal);
 
