@@ -1002,13 +1002,13 @@ namespace DralaTorAPP
 
         private bool ShowCompleteDelete()
         {
-            CompleteDeleteTipForm loadTip = new CompleteDeleteTipForm();
+            CompleteDeleteTipForm deleteTip = new CompleteDeleteTipForm();
             // The dialog is centred horizontally over this window and aligned with its top. Left
             // 100, width 1000 and a 400 px dialog give x 400.
-            int x = this.Left + (this.Width - loadTip.Width) / 2;
+            int x = this.Left + (this.Width - deleteTip.Width) / 2;
             int y = this.Top;
-            loadTip.Location = new Point(x, y);
-            if (loadTip.ShowDialog() == DialogResult.OK)
+            deleteTip.Location = new Point(x, y);
+            if (deleteTip.ShowDialog() == DialogResult.OK)
             {
                 return true;
             }

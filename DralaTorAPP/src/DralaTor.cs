@@ -533,18 +533,18 @@ namespace DralaTorAPP
             }
             else
             {
-                MapModel fatherMapModel = null;
+                MapModel siblingMapModel = null;
                 if (pre != null)
                 {
-                    fatherMapModel = pre.Tag as MapModel;
+                    siblingMapModel = pre.Tag as MapModel;
                 }
                 else if (next != null)
                 {
-                    fatherMapModel = next.Tag as MapModel;
+                    siblingMapModel = next.Tag as MapModel;
                 }
-                if (fatherMapModel != null && fatherMapModel.fileType != MMMapType.Group)
+                if (siblingMapModel != null && siblingMapModel.fileType != MMMapType.Group)
                 {
-                    newShowPageid = fatherMapModel.identifier;
+                    newShowPageid = siblingMapModel.identifier;
                 }
             }
             ShowPage(newShowPageid);
