@@ -99,22 +99,22 @@ namespace DralaTorAPP
             // Node ImageIndex values refer to these positions, so the add order matters. Index 0
             // and 2 hold the same map icon.
             tv_cloudProject.ImageList = new ImageList();
-            Image image = Resources.list_map_icon;
-            Image image1 = Resources.list_folder;
-            Image image2 = Resources.list_map_icon;
-            Image image3 = Resources.project_symbol_icon;
-            tv_cloudProject.ImageList.Images.Add(image);
-            tv_cloudProject.ImageList.Images.Add(image1);
-            tv_cloudProject.ImageList.Images.Add(image2);
-            tv_cloudProject.ImageList.Images.Add(image3);
+            Image mapIcon = Resources.list_map_icon;
+            Image folderIcon = Resources.list_folder;
+            Image selectedMapIcon = Resources.list_map_icon;
+            Image projectIcon = Resources.project_symbol_icon;
+            tv_cloudProject.ImageList.Images.Add(mapIcon);
+            tv_cloudProject.ImageList.Images.Add(folderIcon);
+            tv_cloudProject.ImageList.Images.Add(selectedMapIcon);
+            tv_cloudProject.ImageList.Images.Add(projectIcon);
 
             tv_recycle.ImageList = new ImageList();
-            tv_recycle.ImageList.Images.Add(image);
-            tv_recycle.ImageList.Images.Add(image1);
-            tv_recycle.ImageList.Images.Add(image2);
+            tv_recycle.ImageList.Images.Add(mapIcon);
+            tv_recycle.ImageList.Images.Add(folderIcon);
+            tv_recycle.ImageList.Images.Add(selectedMapIcon);
             // Position 3 differs between the trees: project symbol in the cloud tree, folder in
             // the recycle tree.
-            tv_recycle.ImageList.Images.Add(image1);
+            tv_recycle.ImageList.Images.Add(folderIcon);
         }
 
         /// <summary>
@@ -354,12 +354,12 @@ namespace DralaTorAPP
         public ContextMenu CreateContextMenu(MapModel model)
         {
             ContextMenu contextMenu = new ContextMenu();
-            MenuItem menuItem1 = new MenuItem("下载到本地", Menuitem_DownloadProject_Click);
-            MenuItem menuItem2 = new MenuItem("移动到回收站", Menuitem_RecycleProject_Click);
-            menuItem1.Tag = model;
-            menuItem2.Tag = model;
-            contextMenu.MenuItems.Add(menuItem1);
-            contextMenu.MenuItems.Add(menuItem2);
+            MenuItem downloadItem = new MenuItem("下载到本地", Menuitem_DownloadProject_Click);
+            MenuItem recycleItem = new MenuItem("移动到回收站", Menuitem_RecycleProject_Click);
+            downloadItem.Tag = model;
+            recycleItem.Tag = model;
+            contextMenu.MenuItems.Add(downloadItem);
+            contextMenu.MenuItems.Add(recycleItem);
             return contextMenu;
         }
 
@@ -369,12 +369,12 @@ namespace DralaTorAPP
         public ContextMenu CreateRecycleMenu(MapModel model)
         {
             ContextMenu contextMenu = new ContextMenu();
-            MenuItem menuItem1 = new MenuItem("恢复数据", MenuItem_RestoreData_Click);
-            MenuItem menuItem2 = new MenuItem("彻底删除", MenuItem_DeleteData_Click);
-            menuItem1.Tag = model;
-            menuItem2.Tag = model;
-            contextMenu.MenuItems.Add(menuItem1);
-            contextMenu.MenuItems.Add(menuItem2);
+            MenuItem restoreItem = new MenuItem("恢复数据", MenuItem_RestoreData_Click);
+            MenuItem deleteItem = new MenuItem("彻底删除", MenuItem_DeleteData_Click);
+            restoreItem.Tag = model;
+            deleteItem.Tag = model;
+            contextMenu.MenuItems.Add(restoreItem);
+            contextMenu.MenuItems.Add(deleteItem);
             return contextMenu;
         }
 
