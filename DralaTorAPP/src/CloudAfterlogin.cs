@@ -600,20 +600,20 @@ namespace DralaTorAPP
                         var isSuccess = await Task.Run(() =>
                         {
                             ServerHelp server = new ServerHelp();
-                            var isHelp = false;
+                            var succeeded = false;
                             switch (commandType)
                             {
                                 case CommandType.AddRecycle:
-                                    isHelp = server.RequestRecycleData(workList, fileList);
+                                    succeeded = server.RequestRecycleData(workList, fileList);
                                     break;
                                 case CommandType.RestoreData:
-                                    isHelp = server.RestoreDataRecycle(workList, fileList);
+                                    succeeded = server.RestoreDataRecycle(workList, fileList);
                                     break;
                                 case CommandType.DeleteRecycle:
-                                    isHelp = server.DeleteRecycle(workList, fileList);
+                                    succeeded = server.DeleteRecycle(workList, fileList);
                                     break;
                             }
-                            return isHelp;
+                            return succeeded;
                         });
                         if (isSuccess)
                         {
