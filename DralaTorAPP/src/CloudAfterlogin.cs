@@ -27,7 +27,7 @@ namespace DralaTorAPP
     {
         private bool RecycleShow;
         private DralaTor shell;
-        private CloudTreeManager treeView;
+        private CloudTreeManager cloudTree;
         private CloudRecycleTreeManager recycleTree;
         private WaitingDownloadForm waitingForm;
 
@@ -44,7 +44,7 @@ namespace DralaTorAPP
 
             lbl_userEmail.ContextMenu = CreateUserContextMenu();
             shell = dralaTor;
-            treeView = new CloudTreeManager(this, tv_cloudProject);
+            cloudTree = new CloudTreeManager(this, tv_cloudProject);
             recycleTree = new CloudRecycleTreeManager(this, tv_recycle);
             // Subscriptions are made before the online check so a later login or upload still
             // reaches this panel.
@@ -259,8 +259,8 @@ namespace DralaTorAPP
             });
             panel_loading1.Hide();
 
-            treeView.Clear();
-            treeView.LoadData(workspacelist);
+            cloudTree.Clear();
+            cloudTree.LoadData(workspacelist);
             // Shown in parentheses, for example three workspaces give "(3)".
             label_cloudProjectCount.Text = "(" + workspacelist.Count.ToString() + ")";
         }
