@@ -19,7 +19,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using LANVOTRA.Business;
 using Infrastucture;
-using DataBaseType = DAL.DatabaseType;
+using DAL;
 
 namespace DralaTorAPP
 {
@@ -159,9 +159,9 @@ namespace DralaTorAPP
         {
             panel_loading1.Show();
             //刷新TreeView
-            WorkSpaceRepository workSpaceRepository = new WorkSpaceRepository(DataBaseType.Temp);
-            MapRepository mapRepository = new MapRepository(DataBaseType.Temp);
-            NodeRepository nodeRepository = new NodeRepository(DataBaseType.Temp);
+            WorkSpaceRepository workSpaceRepository = new WorkSpaceRepository(DatabaseType.Temp);
+            MapRepository mapRepository = new MapRepository(DatabaseType.Temp);
+            NodeRepository nodeRepository = new NodeRepository(DatabaseType.Temp);
             
             List<WorkSpaceModel> workspacelist = new List<WorkSpaceModel>();
             List<MapModel> maplist =new List<MapModel>();
@@ -201,11 +201,11 @@ namespace DralaTorAPP
                         {
                             // Deleted here and now (the repositories delete in the background), so
                             // the tree read below no longer holds it.
-                            new DAL.WorkSpaceTableDal(DataBaseType.Temp).Delete(workSpaceModel.identifier);
+                            new DAL.WorkSpaceTableDal(DatabaseType.Temp).Delete(workSpaceModel.identifier);
                             //删除该工作空间下的文件
                             foreach (var m in maplist.FindAll(p => p.workSpaceIdentifier == workSpaceModel.identifier))
                             {
-                                new DAL.FileTableDal(DataBaseType.Temp).Delete(m.identifier);
+                                new DAL.FileTableDal(DatabaseType.Temp).Delete(m.identifier);
                                 nodeRepository.DeleteNodeByMapId(m.identifier);
                             }
                         }
@@ -239,7 +239,7 @@ namespace DralaTorAPP
                         if (serverMapList.Exists(c => c.identifier == mapModel.identifier) == false)
                         {
                             // Each descendant is unlisted too, so it goes in its own turn.
-                            new DAL.FileTableDal(DataBaseType.Temp).Delete(mapModel.identifier);
+                            new DAL.FileTableDal(DatabaseType.Temp).Delete(mapModel.identifier);
                             nodeRepository.DeleteNodeByMapId(mapModel.identifier);
                         }
                     }
@@ -405,7 +405,7 @@ namespace DralaTorAPP
                 if (model != null)
                 {
                     // Downloaded to this computer: into the local user database, as the download button does.
-                    WorkSpaceRepository repository = new WorkSpaceRepository(DataBaseType.Normal);
+                    WorkSpaceRepository repository = new WorkSpaceRepository(DatabaseType.Normal);
                     workspace = new WorkSpaceModel();
                     if (string.IsNullOrEmpty(model.parentIdentifier))
                     {
@@ -464,7 +464,7 @@ namespace DralaTorAPP
                                 {
                                     try
                                     {
-                                        MapRepository mapRepository = new MapRepository(DataBaseType.Normal);
+                                        MapRepository mapRepository = new MapRepository(DatabaseType.Normal);
                                         MapModel parent = mapRepository.GetModel(model.parentIdentifier);
                                         if (parent != null)
                                         {
@@ -474,7 +474,7 @@ namespace DralaTorAPP
                                             if (!parent.childsIdentifiers.Contains(model.identifier))
                                             {
                                                 parent.childsIdentifiers.Add(model.identifier);
-                                                new DAL.FileTableDal(DataBaseType.Normal).Save(parent.ToTable());
+                                                new DAL.FileTableDal(DatabaseType.Normal).Save(parent.ToTable());
                                             }
                                         }
                                         else
@@ -486,7 +486,7 @@ namespace DralaTorAPP
                                                 if (!root.childsIdentifiers.Contains(model.identifier))
                                                 {
                                                     root.childsIdentifiers.Add(model.identifier);
-                                                    new DAL.FileTableDal(DataBaseType.Normal).Save(root.ToTable());
+                                                    new DAL.FileTableDal(DatabaseType.Normal).Save(root.ToTable());
                                                 }
                                                 model.parentIdentifier = root.identifier;
                                             }
@@ -555,10 +555,10 @@ namespace DralaTorAPP
         {
             if (workspace != null)
             {
-                new DAL.WorkSpaceTableDal(DataBaseType.Normal).Save(workspace.ToTable());
+                new DAL.WorkSpaceTableDal(DatabaseType.Normal).Save(workspace.ToTable());
             }
-            new DAL.FileTableDal(DataBaseType.Normal).Save(maps.ToTableList());
-            new NodeRepository(DataBaseType.Normal).SaveToDatabase(maps.SelectMany(m => m.NodeModels).ToList());
+            new DAL.FileTableDal(DatabaseType.Normal).Save(maps.ToTableList());
+            new NodeRepository(DatabaseType.Normal).SaveToDatabase(maps.SelectMany(m => m.NodeModels).ToList());
         }
 
         /// <summary>
