@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using DralaTorAPP;
 
 namespace BriraTix.FormAndCtrls
 {
@@ -20,11 +21,11 @@ namespace BriraTix.FormAndCtrls
         {
             switch (commandType)
             {
-                case 1:
+                case (int)CommandType.AddRecycle:
                     return "删除";
-                case 2:
+                case (int)CommandType.RestoreData:
                     return "恢复";
-                case 3:
+                case (int)CommandType.DeleteRecycle:
                     return "彻底删除";
                 default:
                     return "提示";
@@ -35,11 +36,11 @@ namespace BriraTix.FormAndCtrls
         {
             switch (commandType)
             {
-                case 1:
+                case (int)CommandType.AddRecycle:
                     return "确定要把它移到云端回收站吗？";
-                case 2:
+                case (int)CommandType.RestoreData:
                     return "确定要从云端回收站恢复它吗？";
-                case 3:
+                case (int)CommandType.DeleteRecycle:
                     return "彻底删除后将无法恢复，确定要删除吗？";
                 default:
                     return "确定要继续吗？";
