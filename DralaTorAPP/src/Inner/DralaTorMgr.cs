@@ -171,17 +171,17 @@ namespace DralaTorAPP.Inner
                 _spaceModels.Remove(model);
             }
         }
-        private void AddDralaTor(String id, DralaTor mineNet)
+        private void AddDralaTor(String id, DralaTor dralaTor)
         {
-            if (mineNet == null) return;
+            if (dralaTor == null) return;
             if (!_dralaTors.ContainsKey(id))
             {
-                _dralaTors.Add(id, mineNet);
+                _dralaTors.Add(id, dralaTor);
             }
             else
             {
                 // A second window for the same identifier replaces the first in the map.
-                _dralaTors[id] = mineNet;
+                _dralaTors[id] = dralaTor;
             }
         }
         /// <summary>
