@@ -296,8 +296,7 @@ namespace DralaTorAPP
                     mapModel = mapModels.ToModelList();
                     nodeModel = nodeModels.ToModelList();
 
-                    var model = new DownloadModel();
-                    return model.RebuildRelationship(workSpaceModels, mapModel, nodeModel);
+                    return new DownloadModel().RebuildRelationship(workSpaceModels, mapModel, nodeModel);
                 }
                 else
                 {

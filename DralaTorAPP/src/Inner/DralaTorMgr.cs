@@ -61,8 +61,7 @@ namespace DralaTorAPP.Inner
             if (result == DialogResult.OK)
             {
                 EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<TrackMessageEvent>().Publish(EventType.Event_ChooseModel_ClickBtn);
-                WorkSpaceRepository _spaceRepository = new WorkSpaceRepository(DatabaseType.Normal);
-                WorkSpaceModel newspaceModel = _spaceRepository.CreateWorkSpaceModel(modelForm.SkinIndex, modelForm.LayoutType, modelForm.LineType);
+                WorkSpaceModel newspaceModel = new WorkSpaceRepository(DatabaseType.Normal).CreateWorkSpaceModel(modelForm.SkinIndex, modelForm.LayoutType, modelForm.LineType);
                 if (newspaceModel != null)
                 {                    
                     DralaTor _dralator = CreateNewDralaTor(newspaceModel, ClientType.Student);
@@ -154,8 +153,7 @@ namespace DralaTorAPP.Inner
             if (!_spaceModels.Contains(spaceModel)) return;//未存在
             _spaceModels.Remove(spaceModel);
             //从数据库中删除
-            WorkSpaceRepository _spaceRepo = new WorkSpaceRepository(DatabaseType.Normal);
-            _spaceRepo.DeleteByRecursion(spaceModel);
+            new WorkSpaceRepository(DatabaseType.Normal).DeleteByRecursion(spaceModel);
         }
         /// <summary>
         /// 删除一个工作空间而不删除数据库
@@ -277,8 +275,7 @@ namespace DralaTorAPP.Inner
                 if (spaceModel.identifier.Equals(id))
                     return spaceModel;
             }
-            WorkSpaceRepository _spaceRepository = new WorkSpaceRepository(DatabaseType.Normal);
-            return _spaceRepository.GetWorkSpaceModel(id);
+            return new WorkSpaceRepository(DatabaseType.Normal).GetWorkSpaceModel(id);
         }
 
         public List<WorkSpaceModel> SpaceModels { get => _spaceModels; set => _spaceModels = value; }
