@@ -138,7 +138,7 @@ namespace DralaTorAPP
         {
             _cloudWaitingForm = new WaitingForm();
             _cloudWaitingForm.Show();
-            _cloudWaitingForm.SetState(CloudState.Uploading);
+            _cloudWaitingForm.SetState(CloudState.Upload);
             _cloudWaitingForm.StartAnimation();
 
             User user = User.Instance;
@@ -935,7 +935,7 @@ namespace DralaTorAPP
                         ActionResult actionResult = loadFileForm.ActionResult;
                         switch (actionResult)
                         {
-                            case ActionResult.Continue:
+                            case ActionResult.CreateNew:
                                 MapModel map = exportModel.ToModel();
                                 // Images are loaded from the temporary unzip path before copying,
                                 // so that the copy carries the image content.
@@ -947,7 +947,7 @@ namespace DralaTorAPP
                                 EventAggregatorRepository.GetInstance().eventAggregator.GetEvent<Infrastucture.EventNames.TrackMessageEvent>().Publish(LANVOTRA.Business.Enum.EventType.Event_Import_Sucessed);
                                 
                                 break;
-                            case ActionResult.ShowOldDralaTor:
+                            case ActionResult.LoadCurrent:
                                 this.showDralaTor(oldSpaceModel);
                                 break;
                         }

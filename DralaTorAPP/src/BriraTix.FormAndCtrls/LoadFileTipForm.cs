@@ -4,9 +4,7 @@ using System.Windows.Forms;
 namespace BriraTix.FormAndCtrls
 {
     /// <summary>
-    /// What the user chose in LoadFileTipForm. The dialog offers two choices; the import code
-    /// in the main window names them in two ways (DralaTor.FilesAndRecycle.cs: CreateNew/LoadCurrent,
-    /// DralaTor.TreeAndCloud.cs: Continue/ShowOldDralaTor), so each second name is the same value.
+    /// What the user chose in LoadFileTipForm, of its two choices.
     /// </summary>
     public enum ActionResult
     {
@@ -15,12 +13,6 @@ namespace BriraTix.FormAndCtrls
 
         /// <summary>Leave the file and open the project already holding it.</summary>
         LoadCurrent = 1,
-
-        /// <summary>Same as CreateNew.</summary>
-        Continue = CreateNew,
-
-        /// <summary>Same as LoadCurrent.</summary>
-        ShowOldDralaTor = LoadCurrent,
     }
 
     /// <summary>
